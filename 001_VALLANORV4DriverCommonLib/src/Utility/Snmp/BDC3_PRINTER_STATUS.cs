@@ -1,0 +1,25 @@
+namespace VALLANOR.V4DriverCommonLib.Utility.Snmp
+{
+    /// <summary>
+    /// Starts at one, so pause is 16.
+    /// </summary>
+    public enum BDC3_PRINTER_STATUS
+    {
+        BDC3_STATUS_FUNC_OTHER = 1,
+        BDC3_STATUS_FUNC_UNKNOWN,
+        BDC3_STATUS_FUNC_FATAL,
+        BDC3_STATUS_FUNC_ERROR,
+        BDC3_STATUS_FUNC_WARNING,
+        BDC3_STATUS_FUNC_CAUTION,
+        BDC3_STATUS_FUNC_NOTREADY,
+        BDC3_STATUS_FUNC_BUSY,
+        BDC3_STATUS_FUNC_READY,
+        BDC3_STATUS_FUNC_PROCESSING,
+        BDC3_STATUS_FUNC_PRINTING,
+        BDC3_STATUS_FUNC_SCANNING,
+        BDC3_STATUS_FUNC_COPYING,
+        BDC3_STATUS_FUNC_RECEIVING,
+        BDC3_STATUS_FUNC_SENDING,
+        BDC3_STATUS_FUNC_PAUSE,
+    }
+}

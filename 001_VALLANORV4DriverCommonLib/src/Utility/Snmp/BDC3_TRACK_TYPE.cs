@@ -1,0 +1,11 @@
+namespace VALLANOR.V4DriverCommonLib.Utility.Snmp
+{
+    public enum BDC3_TRACK_TYPE
+    {
+        BDC3_TRACK_TYPE_NONE = 0x1,
+        BDC3_TRACK_TYPE_ACCOUNTPASSWORD = 0x2,
+        BDC3_TRACK_TYPE_PASSWORD = 0x4,
+        BDC3_TRACK_TYPE_ONWITHUSERAUTHENTICATION = 0x8,
+        BDC3_TRACK_TYPE_USERSELECTION = 0x10,
+    }
+}

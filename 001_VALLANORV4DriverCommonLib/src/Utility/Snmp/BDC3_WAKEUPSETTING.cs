@@ -1,0 +1,10 @@
+namespace VALLANOR.V4DriverCommonLib.Utility.Snmp
+{
+    public enum BDC3_WAKEUPSETTING
+    {
+        BDC3_WAKEUPSETTING_NOTSUPPORTED = 0,
+        BDC3_WAKEUPSETTING_OFF = 1,
+        BDC3_WAKEUPSETTING_MAGICPACKET = 2,
+        BDC3_WAKEUPSETTING_ARPANDUNICAST = 3,
+    }
+}

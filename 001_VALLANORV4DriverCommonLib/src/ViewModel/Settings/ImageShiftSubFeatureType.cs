@@ -1,0 +1,18 @@
+using VALLANOR.V4DriverCommonLib.Common;
+using VALLANOR.V4DriverCommonLib.ViewModel.Presets;
+using VALLANOR.PrinterExtensionLibrary.Constants;
+using System.Management;
+using System.Xml.Serialization;
+using VALLANOR.PrinterExtensionLibrary.Logging;
+
+namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
+{
+    public enum ImageShiftSubFeatureType
+    {
+        /// <summary>
+        /// Values are fixed at 0 and 1 so front and back can index settings directly.
+        /// </summary>
+        FRONTSIDE = 0,
+        BACKSIDE = 1
+    }
+}

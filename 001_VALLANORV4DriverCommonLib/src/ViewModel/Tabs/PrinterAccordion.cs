@@ -1,0 +1,12 @@
+using VALLANOR.V4DriverCommonLib.Common;
+using VALLANOR.V4DriverCommonLib.ViewModel.Tabs;
+using VALLANOR.PrinterExtensionLibrary.Logging;
+using VALLANOR.V4DriverCommonLib.ViewModel.Presets;
+
+namespace VALLANOR.V4DriverCommonLib.ViewModel.Tabs
+{
+    /// <summary>
+    /// Gets the tab whose accordion section was opened, so the view can scroll it into sight.
+    /// </summary>
+    public delegate void ScrollToOpenedAccordionCommand(TabViewModel OpenedAccordionViewModel);
+}

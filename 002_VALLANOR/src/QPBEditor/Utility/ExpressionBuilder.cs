@@ -1,0 +1,12 @@
+namespace QPBEditor.Utility {
+  public class ExpressionBuilder {
+    /// <summary>
+    /// Parses with a new ShuntingYardClass each time, so no stack state carries over between calls.
+    /// </summary>
+    public static Expression MakeExpression(string expression) {
+      ShuntingYardClass syc = new ShuntingYardClass();
+      Expression exp = syc.MakeParseTree(expression);
+      return exp;
+    }
+  }
+}

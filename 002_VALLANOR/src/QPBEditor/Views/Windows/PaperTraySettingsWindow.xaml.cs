@@ -1,0 +1,12 @@
+using System.Windows;
+
+namespace QPBEditor.Views.Windows
+{
+    public partial class PaperTraySettingsWindow : ViewModelCancellableWindowQPB
+    {
+        public PaperTraySettingsWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+using VALLANOR.V4PrinterExtension.Models.Enums;
+using VALLANOR.V4PrinterExtension.ViewModels.Ticket.TicketSettingService;
+
+namespace VALLANOR.V4PrinterExtension.Views.Settings
+{
+    public partial class FrontCoverSettingView : BaseSettingView
+    {
+        /// <summary>
+        /// Loads the XAML layout; code touching named elements must run after this call.
+        /// </summary>
+        public FrontCoverSettingView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

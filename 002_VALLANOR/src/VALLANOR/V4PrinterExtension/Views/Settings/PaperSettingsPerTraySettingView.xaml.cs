@@ -1,0 +1,18 @@
+namespace VALLANOR.V4PrinterExtension.Views.Settings
+{
+    /// <summary>
+    /// Interaction logic for PaperSettingsPerTraySettingView.xaml
+    /// </summary>
+    public partial class PaperSettingsPerTraySettingView
+    {
+        /// <summary>
+        /// The base class comes from the other partial part, generated from the XAML root.
+        /// </summary>
+        public PaperSettingsPerTraySettingView()
+        {
+            // Loads the XAML layout; named elements stay null until this call returns.
+            this.InitializeComponent();
+            
+        }
+    }
+}

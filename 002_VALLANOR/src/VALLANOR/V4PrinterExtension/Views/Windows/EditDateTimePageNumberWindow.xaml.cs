@@ -1,0 +1,22 @@
+using System.Windows;
+using System.Windows.Interop;
+using VALLANOR.V4PrinterExtension.Properties;
+using VALLANOR.V4PrinterExtension.ViewModels;
+
+namespace VALLANOR.V4PrinterExtension.Views.Windows
+{
+    /// <summary>
+    /// EditDateTimePageNumberWindow.xaml の相互作用ロジック
+    /// </summary>
+    public partial class EditDateTimePageNumberWindow
+    {
+        /// <summary>
+        /// InitializeComponent must run first; it creates the elements declared in the XAML for
+        /// editing the date and page stamp.
+        /// </summary>
+        public EditDateTimePageNumberWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}
