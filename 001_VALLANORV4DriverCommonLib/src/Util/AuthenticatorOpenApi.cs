@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using VALLANOR.V4DriverCommonLib.Utility.OpenApi;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
-using VALLANOR.V4DriverCommonLib.Util.SettingParser.PropertiesHandling;
 using Version = VALLANOR.V4DriverCommonLib.Utility.OpenApi.Version;
 
 namespace VALLANOR.V4DriverCommonLib.Util

@@ -1,5 +1,4 @@
 using VALLANOR.V4DriverCommonLib.Utility;
-using VALLANOR.V4DriverCommonLib.Utility.FileProperty;
 using VALLANOR.V4DriverCommonLib.Utility.OpenApi;
 using Microsoft.Win32.SafeHandles;
 using System;

@@ -6,11 +6,8 @@ using System;
 using System.IO;
 using System.Xml;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
-using VALLANOR.PrinterExtensionLibrary.Subscription;
-using VALLANOR.PrinterExtensionLibrary.Types.Schema;
 using System.Collections.Generic;
 using System.Linq;
-using VALLANOR.PrinterExtensionLibrary.Utilities;
 
 namespace VALLANOR.V4DriverCommonLib.Util
 {

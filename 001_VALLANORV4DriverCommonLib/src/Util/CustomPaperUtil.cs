@@ -1,5 +1,3 @@
-using VALLANOR.PrinterExtensionLibrary.Subscription;
-using VALLANOR.PrinterExtensionLibrary.Types.Schema;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using System;
 using System.Collections.Generic;

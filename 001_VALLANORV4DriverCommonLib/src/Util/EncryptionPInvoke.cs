@@ -1,7 +1,6 @@
 using System;
 using VALLANOR.EncryptionLibrary;
 using System.Text;
-using VALLANOR.PrinterExtensionLibrary.Utilities;
 
 namespace VALLANOR.V4DriverCommonLib.Util
 {

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using System;
-using VALLANOR.V4DriverCommonLib.Authentication;
 using VALLANOR.V4DriverCommonLib.Utility.OpenApi;
 
 namespace VALLANOR.V4DriverCommonLib.Util

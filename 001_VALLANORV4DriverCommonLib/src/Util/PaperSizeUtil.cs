@@ -5,10 +5,8 @@ namespace VALLANOR.V4DriverCommonLib.Util
     using System;
     using System.Collections.Generic;
     using System.Text;
-    using CL.Common;
     using VALLANOR.PrinterExtensionLibrary;
     using VALLANOR.V4DriverCommonLib.Model.Schema;
-    using Util;
     using VALLANOR.V4DriverCommonLib.ViewModel.Settings;
     #endregion
 

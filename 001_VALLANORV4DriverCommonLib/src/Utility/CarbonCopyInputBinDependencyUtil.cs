@@ -3,7 +3,6 @@ using System.Text;
 using VALLANOR.V4DriverCommonLib;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
-using VALLANOR.V4DriverCommonLib.Model.Schema.Interfaces;
 
 namespace VALLANOR.V4DriverCommonLib.Utility
 {

@@ -1,14 +1,8 @@
-using VALLANOR.PrinterExtensionLibrary.Constants;
-using VALLANOR.V4DriverCommonLib.Common;
 using System.Management;
-using VALLANOR.V4DriverCommonLib.ViewModel.Conversion;
-using VALLANOR.V4DriverCommonLib.Port;
-using VALLANOR.PrinterExtensionLibrary.Logging;
 using VALLANOR.V4DriverCommonLib.ViewModel;
 using VALLANOR.V4DriverCommonLib.View;
 using VALLANOR.V4DriverCommonLib.ViewModel.Windows;
 using VALLANOR.V4DriverCommonLib.ViewModel.Settings;
-using VALLANOR.PrinterExtensionLibrary.DevCaps;
 
 namespace VALLANOR.V4DriverCommonLib.ViewModel
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using VALLANOR.V4DriverCommonLib.View;
-using VALLANOR.PrinterExtensionLibrary.Logging;
 using VALLANOR.V4DriverCommonLib.ViewModel;
 
 namespace VALLANOR.V4DriverCommonLib.ViewModel

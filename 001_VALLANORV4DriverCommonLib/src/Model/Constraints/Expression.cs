@@ -1,4 +1,3 @@
-using VALLANOR.V4DriverCommonLib.Utility.Logging;
 using System;
 
 namespace VALLANOR.V4DriverCommonLib.Model.Constraints

@@ -1,4 +1,3 @@
-using VALLANOR.V4DriverCommonLib.WPFUI.Utility;
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;

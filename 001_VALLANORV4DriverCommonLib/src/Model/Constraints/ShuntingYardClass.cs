@@ -1,4 +1,3 @@
-using VALLANOR.V4DriverCommonLib.Utility.Logging;
 using System;
 using System.Collections.Generic;
 

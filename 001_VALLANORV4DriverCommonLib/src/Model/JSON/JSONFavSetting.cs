@@ -1,4 +1,3 @@
-using VALLANOR.V4DriverCommonLib.Utility.Helper;
 using System;
 using System.ComponentModel;
 using System.IO;

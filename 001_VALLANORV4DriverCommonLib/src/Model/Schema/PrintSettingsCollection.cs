@@ -6,17 +6,11 @@ using VALLANOR.PrinterExtensionLibrary.Types;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.Model.Constraints;
 using VALLANOR.V4DriverCommonLib.ViewModel.Windows;
-using VALLANOR.V4DriverCommonLib.ViewModel.Controllers;
-using VALLANOR.V4DriverCommonLib.Model.Capabilities;
 using VALLANOR.V4DriverCommonLib.ViewModel;
-using VALLANOR.V4DriverCommonLib.Views;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows;
 using System.ComponentModel;
-using VALLANOR.PrinterExtensionLibrary.Types.Capabilities;
-using VALLANOR.PrinterExtensionLibrary.Processing;
-using VALLANOR.PrinterExtensionLibrary.Types.Processing;
 
 namespace VALLANOR.V4DriverCommonLib.Model.Schema
 {

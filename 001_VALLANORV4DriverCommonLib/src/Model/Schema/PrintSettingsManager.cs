@@ -8,13 +8,10 @@ using VALLANOR.V4DriverCommonLib.ViewModel;
 using VALLANOR.V4DriverCommonLib.ViewModel.Settings;
 
 using VALLANOR.PrinterExtensionLibrary.Types;
-using VALLANOR.Platform;
 using VALLANOR.V4DriverCommonLib.Utility;
 using System.Collections.ObjectModel;
 using System.Runtime;
-using VALLANOR.V4DriverCommonLib.Common;
 using VALLANOR.V4DriverCommonLib.ViewModel.Windows;
-using VALLANOR.V4DriverCommonLib.UITriggerConstraints;
 
 namespace VALLANOR.V4DriverCommonLib.Model.Schema
 {

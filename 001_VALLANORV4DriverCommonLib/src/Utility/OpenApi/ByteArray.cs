@@ -1,4 +1,3 @@
-using VALLANOR.Drivers.WSD.DriverUI.Utility.OpenApi;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.Util.KW;
 using System.Runtime.InteropServices;

@@ -1,4 +1,3 @@
-using VALLANOR.V4DriverCommonLib.Utility.BEANS;
 using System;
 
 namespace VALLANOR.V4DriverCommonLib.Utility.OpenApi

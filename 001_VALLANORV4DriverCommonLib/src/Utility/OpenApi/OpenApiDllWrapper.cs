@@ -1,4 +1,3 @@
-using VALLANOR.OpenApi;
 using System;
 using System.Runtime.InteropServices;
 

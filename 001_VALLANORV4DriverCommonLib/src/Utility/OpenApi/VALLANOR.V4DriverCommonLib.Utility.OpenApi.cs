@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using VALLANOR.V4DriverCommonLib.Utility.BEANS;
 
 namespace VALLANOR.V4DriverCommonLib.Utility.OpenApi
 {
@@ -600,15 +599,6 @@ namespace VALLANOR.V4DriverCommonLib.Utility.OpenApi
         /* Indicates the drawing order from the left. If arraySize = 1 is"Draw from left+1".*/
         [MarshalAs(UnmanagedType.ByValArray, ArraySubType = UnmanagedType.Struct, SizeConst = 20)]
         public Selection[] selection;
-    }
-
-    /// <summary>
-    /// This is a wrapper, so the native layout is just AddressInfo.
-    /// </summary>
-    public struct SendConfiguration
-    {
-        /*SendDestination resister information*/
-        public AddressInfo addressInfo;
     }
 
     /// <summary>

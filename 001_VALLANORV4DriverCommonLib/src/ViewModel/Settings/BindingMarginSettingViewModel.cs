@@ -3,7 +3,6 @@ using System.Text;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.ViewModel.Windows;
 using VALLANOR.V4DriverCommonLib.Util;
-using VALLANOR.V4DriverCommonLib.ViewModel.Pages;
 using System.Windows.Input;
 
 namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings

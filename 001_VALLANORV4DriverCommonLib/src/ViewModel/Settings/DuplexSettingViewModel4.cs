@@ -1,6 +1,5 @@
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
-using VALLANOR.V4DriverCommonLib.View.Settings;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

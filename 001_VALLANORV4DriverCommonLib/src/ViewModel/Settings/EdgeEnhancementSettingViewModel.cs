@@ -1,7 +1,6 @@
 using System.Text;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
-using VALLANOR.V4DriverCommonLib.View.Settings;
 using System.Windows;
 
 namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings

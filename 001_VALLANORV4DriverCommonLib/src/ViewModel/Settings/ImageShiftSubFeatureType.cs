@@ -1,9 +1,5 @@
-using VALLANOR.V4DriverCommonLib.Common;
-using VALLANOR.V4DriverCommonLib.ViewModel.Presets;
-using VALLANOR.PrinterExtensionLibrary.Constants;
 using System.Management;
 using System.Xml.Serialization;
-using VALLANOR.PrinterExtensionLibrary.Logging;
 
 namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
 {

@@ -1,6 +1,5 @@
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
-using VALLANOR.V4DriverCommonLib.View.Windows;
 using VALLANOR.V4DriverCommonLib.ViewModel.Windows;
 using System.Text;
 using System.Windows;

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.Utility;
-using VALLANOR.V4DriverCommonLib.View.Windows;
 using VALLANOR.V4DriverCommonLib.ViewModel.Tabs;
 using VALLANOR.V4DriverCommonLib.ViewModel.Windows;
 

@@ -1,4 +1,3 @@
-using VALLANOR.V4DriverCommonLib.Assets.Resource;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.ViewModel.Windows;

@@ -1,4 +1,3 @@
-using VALLANOR.V4DriverCommonLib.Assets.Resource;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.ViewModel.Windows;
 using System.Windows.Input;

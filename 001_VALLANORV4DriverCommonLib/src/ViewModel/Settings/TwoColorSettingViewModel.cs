@@ -1,7 +1,6 @@
 using System.Text;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
-using VALLANOR.V4DriverCommonLib.Model.DynamicRibbon;
 using System.ComponentModel;
 
 namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings

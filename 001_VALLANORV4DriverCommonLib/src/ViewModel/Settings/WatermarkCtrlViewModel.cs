@@ -1,7 +1,6 @@
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.ViewModel.Windows;
-using VALLANOR.PrinterExtensionLibrary.Util;
 using Registry = Microsoft.Win32.Registry;
 using RegistryKey = Microsoft.Win32.RegistryKey;
 

@@ -1,4 +1,3 @@
-using VALLANOR.V4DriverCommonLib.Interfaces;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.ViewModel.Settings;
@@ -12,11 +11,6 @@ using System.Reflection;
 using System.Reflection.Emit;
 using System.Windows;
 using System.Windows.Input;
-using XmlDataLayer;
-using VALLANOR.V4DriverCommonLib.CommandBase;
-using VALLANOR.V4DriverCommonLib.ControlService;
-using VALLANOR.V4DriverCommonLib.ViewModel.Feature;
-using VALLANOR.V4DriverCommonLib.ViewModel.SGWizard;
 
 namespace VALLANOR.V4DriverCommonLib.ViewModel.Tabs
 {

@@ -1,5 +1,3 @@
-using VALLANOR.V4DriverCommonLib.Controls;
-using VALLANOR.V4DriverCommonLib.Interfaces;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.ViewModel.Settings;
@@ -12,11 +10,6 @@ using System.IO.Packaging;
 using System.Linq;
 using System.Reflection.Emit;
 using System.Windows;
-using XmlDataLayer;
-using VALLANOR.V4DriverCommonLib.CommandBase;
-using VALLANOR.V4DriverCommonLib.ControlService;
-using VALLANOR.V4DriverCommonLib.ViewModel.Feature;
-using VALLANOR.V4DriverCommonLib.ViewModel.SGWizard;
 
 namespace VALLANOR.V4DriverCommonLib.ViewModel.Tabs
 {

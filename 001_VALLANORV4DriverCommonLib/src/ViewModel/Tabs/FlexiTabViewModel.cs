@@ -9,11 +9,6 @@ using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Windows;
-using XmlDataLayer;
-using VALLANOR.V4DriverCommonLib.CommandBase;
-using VALLANOR.V4DriverCommonLib.ControlService;
-using VALLANOR.V4DriverCommonLib.ViewModel.Feature;
-using VALLANOR.V4DriverCommonLib.ViewModel.SGWizard;
 
 namespace VALLANOR.V4DriverCommonLib.ViewModel.Tabs
 {

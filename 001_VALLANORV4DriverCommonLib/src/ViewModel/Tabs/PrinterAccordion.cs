@@ -1,7 +1,4 @@
-using VALLANOR.V4DriverCommonLib.Common;
 using VALLANOR.V4DriverCommonLib.ViewModel.Tabs;
-using VALLANOR.PrinterExtensionLibrary.Logging;
-using VALLANOR.V4DriverCommonLib.ViewModel.Presets;
 
 namespace VALLANOR.V4DriverCommonLib.ViewModel.Tabs
 {

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.ViewModel.Settings;
-using VALLANOR.V4DriverCommonLib.Router;
 using VALLANOR.V4DriverCommonLib.Util;
 
 namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows

@@ -2,8 +2,6 @@ using System;
 using System.Text;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
-using VALLANOR.V4DriverCommonLib.Router;
-using VALLANOR.V4DriverCommonLib.View.Controls;
 using VALLANOR.V4DriverCommonLib.Model;
 using VALLANOR.V4DriverCommonLib.ViewModel.Settings;
 

@@ -2,8 +2,6 @@ using System.Text;
 using VALLANOR.V4DriverCommonLib.Model;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
-using VALLANOR.V4DriverCommonLib.Router;
-using VALLANOR.V4DriverCommonLib.View.Controls;
 using System.Windows.Controls;
 
 namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows

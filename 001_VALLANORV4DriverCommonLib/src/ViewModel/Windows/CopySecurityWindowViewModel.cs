@@ -1,19 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using VALLANOR.V4DriverCommonLib.Model.OptionSelector;
-using VALLANOR.V4DriverCommonLib.Model.OptionSelector.TabSetting;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
-using VALLANOR.V4DriverCommonLib.Presentation;
 using VALLANOR.V4DriverCommonLib.Model;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.View;
 using VALLANOR.V4DriverCommonLib.ViewModel;
 using Newtonsoft.Json.Linq;
 using VALLANOR.V4DriverCommonLib.Model.JSON;
-using VALLANOR.V4DriverCommonLib.Utils;
 using Newtonsoft.Json;
-using VALLANOR.PrinterAuthenticator;
 using System.Windows;
 using VALLANOR.V4DriverCommonLib.Utility.OpenApi;
 

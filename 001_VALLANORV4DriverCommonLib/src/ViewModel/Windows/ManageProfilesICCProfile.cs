@@ -1,16 +1,8 @@
 using System.Printing;
 using System.Windows;
-using VALLANOR.V4DriverCommonLib.Localization;
-using VALLANOR.V4DriverCommonLib.Printers;
 using System.Windows.Controls;
-using VALLANOR.KMPPDLib;
-using VALLANOR.Tools;
-using KMDriverCommonTools;
-using KMDriverCommonTools.Windows.Interface;
-using VALLANOR.Printer.Capabilities;
 using Newtonsoft.Json;
 using Button = System.Windows.Controls.Button;
-using MessageBox = VALLANOR.V4DriverCommonLib.Windows.MessageBox;
 using Microsoft.Win32;
 
 namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows

@@ -11,7 +11,6 @@ using VALLANOR.V4DriverCommonLib.Util;
 
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 
-using VALLANOR.V4DriverCommonLib.Enum;
 
 
 

@@ -1,7 +1,6 @@
 using VALLANOR.V4DriverCommonLib.Model.JSON;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
-using VALLANOR.V4DriverCommonLib.ViewModel.Collections;
 using VALLANOR.V4DriverCommonLib.ViewModel.Settings;
 using VALLANOR.V4DriverCommonLib.ViewModel.Tabs;
 using Newtonsoft.Json;

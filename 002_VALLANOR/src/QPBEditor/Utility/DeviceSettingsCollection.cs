@@ -1,5 +1,4 @@
 using VALLANOR.V4DriverCommonLib.Util;
-using LocalizationLibraryQPBEdit.UI.Utility;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

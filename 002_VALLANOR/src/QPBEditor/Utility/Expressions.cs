@@ -2,19 +2,6 @@ using System;
 
 namespace QPBEditor.Utility {
   /// <summary>
-  /// Represents a unary expression hold by one expression
-  /// </summary>
-  abstract class UnaryExpression : Expression {
-    public UnaryExpression(Expression arg) {
-      Arg = arg;
-    }
-
-    public Expression Arg {
-      get;
-      private set;
-    }
-  }
-  /// <summary>
   /// Holds a feature name and asks the context for its current value when evaluated.
   /// </summary>
   class FeatureValue : Value {

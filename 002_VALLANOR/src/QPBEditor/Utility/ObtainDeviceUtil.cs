@@ -1,10 +1,7 @@
-using VALLANOR.PrinterExtensionLibrary.ViewModel;
 using VALLANOR.V4DriverCommonLib.Model.JSON;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.Utility.OpenApi;
 using Newtonsoft.Json;
-using QPBEditor.Localize;
-using QPBEditor.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +9,6 @@ using System.Management.Automation;
 using System.Management.Automation.Runspaces;
 using System.Runtime.InteropServices;
 using System.Text;
-using System.Text.Json;
 using System.Windows.Controls;
 using static VALLANOR.V4DriverCommonLib.Utility.OpenApi.OpenApiDllWrapper;
 using static VALLANOR.V4DriverCommonLib.Utility.Snmp.KmbdDllWrapper;

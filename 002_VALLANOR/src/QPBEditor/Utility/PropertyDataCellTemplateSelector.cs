@@ -1,4 +1,3 @@
-using VALLANOR.PrinterExtensionLibrary.PresentationLayer.Page.AuthorisePrint;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using QPBEditor.Models;
 using QPBEditor.ViewModels;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using QPBEditor.Controllers;
 using QPBEditor.ViewModels;
 using System.Reflection;
 using System.Text.RegularExpressions;

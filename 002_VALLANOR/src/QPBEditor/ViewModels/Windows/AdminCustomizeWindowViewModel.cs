@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
-using VALLANOR.V4DriverCommonLib.Threading;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.ViewModel;
 using QPBEditor.Utility;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Media.Animation;
-using QPBEditor.Classes;
 
 namespace QPBEditor.Views.Controls
 {

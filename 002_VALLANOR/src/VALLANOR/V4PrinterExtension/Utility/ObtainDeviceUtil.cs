@@ -5,7 +5,6 @@ using VALLANOR.V4DriverCommonLib.Utility.Snmp;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.Utility.OpenApi;
 using Newtonsoft.Json;
-using System.Text.Json;
 
 namespace VALLANOR.V4PrinterExtension.Utility
 {

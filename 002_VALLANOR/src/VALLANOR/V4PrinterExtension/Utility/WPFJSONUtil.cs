@@ -1,6 +1,5 @@
 using VALLANOR.V4DriverCommonLib.Util;
 using System;
-using System.Text.Json;
 
 namespace VALLANOR.V4PrinterExtension.Utility
 {

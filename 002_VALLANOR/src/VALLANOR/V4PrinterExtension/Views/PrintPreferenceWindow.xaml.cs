@@ -5,10 +5,8 @@ using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Utility;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.ViewModel;
-using VALLANOR.V4DriverCommonLib.ViewModel.Objects;
 using VALLANOR.V4DriverCommonLib.ViewModel.Tabs;
 using VALLANOR.V4DriverCommonLib.ViewModel.Windows;
-using VALLANOR.V4DriverCommonLib.ViewModel.Wizard;
 using VALLANOR.V4PrinterExtension.Utility;
 using Microsoft.Win32;
 using System;
@@ -32,7 +30,6 @@ using System.Windows.Media.Animation;
 
 using WinInterop = System.Windows.Interop;
 using Drawers = System.Drawing;
-using Customized = VALLANOR.V4DriverCommonLib.Customized;
 using System.Windows.Threading;
 
 namespace VALLANOR.V4PrinterExtension.Views

@@ -1,4 +1,3 @@
-using VALLANOR.V4PrinterExtension.Common;
 using System.Windows;
 using System.Windows.Controls;
 

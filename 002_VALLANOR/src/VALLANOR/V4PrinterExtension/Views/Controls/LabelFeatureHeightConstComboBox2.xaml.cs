@@ -1,7 +1,6 @@
 using VALLANOR.PrinterExtensionLibrary;
 using VALLANOR.V4DriverCommonLib.Model;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
-using VALLANOR.V4PrinterExtension.PD;
 using System.Windows.Controls;
 
 namespace VALLANOR.V4PrinterExtension.Views.Controls

@@ -1,4 +1,3 @@
-using VALLANOR.V4DriverCommonLib.QPB.Command;
 using VALLANOR.V4DriverCommonLib.Util;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using VALLANOR.V4DriverCommonLib.Util;
-using VALLANOR.V4PrinterExtension.Extensions;
-using VALLANOR.V4PrinterExtension.ViewModels.Pages;
 
 namespace VALLANOR.V4PrinterExtension.Views.Controls
 {

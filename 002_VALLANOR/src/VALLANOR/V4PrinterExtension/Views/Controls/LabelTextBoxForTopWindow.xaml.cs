@@ -1,6 +1,4 @@
 using System.Windows;
-using VALLANOR.V4PrinterExtension.Extensions;
-using VALLANOR.V4PrinterExtension.ViewModels.Pages;
 
 namespace VALLANOR.V4PrinterExtension.Views.Controls
 {

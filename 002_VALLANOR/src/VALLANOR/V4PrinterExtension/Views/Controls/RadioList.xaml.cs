@@ -1,5 +1,3 @@
-using VALLANOR.V4PrinterExtension.Controllers;
-using VALLANOR.V4PrinterExtension.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,7 +1,4 @@
-using VALLANOR.V4PrinterExtension.Common;
-using VALLANOR.V4PrinterExtension.Controllers;
 using VALLANOR.V4PrinterExtension.Utility;
-using VALLANOR.V4PrinterExtension.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,4 +1,3 @@
-using VALLANOR.V4PrinterExtension.Common;
 using VALLANOR.V4PrinterExtension.Utility;
 using System.Windows;
 using System.Windows.Controls;

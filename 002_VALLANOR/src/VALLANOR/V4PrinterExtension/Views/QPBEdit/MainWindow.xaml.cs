@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using QPBEditor.ViewModels;
 using QPBEditor.Utility;
-using QPBEditor.Models;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.PrinterExtensionLibrary.Types;
 using VALLANOR.PrinterExtensionLibrary;

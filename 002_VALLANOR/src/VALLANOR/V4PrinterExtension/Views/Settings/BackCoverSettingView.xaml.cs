@@ -1,5 +1,3 @@
-using VALLANOR.V4PrinterExtension.Models.Enums;
-using VALLANOR.V4PrinterExtension.ViewModels.Ticket.TicketSettingService;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using VALLANOR.V4PrinterExtension.Models.Enums;
-using VALLANOR.V4PrinterExtension.ViewModels.Ticket.TicketSettingService;
 
 namespace VALLANOR.V4PrinterExtension.Views.Settings
 {

@@ -1,5 +1,4 @@
 using VALLANOR.V4DriverCommonLib.ViewModel.Tabs;
-using VALLANOR.V4DriverCommonLib.ViewModel.Tabs.PagesTabs.Qualities;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;

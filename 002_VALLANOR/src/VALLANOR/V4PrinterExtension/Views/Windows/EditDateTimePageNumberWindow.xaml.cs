@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Interop;
 using VALLANOR.V4PrinterExtension.Properties;
-using VALLANOR.V4PrinterExtension.ViewModels;
 
 namespace VALLANOR.V4PrinterExtension.Views.Windows
 {

@@ -1,10 +1,5 @@
-using System.Text.Json;
 using System.Timers;
 using System.Windows.Controls;
-using VALLANOR.V4PrinterExtension.Helpers;
-using VALLANOR.V4PrinterExtension.Helpers.Services.Implementation;
-using VALLANOR.V4PrinterExtension.Helpers.Services.Interfaces;
-using VALLANOR.V4PrinterExtension.Models.Types.Settings;
 using VALLANOR.V4PrinterExtension.Properties;
 
 namespace VALLANOR.V4PrinterExtension.Views.Windows

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
 using VALLANOR.V4PrinterExtension.Properties;
-using VALLANOR.V4PrinterExtension.ViewModels;
 using VALLANOR.V4PrinterExtension.Views.Controls;
 
 namespace VALLANOR.V4PrinterExtension.Views.Windows

@@ -1,9 +1,4 @@
 using System.Windows.Controls;
-using VALLANOR.V4PrinterExtension.Helpers;
-using VALLANOR.V4PrinterExtension.Helpers.Services.Implementation;
-using VALLANOR.V4PrinterExtension.Helpers.Services.Interfaces;
-using VALLANOR.V4PrinterExtension.Models.Types.Print.Preview;
-using VALLANOR.V4PrinterExtension.Models.Types.Settings;
 using VALLANOR.V4PrinterExtension.Properties;
 using Newtonsoft.Json;
 

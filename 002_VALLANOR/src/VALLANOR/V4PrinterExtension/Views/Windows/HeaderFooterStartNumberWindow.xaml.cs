@@ -1,8 +1,4 @@
 using System.Windows.Controls;
-using VALLANOR.V4PrinterExtension.Helpers;
-using VALLANOR.V4PrinterExtension.Helpers.Services.Implementation;
-using VALLANOR.V4PrinterExtension.Helpers.Services.Interfaces;
-using VALLANOR.V4PrinterExtension.Models.Types.Magicolor;
 using VALLANOR.V4PrinterExtension.Properties;
 
 namespace VALLANOR.V4PrinterExtension.Views.Windows

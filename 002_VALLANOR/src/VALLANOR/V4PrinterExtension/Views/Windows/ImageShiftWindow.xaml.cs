@@ -1,6 +1,5 @@
 using System.Windows;
 using VALLANOR.V4PrinterExtension.Properties;
-using VALLANOR.V4PrinterExtension.ViewModels;
 
 namespace VALLANOR.V4PrinterExtension.Views.Windows
 {

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using VALLANOR.V4PrinterExtension.Properties;
-using VALLANOR.V4PrinterExtension.ViewModels;
 
 namespace VALLANOR.V4PrinterExtension.Views.Windows
 {

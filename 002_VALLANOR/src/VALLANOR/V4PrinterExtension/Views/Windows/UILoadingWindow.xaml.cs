@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using VALLANOR.V4PrinterExtension.ViewModels;
 using System.Windows.Threading;
 using System.Windows.Forms;
 using System.Windows.Interop;

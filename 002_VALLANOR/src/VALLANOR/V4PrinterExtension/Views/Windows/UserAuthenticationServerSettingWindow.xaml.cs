@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using VALLANOR.V4PrinterExtension.Models;
 using VALLANOR.V4PrinterExtension.Properties;
-using VALLANOR.V4PrinterExtension.ViewModels;
 
 namespace VALLANOR.V4PrinterExtension.Views.Windows
 {

@@ -12,7 +12,6 @@ using System.Windows.Threading;
 using System.ComponentModel;
 using VALLANOR.V4PrinterExtension.Views.Controls;
 using VALLANOR.V4DriverCommonLib.ViewModel;
-using VALLANOR.V4DriverCommonLib.ViewModel.Standards.QPB;
 using VALLANOR.V4DriverCommonLib.ViewModel.Windows;
 using VALLANOR.V4PrinterExtension.Utility;
 using Microsoft.Win32;
