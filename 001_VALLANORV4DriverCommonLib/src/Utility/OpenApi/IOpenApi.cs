@@ -53,11 +53,11 @@ namespace VALLANOR.V4DriverCommonLib.Utility.OpenApi
         // 機器情報取得
         OAPIErr getDeviceInfo(
             // オプション情報
-            ref Option outInfo
+            ref OptionInfo outInfo
             );
         // 機器情報取得
         OAPIErr getDeviceInfoDetail(
-            ref System outSystem
+            ref SystemInfo outSystem
             );
         // 認証機能利用制限情報取得
         OAPIErr getDevicePermanentSetting(

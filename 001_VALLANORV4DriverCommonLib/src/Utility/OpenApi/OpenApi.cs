@@ -495,7 +495,7 @@ namespace VALLANOR.V4DriverCommonLib.Utility.OpenApi
         /// displayType and defaultType are bytes that hold DateTimeDisplayType and DefaultType
         /// values.
         /// </summary>
-        public Value value;
+        public DateAndTimeValue value;
         public byte displayType;
         public byte defaultType;
     }

@@ -211,12 +211,12 @@ namespace VALLANOR.V4DriverCommonLib.Utility.OpenApi
         }
 
 
-        public OAPIErr getDeviceInfo(ref Option outInfo)
+        public OAPIErr getDeviceInfo(ref OptionInfo outInfo)
         {
             return OpenApiDllWrapper.OAPIGetDeviceInfo(_pDlObject, ref outInfo);
         }
 
-        public OAPIErr getDeviceInfoDetail(ref System outSystem)
+        public OAPIErr getDeviceInfoDetail(ref SystemInfo outSystem)
         {
             return OpenApiDllWrapper.OAPIGetDeviceInfoDetail(_pDlObject, ref outSystem);
         }
@@ -437,7 +437,7 @@ namespace VALLANOR.V4DriverCommonLib.Utility.OpenApi
             return ret;
         }
 
-        private static OAPIErr OAPIGetDeviceInfo(IntPtr inObj, ref Option outInfo)
+        private static OAPIErr OAPIGetDeviceInfo(IntPtr inObj, ref OptionInfo outInfo)
         {
             // The buffer size comes from the runtime type of the value passed in. That value must
             // already be an instance of the right structure.
@@ -446,21 +446,21 @@ namespace VALLANOR.V4DriverCommonLib.Utility.OpenApi
             ret = OAPIGetDeviceInfo(inObj, RequestItem.kReqItemOption, outPtr);
             // On failure the caller's value is left exactly as it was passed in.
             if (OAPIErr.kOAPINoErr == ret)
-                outInfo = (Option)Marshal.PtrToStructure(outPtr, outInfo.GetType());
+                outInfo = (OptionInfo)Marshal.PtrToStructure(outPtr, outInfo.GetType());
             Marshal.FreeHGlobal(outPtr);
             return ret;
         }
 
-        private static OAPIErr OAPIGetDeviceInfoDetail(IntPtr inObj, ref System outSystem)
+        private static OAPIErr OAPIGetDeviceInfoDetail(IntPtr inObj, ref SystemInfo outSystem)
         {
             int size = Marshal.SizeOf(outSystem.GetType());
-            IntPtr outPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(System)));
+            IntPtr outPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(SystemInfo)));
             OAPIErr ret;
             // The request item chooses the system detail set. The buffer is sized to the System
             // structure to match.
             ret = OAPIGetDeviceInfoDetail(inObj, RequestItem.kReqItemSystem, outPtr);
             if (OAPIErr.kOAPINoErr == ret)
-                outSystem = (System)Marshal.PtrToStructure(outPtr, typeof(System));
+                outSystem = (SystemInfo)Marshal.PtrToStructure(outPtr, typeof(SystemInfo));
             Marshal.FreeHGlobal(outPtr);
             return ret;
         }
