@@ -137,8 +137,6 @@ namespace VALLANOR.V4DriverCommonLib.Util
             switch (this.PrinterConfig.AuthenticationMode)
             {
                 case UserAuthenticationMode.Disable:
-                case UserAuthenticationMode.ON_KM_Server:
-                case UserAuthenticationMode.ON_KM_Locking_Server:
                     requestStr = this.CreateMFPExternalServerLoginSoapRequest();
                     break;
                 case UserAuthenticationMode.ON_Enhanced_Server:

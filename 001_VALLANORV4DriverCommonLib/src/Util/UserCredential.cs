@@ -106,7 +106,7 @@ namespace VALLANOR.V4DriverCommonLib.Util
             {
                 this.ServerIndex = "0";
             }
-            this.UserType = objBoxType.GetCurrentValue().Equals("ns0000:Private") ? UserTypeEnum.Private : UserTypeEnum.Public;
+            this.UserType = objBoxType.GetCurrentValue().Equals("ns0000:Private") ? UserTypeEnum.User : UserTypeEnum.Public;
         }
     }
 }

@@ -2,6 +2,7 @@ using VALLANOR.V4DriverCommonLib.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using KW = VALLANOR.V4DriverCommonLib.Util.KW;
 
 namespace VALLANOR.V4DriverCommonLib.Model.Schema
 {

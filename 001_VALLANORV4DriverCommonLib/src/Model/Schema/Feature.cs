@@ -12,6 +12,7 @@ using VALLANOR.V4DriverCommonLib.Model.Constraints;
 using VALLANOR.V4DriverCommonLib.ViewModel;
 using VALLANOR.V4DriverCommonLib.ViewModel.Windows;
 using VALLANOR.V4DriverCommonLib.ViewModel.Settings;
+using KW = VALLANOR.V4DriverCommonLib.Util.KW;
 
 
 #endregion

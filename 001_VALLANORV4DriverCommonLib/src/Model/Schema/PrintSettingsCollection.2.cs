@@ -8,6 +8,7 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
     using System.Collections.Generic;
     using System.Linq;
     using System.Xml.Linq;
+    using KW = VALLANOR.V4DriverCommonLib.Util.KW;
 
     public partial class PrintSettingsCollection : IValueProvider
     {

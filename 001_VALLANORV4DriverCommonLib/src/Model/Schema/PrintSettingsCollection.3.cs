@@ -8,6 +8,7 @@ using System.Linq;
 using System.Xml.Linq;
 using VALLANOR.V4DriverCommonLib.Utility;
 using System.Text;
+using KW = VALLANOR.V4DriverCommonLib.Util.KW;
 
 namespace VALLANOR.V4DriverCommonLib.Model.Schema
 {
@@ -224,7 +225,7 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
         public void ComputeAmericanLocale()
         {
             var americanLocale = "No";
-            var osLanguage = new LanguageManager.OSLanguage();
+            var osLanguage = new Utility.LanguageManager.OSLanguage();
 
             if (osLanguage.IsAmericanLocale())
             {

@@ -195,7 +195,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
 
             PrintSettingsCollection currentSetting = settingList;
 
-            if (subFeatureType == ImageShiftSubFeatureType.Front)
+            if (subFeatureType == ImageShiftSubFeatureType.FRONTSIDE)
             {
                 // The "as" casts give null if the setting is not a CustomValueSetting, and the
                 // later Value reads then throw.

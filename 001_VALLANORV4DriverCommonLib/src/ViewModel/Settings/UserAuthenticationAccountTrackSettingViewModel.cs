@@ -229,7 +229,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
                 UserCredential UserCredentials = PrintHelper.GetInstance().getUserCredentials();
 
                 AuthenticatorOpenApi OapiAuthenticator = new AuthenticatorOpenApi(PrinterConfig, bidiConfig, UserCredentials);
-                if (OapiAuthenticator.ConnectSync() != ConnectStatus.success)
+                if (OapiAuthenticator.ConnectSync() != OAPIErr.kOAPINoErr)
                 {
                     _middleServerResult.controlList.arraySize = 0;
                     _bGetMiddleServerResult = false;

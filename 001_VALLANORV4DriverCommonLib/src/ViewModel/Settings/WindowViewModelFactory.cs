@@ -18,7 +18,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
         ///<param name="windowType">Type of the window.</param>
         ///<param name="settingVM">The setting vm.</param>
         ///<param name="feature">Feature type allow user to setup additional properties for the windows type. For example: IN.Custom..</param>
-        private static Windows.WindowViewModel CreateWindowViewModel(string windowType, SettingViewModel settingVM, Model.Schema.Feature feature = null)
+        private static WindowViewModel CreateWindowViewModel(string windowType, SettingViewModel settingVM, Model.Schema.Feature feature = null)
         {
             // Matching is exact and case-sensitive string equality; an unknown type falls through
             // every branch and yields null, which the caller treats as a cue to try compatible
@@ -168,7 +168,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
         /// <param name="identifier">The identifer.</param>
         /// <param name="feature">The feature.</param>
         /// <returns></returns>
-        public static Windows.WindowViewModel GetWindowViewModel(SettingViewModel settingVM, string identifier, Model.Schema.Feature feature = null)
+        public static WindowViewModel GetWindowViewModel(SettingViewModel settingVM, string identifier, Model.Schema.Feature feature = null)
         {
             try
             {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
+using KW = VALLANOR.V4DriverCommonLib.Util.KW;
 
 namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
 {

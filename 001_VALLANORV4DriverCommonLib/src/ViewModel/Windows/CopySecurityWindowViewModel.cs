@@ -113,7 +113,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
             PrinterConfiguration pConfig = PrintHelper.GetInstance().getPrinterConfiguration();
             UserCredential userCredentilas = PrintHelper.GetInstance().getUserCredentials();
             AuthenticatorOpenApi authenticator = new AuthenticatorOpenApi(pConfig, openAPIConfiguration, userCredentilas);
-            if (await authenticator.ConnectAsync() != PrintErrorCodes.SUCCESS)
+            if (await authenticator.ConnectAsync() != OAPIErr.kOAPINoErr)
             {
                 _tintBlockList.arraySize = 0;
                 _bGetTintBlocklistResult = false;

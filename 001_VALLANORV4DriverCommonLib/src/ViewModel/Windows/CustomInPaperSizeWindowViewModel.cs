@@ -1,5 +1,6 @@
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
+using KW = VALLANOR.V4DriverCommonLib.Util.KW;
 
 namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
 {

@@ -90,7 +90,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows {
             // Instantiate a Authenticator class (our purpose for doing GET request on open api)
             var authenticator = new AuthenticatorOpenApi(printerConfig, config, userCredentials);
             // Connect to the printer
-            if (await authenticator.ConnectAsync() == ResultStatus.Ok) {
+            if (await authenticator.ConnectAsync() == OAPIErr.kOAPINoErr) {
                 // The call fills _overlays through the ref parameter.
                 _bGetOverlaysResult = await authenticator.getOverlayList(ref _overlays);
                 // Logout happens only on the path where the connection succeeded.

@@ -406,7 +406,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
             }
             // Only administrators may share. For them, sharing is turned on by default unless the
             // shared slots, presets included, are already full.
-            if (!this.IsAdministrator(false))
+            if (!IsAdministrator(false))
             {
                 sharing = false;
                 isSharingEnabled = false;

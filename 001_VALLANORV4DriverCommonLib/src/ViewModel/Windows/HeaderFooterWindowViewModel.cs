@@ -306,8 +306,8 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
             UserCredential userCred = PrintHelper.GetInstance().getUserCredentials();
             AuthenticatorOpenApi authenticator = new AuthenticatorOpenApi(printerConfiguration, openapiconfig, userCred);
 
-            KMAuthResult result = await authenticator.ConnectAsync();
-            if (result != KMAuthResult.Success)
+            OAPIErr result = await authenticator.ConnectAsync();
+            if (result != OAPIErr.kOAPINoErr)
             {
                 _headerFooter.headerFooterStampList.arraySize = 0;
                 _bGetHeaderFooterResult = false;

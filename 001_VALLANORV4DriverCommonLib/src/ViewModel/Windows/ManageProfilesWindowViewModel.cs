@@ -1132,7 +1132,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
             AuthenticatorOpenApi authenticator = new AuthenticatorOpenApi(OpenAPIConfig);
             // A failed login throws from this async void method, so no caller can catch the
             // exception.
-            if (await authenticator.LoginAsync(true) != LoginResult.OK)
+            if (await authenticator.LoginAsync(true) != OAPIErr.kOAPINoErr)
                 throw new Exception("authenticator error");
             _iccProfileList = await authenticator.getIccProfileList();
             // Logout is started but not awaited.

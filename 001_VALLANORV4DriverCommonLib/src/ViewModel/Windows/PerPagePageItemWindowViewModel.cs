@@ -10,6 +10,7 @@ using System.Text;
 using VALLANOR.V4DriverCommonLib.Util;
 
 using VALLANOR.V4DriverCommonLib.Model.Schema;
+using VALLANOR.V4DriverCommonLib.Model;
 
 
 

@@ -72,7 +72,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
             // valid box values instead of backing out.
             if (!isValidBoxFileName(_PreviousBoxFileName) || !isPreviousBoxNumberValid())
             {
-                if (AdminCustomize.GetAdminCustomizeMode("ns0000:JobHold") != AdminCustomize.ADMIN_CUSTOM_NONE)
+                if (AdminCustomize.GetAdminCustomizeMode("ns0000:JobHold") != AdminCustomizeMode.NONE)
                 {
                     if (AdminCustomize.GetAdminCustomizeDefaultOrLockValue("ns0000:JobHold") == "ns0000:Store" || AdminCustomize.GetAdminCustomizeDefaultOrLockValue("ns0000:JobHold") == "ns0000:StorePrint")
                     {

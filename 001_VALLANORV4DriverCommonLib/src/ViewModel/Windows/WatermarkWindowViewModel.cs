@@ -1,5 +1,6 @@
 using VALLANOR.V4DriverCommonLib.Model.JSON;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
+using VALLANOR.V4DriverCommonLib.Model;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.Utility;
 using VALLANOR.V4DriverCommonLib.ViewModel.Settings;

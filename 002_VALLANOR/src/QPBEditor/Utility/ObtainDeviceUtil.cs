@@ -219,7 +219,7 @@ namespace QPBEditor.Utility
             // The two uses must stay in step.
             int portNo = 2;
 
-            if (VALLANOR.V4DriverCommonLib.Utility.OpenApi.OpenApiDllWrapper.OAPIConfigurationCheck(Version2Check, DrvLibVersion, ipAddr, ref Configuration, portNo, IntPtr.Zero) != OAPIErr.OAPIErrOK)
+            if (VALLANOR.V4DriverCommonLib.Utility.OpenApi.OpenApiDllWrapper.OAPIConfigurationCheck(Version2Check, DrvLibVersion, ipAddr, ref Configuration, portNo, IntPtr.Zero) != OAPIErr.kOAPINoErr)
             {
                 return false;
             }
@@ -235,7 +235,7 @@ namespace QPBEditor.Utility
             string ipAddr = VALLANOR.V4DriverCommonLib.Util.PrintHelper.GetInstance().IPAddress;
             int portNo = 2;
 
-            if (VALLANOR.V4DriverCommonLib.Utility.OpenApi.OpenApiDllWrapper.OAPIConfigurationCheck(Version2Check, DrvLibVersion, ipAddr, ref Configuration, portNo, IntPtr.Zero) != OAPIErr.OAPIErrOK)
+            if (VALLANOR.V4DriverCommonLib.Utility.OpenApi.OpenApiDllWrapper.OAPIConfigurationCheck(Version2Check, DrvLibVersion, ipAddr, ref Configuration, portNo, IntPtr.Zero) != OAPIErr.kOAPINoErr)
             {
                 // Unlike GetSSL, a failed configuration check throws here. This lets
                 // UpdateDeviceOptions treat it as "no auth capability".
@@ -255,7 +255,7 @@ namespace QPBEditor.Utility
 
             VALLANOR.V4DriverCommonLib.Utility.OpenApi.AuthCapability authCapability = new VALLANOR.V4DriverCommonLib.Utility.OpenApi.AuthCapability();
 
-            if (VALLANOR.V4DriverCommonLib.Utility.OpenApi.OpenApiDllWrapper.OAPIGetAuthCapability(_pObject, ref authCapability) != OAPIErr.OAPIErrOK)
+            if (VALLANOR.V4DriverCommonLib.Utility.OpenApi.OpenApiDllWrapper.OAPIGetAuthCapability(_pObject, ref authCapability) != OAPIErr.kOAPINoErr)
             {
                 // The session is ended before throwing, so a failed query does not leave the
                 // handle open.
@@ -345,7 +345,7 @@ namespace QPBEditor.Utility
                 string ipAddr = VALLANOR.V4DriverCommonLib.Util.PrintHelper.GetInstance().IPAddress;
                 int portNo = 2;
 
-                if (OAPIConfigurationCheck(Version2Check, DrvLibVersion, ipAddr, ref Configuration, portNo, IntPtr.Zero) != OAPIErr.OAPIErrOK)
+                if (OAPIConfigurationCheck(Version2Check, DrvLibVersion, ipAddr, ref Configuration, portNo, IntPtr.Zero) != OAPIErr.kOAPINoErr)
                 {
                     throw new Exception();
                 }
@@ -363,7 +363,7 @@ namespace QPBEditor.Utility
 
                 // The auth capability result is not used afterwards. Only its success is required
                 // before the encryption settings are read.
-                if (OAPIGetAuthCapability(_pObject, ref authCapability) != OAPIErr.OAPIErrOK)
+                if (OAPIGetAuthCapability(_pObject, ref authCapability) != OAPIErr.kOAPINoErr)
                 {
                     OAPIAccessEnd(_pObject);
                     throw new Exception();
@@ -371,7 +371,7 @@ namespace QPBEditor.Utility
 
                 VALLANOR.V4DriverCommonLib.Utility.OpenApi.PrinterEncryptionSetting settings = new VALLANOR.V4DriverCommonLib.Utility.OpenApi.PrinterEncryptionSetting();
                 // An empty string is passed as the second argument.
-                if (OAPIGetPrinterEncryptionSettingForDriver(_pObject, "", ref settings) != OAPIErr.OAPIErrOK)
+                if (OAPIGetPrinterEncryptionSettingForDriver(_pObject, "", ref settings) != OAPIErr.kOAPINoErr)
                 {
                     OAPIAccessEnd(_pObject);
                     return null;

@@ -253,7 +253,7 @@ namespace VALLANOR.V4PrinterExtension.Utility
             // The configuration check fills config with the OpenAPI version, port and SSL flag
             // that are then used to open the session.
             OAPIErr errInfo = OpenApiDllWrapper.OAPIConfigurationCheck(oapiVersion, drvlibVersion, ipAddress, ref config, deviceModel, (IntPtr)0);
-            if (errInfo != OAPIErr.OK)
+            if (errInfo != OAPIErr.kOAPINoErr)
             {
                 throw new Exception();
             }
@@ -271,7 +271,7 @@ namespace VALLANOR.V4PrinterExtension.Utility
 
             AuthCapability authcapability = new AuthCapability();
             errInfo = OpenApiDllWrapper.OAPIGetAuthCapability(_pObject, ref authcapability);
-            if (errInfo != OAPIErr.OK)
+            if (errInfo != OAPIErr.kOAPINoErr)
             {
                 // The session is ended before throwing, so a failed query does not leave the
                 // handle open.
@@ -378,7 +378,7 @@ namespace VALLANOR.V4PrinterExtension.Utility
             // The auth capability is read after the session opens and before login. The value
             // itself is not used afterwards, but a failure here still aborts the sequence.
             OAPIErr errInfo = OpenApiDllWrapper.OAPIGetAuthCapability(_pObject, ref authcapability);
-            if (errInfo != OAPIErr.OK)
+            if (errInfo != OAPIErr.kOAPINoErr)
             {
                 OpenApiDllWrapper.OAPIAccessEnd(_pObject);
                 throw new Exception();
@@ -392,7 +392,7 @@ namespace VALLANOR.V4PrinterExtension.Utility
             // Login runs with every optional argument null: no operator info, auto-logout id,
             // custom setting, box info flag or SSO data.
             OAPIErr ret = OpenApiDllWrapper.OAPILogin(_pObject, operatorInfo, autoLogoutId, customSetting, boxInfoFlag, ssoForBoxInfo);
-            if (ret != OAPIErr.OK)
+            if (ret != OAPIErr.kOAPINoErr)
             {
                 // Login failed, so only the session is ended. There is nothing to log out of.
                 OpenApiDllWrapper.OAPIAccessEnd(_pObject);
@@ -401,7 +401,7 @@ namespace VALLANOR.V4PrinterExtension.Utility
 
             PrinterEncryptionSetting printerInfo = new PrinterEncryptionSetting(); 
             ret = OpenApiDllWrapper.OAPIGetPrinterEncryptionSetting(_pObject, ref printerInfo);
-            if (ret != OAPIErr.OK)
+            if (ret != OAPIErr.kOAPINoErr)
             {
                 // Logout comes before AccessEnd here and on the success path, because the login
                 // belongs to the open session.
