@@ -19,7 +19,7 @@ namespace VALLANOR.Tests
 
             dictionary.Add("a", 1);
             dictionary.Add("b", 2);
-            dictionary["b"] = 3;
+            dictionary["B"] = 3;
             dictionary["c"] = 4;
             Assert.True(dictionary.Remove("A"));
             Assert.False(dictionary.Remove("x"));

@@ -39,7 +39,9 @@ namespace VALLANOR.V4DriverCommonLib.Util
                 if (_dictionary.TryGetValue(key, out oldValue))
                 {
                     _dictionary[key] = value;
-                    OnCollectionChanged(NotifyCollectionChangedAction.Replace, new KeyValuePair<TKey, TValue>(key, value), new KeyValuePair<TKey, TValue>(key, oldValue), IndexOf(key));
+                    TKey storedKey;
+                    int index = IndexOf(key, out storedKey);
+                    OnCollectionChanged(NotifyCollectionChangedAction.Replace, new KeyValuePair<TKey, TValue>(storedKey, value), new KeyValuePair<TKey, TValue>(storedKey, oldValue), index);
                 }
                 else
                 {
@@ -71,7 +73,8 @@ namespace VALLANOR.V4DriverCommonLib.Util
         public void Add(TKey key, TValue value)
         {
             _dictionary.Add(key, value);
-            OnCollectionChanged(NotifyCollectionChangedAction.Add, new KeyValuePair<TKey, TValue>(key, value), null, IndexOf(key));
+            TKey storedKey;
+            OnCollectionChanged(NotifyCollectionChangedAction.Add, new KeyValuePair<TKey, TValue>(key, value), null, IndexOf(key, out storedKey));
         }
 
         public bool Remove(TKey key)
@@ -81,9 +84,10 @@ namespace VALLANOR.V4DriverCommonLib.Util
             {
                 return false;
             }
-            int index = IndexOf(key);
+            TKey storedKey;
+            int index = IndexOf(key, out storedKey);
             _dictionary.Remove(key);
-            OnCollectionChanged(NotifyCollectionChangedAction.Remove, new KeyValuePair<TKey, TValue>(key, value), null, index);
+            OnCollectionChanged(NotifyCollectionChangedAction.Remove, new KeyValuePair<TKey, TValue>(storedKey, value), null, index);
             return true;
         }
 
@@ -134,19 +138,22 @@ namespace VALLANOR.V4DriverCommonLib.Util
         }
 
         /// <summary>
-        /// The position of the key in the enumeration order, which views use as the item's index.
+        /// The position of the key in the enumeration order, which views use as the item's index,
+        /// and the key as the dictionary holds it (the comparer may ignore case).
         /// </summary>
-        private int IndexOf(TKey key)
+        private int IndexOf(TKey key, out TKey storedKey)
         {
             int index = 0;
             foreach (TKey k in _dictionary.Keys)
             {
                 if (_dictionary.Comparer.Equals(k, key))
                 {
+                    storedKey = k;
                     return index;
                 }
                 index++;
             }
+            storedKey = key;
             return -1;
         }
 
