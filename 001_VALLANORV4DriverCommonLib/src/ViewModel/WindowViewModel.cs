@@ -1,3 +1,5 @@
+using System.Windows.Input;
+using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.View;
 
 namespace VALLANOR.V4DriverCommonLib.ViewModel
@@ -84,6 +86,15 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel
             get { return _windowView as System.Windows.Window; }
             set { _windowView = value; }
         }
+
+        /// <summary>
+        /// The OK, Cancel and Default buttons of the views.
+        /// </summary>
+        public ICommand SaveCommand { get { return new DelegateCommand(parameter => Save()); } }
+
+        public ICommand CancelCommand { get { return new DelegateCommand(parameter => Cancel()); } }
+
+        public ICommand DefaultCommand { get { return new DelegateCommand(parameter => Default()); } }
 
         /// <summary>
         /// OK: keeps the result and closes.
