@@ -57,7 +57,7 @@ namespace VALLANOR.V4DriverCommonLib.Util
         }
 
         /// <summary>Right to left when the session says "RTL", left to right for "LTR", else as the user's language is written.</summary>
-        private bool IsRightToLeft
+        internal bool IsRightToLeft
         {
             get
             {

@@ -772,7 +772,7 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
             //Retrieving and setting current font selection
             foreach (String font in InstalledFont.GetFonts())
             {
-                Option option = new Option(font, font);
+                Option option = new Option(font, font, null);
                 newFontSetting.AddOption(option);
 
                 // If more than one installed font matches, the last one stays selected. If none

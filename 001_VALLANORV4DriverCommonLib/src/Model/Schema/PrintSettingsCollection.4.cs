@@ -21,7 +21,7 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
                 // The flow direction is read once, when the rules are built, and its result is
                 // fixed into the target values below. If the flow direction changes later, these
                 // rules keep the old direction until LoadChangeConstraints runs again.
-                bool leftToRight = PrintHelper.GetInstance().FlowDirection == FlowDirection.LeftToRight;
+                bool leftToRight = !PrintHelper.GetInstance().IsRightToLeft;
 
                 // Change property "psk:DocumentBinding" in order to switch between "BindTop" and "BindLeft"/"BindRight" according to orientation
                 Constraint newConstraint = CreateChangeConstraint("(PhysicalOutputOrientation == 'Landscape') && (psk:JobDuplexAllDocumentsContiguously == 'ns0000:Bl4in1') && (psk:DocumentBinding == 'psk:BindLeft')", "psk:DocumentBinding", "psk:BindTop", "");

@@ -466,14 +466,14 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
 			// name.
 			foreach (string s in InstalledFont.GetFonts())
 			{
-				Option option = new Option(s, s);
+				Option option = new Option(s, s, null);
 				jobPerPageSetting_Tab_FontName.AddOption(option);
 			}
 
 			// The first font whose name contains "Arial" is selected; when none does, selectedFont
 			// is null and is passed on as is.
 			var selectedFont = jobPerPageSetting_Tab_FontName.OptionList.Where(o => o.OptionName.Contains("Arial")).FirstOrDefault();
-			jobPerPageSetting_Tab_FontName.SetCurrentlySelectedOption(selectedFont);
+			jobPerPageSetting_Tab_FontName.SetCurrentlySelectedOption(selectedFont, false);
 
 			jobPerPageSetting_Tab_FontName.DisplayName = ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString("JobPerPageSettingsDisplayName_Tabfontname");
 
