@@ -442,8 +442,8 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
             }
 
             /// <summary>
-            /// Why the option is disabled: the warning text of the rules that disable it now, and
-            /// the settings their conditions read, one a line ("Tab - Setting : Value").
+            /// Why the option is disabled: the settings that the conditions of the rules disabling it
+            /// now read, one a line ("Tab - Setting : Value").
             /// </summary>
             public string GetFeatureTooltip(PrintSettingsCollection collection, Feature feature, string optionName)
             {
@@ -455,11 +455,6 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
                     if (action == null || !c.Condition.EvaluateAsBoolean(collection))
                     {
                         continue;
-                    }
-                    string message = string.IsNullOrEmpty(action.ID) ? null : GetString(action.ID);
-                    if (!string.IsNullOrEmpty(message) && !lines.Contains(message))
-                    {
-                        lines.Add(message);
                     }
                     foreach (FeatureValue fv in c.FeatureValues)
                     {
