@@ -78,12 +78,12 @@ namespace VALLANOR.Tests
 
             F(settings, "psk:JobNUpAllDocumentsContiguously").SetCurrentOption("ns0000:_4");
             size.SetCurrentOption("psk:NorthAmericaLetter");
-            F(settings, "psk:JobDuplexAllDocumentsContiguously").SetCurrentOption("psk:TwoSidedShortEdge");
+            F(settings, "psk:JobDuplexAllDocumentsContiguously").SetCurrentOption("psk:TwoSidedLongEdge");
             settings.DoConstraints(null, true);
             Assert.False(staple.IsEnabled);
             Assert.False(staple["psk:StapleDualLeft"].IsVisible);
             Assert.False(size["psk:ISOA3"].IsEnabled);
-            Assert.Equal("LayoutTabViewModel - 2-Sided : Short Edge",
+            Assert.Equal("LayoutTabViewModel - 2-Sided : Long Edge",
                 PrintSettingsCollection.ConstraintsManager.GetInstance().GetFeatureTooltip(settings, size, "psk:ISOA3"));
 
             // The conditions no longer hold: the next pass enables and shows them again.
@@ -126,11 +126,13 @@ namespace VALLANOR.Tests
             public object Handle { get { return this; } }
         }
 
-        private class Services : IServiceLocator, IWindowFactory
+        private class Services : IServiceLocator, IWindowFactory, ILocalizedStringLookup
         {
             public readonly Window Box;
             public Services(bool answer) { Box = new Window(answer); }
             public IWindow CreateWindow(string identifier, object userData = null) { return Box; }
+            public string GetString(string id) { return null; }
+            public string GetFormattedString(string id, params object[] args) { return null; }
             public T GetService<T>() where T : class
             {
                 // Any non-null message handler makes the engine ask; the question goes through the window.
