@@ -19,9 +19,12 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel
         /// </summary>
         public PreviewPaneViewModel()
         {
+            // The template selector picks the preview by this type; the factory sets its own.
+            DisplayType = "PaperViewUIType1";
         }
 
         public PreviewPaneViewModel(PrintSettingsCollection printSettings)
+            : this()
         {
             _printSettings = printSettings;
         }

@@ -50,6 +50,23 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
             }
         }
 
+        private System.Windows.Input.ICommand _openCombinationSettings;
+
+        /// <summary>
+        /// The details button: opens the combination settings window.
+        /// </summary>
+        public System.Windows.Input.ICommand OpenCombinationSettings
+        {
+            get
+            {
+                if (_openCombinationSettings == null)
+                {
+                    _openCombinationSettings = new DelegateCommand((o) => { return true; }, (o) => { OpenCombinationSettingsExecute(); });
+                }
+                return _openCombinationSettings;
+            }
+        }
+
         private void OpenCombinationSettingsExecute()
         {
             WindowViewModelStackController.Current.Push(WindowViewModelFactory.GetWindowViewModel(this, "Layout",null), true);
