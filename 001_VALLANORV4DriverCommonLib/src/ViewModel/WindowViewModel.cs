@@ -30,7 +30,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel
         /// <summary>
         /// The id the window factory maps to the view.
         /// </summary>
-        public string WindowId { get; private set; }
+        public string WindowId { get; protected set; }
 
         public string Title
         {
