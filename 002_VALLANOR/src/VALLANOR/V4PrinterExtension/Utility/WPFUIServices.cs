@@ -93,6 +93,14 @@ namespace VALLANOR.V4PrinterExtension.Utility
       {
         return new WPFWindowWrapper(new UserAuthenticationServerSettingWindow());
       }
+      if (identifier == "USER_AUTH_WINDOW")
+      {
+        return new WPFWindowWrapper(new UserAuthWindow());
+      }
+      if (identifier == "ACCOUNT_TRACK_WINDOW")
+      {
+        return new WPFWindowWrapper(new AccountTrackWindow());
+      }
       if (identifier == "EDIT_MY_TAB_WINDOW")
       {
         return new WPFWindowWrapper(new EditMyTabView());
