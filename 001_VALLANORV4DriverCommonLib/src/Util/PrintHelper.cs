@@ -650,6 +650,14 @@ namespace VALLANOR.V4DriverCommonLib.Util
             return JsonConvert.DeserializeObject<Dictionary<string, List<string>>>(json);
         }
 
+        /// <summary>The driver's preset favorites, {"DefaultFS0": favorite, ...}; empty for no data.</summary>
+        public Dictionary<string, Model.JSON.JSONFavSetting> DeserializeJSONFavSetting(string json)
+        {
+            if (string.IsNullOrEmpty(json))
+                return new Dictionary<string, Model.JSON.JSONFavSetting>();
+            return JsonConvert.DeserializeObject<Dictionary<string, Model.JSON.JSONFavSetting>>(json);
+        }
+
         /// <summary>Device settings read from the editor's settings file; queue bag reads see them first.</summary>
         public void PopulateProperties(Dictionary<string, string> properties)
         {
