@@ -393,6 +393,9 @@ namespace VALLANOR.V4DriverCommonLib.Util
         /// <summary>Set when the watermark dialog was closed with OK; saving then writes the watermark lists.</summary>
         public bool IsWatermarkOKClicked { get; set; }
 
+        /// <summary>While false, a setting does not open its follow-up dialog by itself (the output method's ID and box dialogs).</summary>
+        public bool IsEnableInitializationPopup { get; set; } = true;
+
         #endregion
 
         #region Custom properties of the driver

@@ -1,5 +1,6 @@
 using System.Text;
 
+using VALLANOR.V4DriverCommonLib.Model;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.ViewModel.Tabs;
@@ -37,7 +38,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
         {
             // Only COMCOLOR printers get an editable colour copy and the colour title; other types
             // get a placeholder setting and the density title.
-            if (PrintHelper.GetInstance().CurrentPrinterType == PrintHelper.PrinterTypes.COMCOLOR)
+            if (PrintHelper.GetInstance().CurrentPrinterType == PrinterType.Color)
             {
                 this.CopySecurityColorSettingFromMain = CopySecurityColorSettingFromMain;
                 // A copy, so edits reach the passed-in setting only through Save.
@@ -117,7 +118,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
                 return;
             }
 
-            if(PrintHelper.GetInstance().CurrentPrinterType == PrintHelper.PrinterTypes.COMCOLOR)
+            if(PrintHelper.GetInstance().CurrentPrinterType == PrinterType.Color)
             {
                 // Colour is copied back only on COMCOLOR, matching the constructor, where the
                 // original is stored.
@@ -136,7 +137,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
             CopySecurityDensitySliderSetting.Setting.Value = "0";
             CopySecurityContrastSliderSetting.Setting.Value = "0";
 
-            if(PrintHelper.GetInstance().CurrentPrinterType == PrintHelper.PrinterTypes.COMCOLOR)
+            if(PrintHelper.GetInstance().CurrentPrinterType == PrinterType.Color)
             {
                 CopySecurityColorSetting.SetCurrentValue("ns0000:Black");
             }

@@ -10,6 +10,7 @@ using Newtonsoft.Json.Linq;
 using VALLANOR.V4DriverCommonLib.Model.JSON;
 using Newtonsoft.Json;
 using System.Windows;
+using System.Windows.Input;
 using VALLANOR.V4DriverCommonLib.Utility.OpenApi;
 
 namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
@@ -19,18 +20,112 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
     /// and persists them to the user property bag, so the names are available when the driver
     /// reopens.
     /// </summary>
-    public class CopySecurityWindowViewModel : CopySecurityWindowViewModelBase
+    public class CopySecurityWindowViewModel : WindowViewModel
     {
+        public const string WINDOW_ID = "EDIT_COPYSECURITY_WINDOW";
+
         TintBlockList _tintBlockList;
         bool _bGetTintBlocklistResult;
-        public CopySecurityWindowViewModel() : base()
+        private PrintSettingsCollection copy;
+        private string printerIP;
+
+        /// <summary>
+        /// The names fetched from the printer, keyed by option name ("ns0000:MachineSetting3").
+        /// </summary>
+        public Dictionary<string, string> CharacterNames { get; set; }
+
+        public PrinterSetting CopySecurityTypeSetting { get; set; }
+        public PrinterSetting CopySecurityCharacterSetting { get; set; }
+        public PrinterSetting CopySecurityCharacterTypeSetting { get; set; }
+        public PrinterSetting CopySecurityDateTimeSetting { get; set; }
+        public PrinterSetting CopySecurityDateFormatSetting { get; set; }
+        public PrinterSetting CopySecurityTimeCheckSetting { get; set; }
+        public PrinterSetting CopySecurityTimeFormatSetting { get; set; }
+        public PrinterSetting CopySecuritySerialNumberSetting { get; set; }
+        public PrinterSetting CopySecurityDistributionNumberSetting { get; set; }
+        public PrinterSetting CopySecurityJobNumberSetting { get; set; }
+        public PrinterSetting CopySecurityTextSizeSetting { get; set; }
+        public PrinterSetting CopySecurityTextAngleSetting { get; set; }
+        public PrinterSetting CopySecurityPlacementSetting { get; set; }
+        public PrinterSetting CopySecurityPatternSetting { get; set; }
+        public PrinterSetting CopySecurityEffectSetting { get; set; }
+        public PrinterSetting CopySecurityPasswordSetting { get; set; }
+
+        public CopySecurityWindowViewModel() : base(WINDOW_ID)
         {
+            // The dialog edits a copy, so closing without Save leaves the current settings as
+            // they were.
+            copy = new PrintSettingsCollection(PrintSettingsManager.GetInstance().CurrentPrintSettings);
+            PrinterSettingDictionary settings = copy.SettingsList;
+            CopySecurityTypeSetting = settings["ns0000:JobCopySecurityOption"];
+            CopySecurityCharacterSetting = settings["ns0000:JobCopyProtectString"];
+            CopySecurityCharacterTypeSetting = settings["ns0000:JobCopyProtectStringType"];
+            CopySecurityDateTimeSetting = settings["ns0000:JobCopyProtectDateTime"];
+            CopySecurityDateFormatSetting = settings["ns0000:JobCopyProtectDateTimeDateFormat"];
+            CopySecurityTimeCheckSetting = settings["ns0000:JobCopyProtectDateTimeTimeCheck"];
+            CopySecurityTimeFormatSetting = settings["ns0000:JobCopyProtectDateTimeTimeFormat"];
+            CopySecuritySerialNumberSetting = settings["ns0000:JobCopyProtectSerialNumber"];
+            CopySecurityDistributionNumberSetting = settings["ns0000:JobCopyProtectDistributionNumber"];
+            CopySecurityJobNumberSetting = settings["ns0000:JobCopyProtectJobNumber"];
+            CopySecurityTextSizeSetting = settings["ns0000:JobCopyProtectTextSize"];
+            CopySecurityTextAngleSetting = settings["ns0000:JobCopyProtectTextAngle"];
+            CopySecurityPlacementSetting = settings["ns0000:JobCopyProtectPlacement"];
+            CopySecurityPatternSetting = settings["ns0000:JobCopyProtectPattern"];
+            CopySecurityEffectSetting = settings["ns0000:JobCopyProtectEffect"];
+            CopySecurityPasswordSetting = settings["ns0000:JobPWDCOPYKEY"];
+            CharacterNames = new Dictionary<string, string>();
+            printerIP = PrintHelper.GetInstance().IPAddress ?? string.Empty;
+            Title = ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString(PrintHelper.RemovePrefix("ns0000:JobCopySecurity"));
+
             // Runs the silent variant on construction, so opening the window never raises a
             // warning or a connection message.
             obtainDeviceSettingsDiscreet(null);
         }
 
-        public override void obtainDeviceSettings(object o)
+        /// <summary>
+        /// The "obtain device settings" button.
+        /// </summary>
+        public ICommand ObtainDeviceSettingsCommand
+        {
+            get { return new DelegateCommand(obtainDeviceSettings); }
+        }
+
+        /// <summary>
+        /// Opens the start number dialog on the distribution number settings of this copy.
+        /// </summary>
+        public ICommand OpenStartNumberCommand
+        {
+            get
+            {
+                return new DelegateCommand(o => WindowViewModelStackController.Current.Push(
+                    new CopySecurityStartNumberWindowViewModel(CopySecurityDistributionNumberSetting,
+                        copy.SettingsList["ns0000:JobCopyProtectDistributionNumberStartNumberType"],
+                        copy.SettingsList["ns0000:JobCopyProtectDistributionNumberStartNumber"]), true));
+            }
+        }
+
+        /// <summary>
+        /// Opens the colour, density and contrast dialog on the settings of this copy.
+        /// </summary>
+        public ICommand OpenAdjustColorCommand
+        {
+            get
+            {
+                return new DelegateCommand(o => WindowViewModelStackController.Current.Push(
+                    new CopySecurityAdjustColorWindowViewModel(copy.SettingsList["ns0000:JobCopyProtectColor"],
+                        copy.SettingsList["ns0000:JobCopyProtectDensity"],
+                        copy.SettingsList["ns0000:JobCopyProtectPatternContrast"],
+                        CopySecurityTypeSetting), true));
+            }
+        }
+
+        public override void Save()
+        {
+            PrintSettingsManager.GetInstance().CurrentPrintSettings.CopySettingsFromCollection(copy);
+            Close();
+        }
+
+        public void obtainDeviceSettings(object o)
         {
             // The button-triggered path warns the user when no printer IP is set. The silent
             // variant just returns instead.
@@ -70,7 +165,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
 
               string OptionNameKeyWord = "ns0000:MachineSetting" ;
             //search key for CopySecurityCharacterTypeSetting option
-            Option copySecurityCharacterTypeOption = PrintSettingsManager.GetInstance().CurrentPrintSettings.SettingsList["ns0000:JobCopyProtectString"] as Option;
+            Feature copySecurityCharacterTypeOption = PrintSettingsManager.GetInstance().CurrentPrintSettings.SettingsList["ns0000:JobCopyProtectString"] as Feature;
             // Runs from 1 to 8 inclusive, matching the keys built from downloadFileID in
             // GetTintBlockList.
             for (int i = 1; i < 9; i++)
