@@ -83,7 +83,7 @@ namespace VALLANOR.V4PrinterExtension.Utility
       }
       if (identifier == "LOADING_WINDOW")
       {
-        return new WPFWindowWrapper(new BidiLoadingWindow());
+        return new WPFWindowWrapper(new QPBEditor.Views.Windows.LoadingWindow());
       }
       if (identifier == "LANGUAGE_SETTINGS_WINDOW")
       {
