@@ -150,7 +150,7 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
         /// fires in either case. When fromUI is true and there is a parent collection, constraints
         /// run with this feature as the changed setting.
         /// </summary>
-        public void SetCurrentlySelectedOption(Option option, bool fromUI)
+        public void SetCurrentlySelectedOption(Option option, bool fromUI = false)
         {
             // Contains compares references, because Option does not override Equals. An option
             // with the same name taken from another feature or from a copy is rejected.

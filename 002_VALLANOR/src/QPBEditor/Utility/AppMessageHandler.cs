@@ -23,16 +23,16 @@ namespace QPBEditor.Utility
                     MessageBoxButton msgButton = MessageBoxButton.OK;
                     switch (messageButtonStyle)
                     {
-                        case MessageButtonStyle.BUTTONS_OK:
+                        case MessageButtonStyle.OK:
                             msgButton = MessageBoxButton.OK;
                             break;
-                        case MessageButtonStyle.BUTTONS_OKCANCEL:
+                        case MessageButtonStyle.OKCancel:
                             msgButton = MessageBoxButton.OKCancel;
                             break;
-                        case MessageButtonStyle.BUTTONS_YESNO:
+                        case MessageButtonStyle.YesNo:
                             msgButton = MessageBoxButton.YesNo;
                             break;
-                        case MessageButtonStyle.BUTTONS_YESNOCANCEL:
+                        case MessageButtonStyle.YesNoCancel:
                             msgButton = MessageBoxButton.YesNoCancel;
                             break;
                     }
@@ -40,31 +40,31 @@ namespace QPBEditor.Utility
                     MessageBoxImage msgIcon = MessageBoxImage.None;
                     switch (messageIconStyle)
                     {
-                        case MessageIconStyle.ICONS_ASTERISK:
+                        case MessageIconStyle.Asterisk:
                             msgIcon = MessageBoxImage.Asterisk;
                             break;
-                        case MessageIconStyle.ICONS_ERROR:
+                        case MessageIconStyle.Error:
                             msgIcon = MessageBoxImage.Error;
                             break;
-                        case MessageIconStyle.ICONS_EXCLAMATION:
+                        case MessageIconStyle.Exclamation:
                             msgIcon = MessageBoxImage.Exclamation;
                             break;
-                        case MessageIconStyle.ICONS_HAND:
+                        case MessageIconStyle.Hand:
                             msgIcon = MessageBoxImage.Hand;
                             break;
-                        case MessageIconStyle.ICONS_INFORMATION:
+                        case MessageIconStyle.Information:
                             msgIcon = MessageBoxImage.Information;
                             break;
-                        case MessageIconStyle.ICONS_NONE:
+                        case MessageIconStyle.None:
                             msgIcon = MessageBoxImage.None;
                             break;
-                        case MessageIconStyle.ICONS_QUESTION:
+                        case MessageIconStyle.Question:
                             msgIcon = MessageBoxImage.Question;
                             break;
-                        case MessageIconStyle.ICONS_STOP:
+                        case MessageIconStyle.Stop:
                             msgIcon = MessageBoxImage.Stop;
                             break;
-                        case MessageIconStyle.ICONS_WARNING:
+                        case MessageIconStyle.Warning:
                             msgIcon = MessageBoxImage.Warning;
                             break;
                     }
@@ -79,25 +79,25 @@ namespace QPBEditor.Utility
                         // cast.
                         msgResult = MessageBoxEx.Show(parentWindow as Window, message, title, msgButton, msgIcon);
                     }
-                    // Results outside the five listed map to MESSAGE_REMAIN_NONE, the same as a
+                    // Results outside the five listed map to None, the same as a
                     // dismissed dialog.
-                    MessageDialogResult dlgResult = MessageDialogResult.MESSAGE_REMAIN_NONE;
+                    MessageDialogResult dlgResult = MessageDialogResult.None;
                     switch (msgResult)
                     {
                         case MessageBoxResult.Cancel:
-                            dlgResult = MessageDialogResult.MESSAGE_CANCEL;
+                            dlgResult = MessageDialogResult.Cancel;
                             break;
                         case MessageBoxResult.No:
-                            dlgResult = MessageDialogResult.MESSAGE_NO;
+                            dlgResult = MessageDialogResult.No;
                             break;
                         case MessageBoxResult.None:
-                            dlgResult = MessageDialogResult.MESSAGE_REMAIN_NONE;
+                            dlgResult = MessageDialogResult.None;
                             break;
                         case MessageBoxResult.OK:
-                            dlgResult = MessageDialogResult.MESSAGE_OK;
+                            dlgResult = MessageDialogResult.OK;
                             break;
                         case MessageBoxResult.Yes:
-                            dlgResult = MessageDialogResult.MESSAGE_YES;
+                            dlgResult = MessageDialogResult.Yes;
                             break;
                     }
                     // A null handler is allowed; the dialog is still shown and its answer is
@@ -110,30 +110,39 @@ namespace QPBEditor.Utility
         }
         public void ShowMessage(string message, string title, MessageDialogResultHandler handler)
         {
-            ShowMessage(message, title, MessageButtonStyle.BUTTONS_OK, MessageIconStyle.ICONS_NONE, handler);
+            ShowMessage(message, title, MessageButtonStyle.OK, MessageIconStyle.None, handler);
         }
         public void ShowMessage(string message, string title, MessageButtonStyle messageButtonStyle, MessageDialogResultHandler handler)
         {
-            ShowMessage(message, title, messageButtonStyle, MessageIconStyle.ICONS_NONE, handler);
+            ShowMessage(message, title, messageButtonStyle, MessageIconStyle.None, handler);
         }
         public void ShowWarningMessage(string message, string title)
         {
             // Turns each literal backslash-n pair in the text into a real line break, so resource
             // strings holding an escaped newline display on separate lines.
             string c = StringUtils.SplitAndConcatenate(message, new[] { @"\n" }, "\n");
-            ShowMessage(c, title, MessageButtonStyle.BUTTONS_OK, MessageIconStyle.ICONS_WARNING, null);
+            ShowMessage(c, title, MessageButtonStyle.OK, MessageIconStyle.Warning, null);
+        }
+        public void ShowWarningMessage(string message, string title, MessageDialogResultHandler handler)
+        {
+            string c = StringUtils.SplitAndConcatenate(message, new[] { @"\n" }, "\n");
+            ShowMessage(c, title, MessageButtonStyle.OK, MessageIconStyle.Warning, handler);
         }
         public void ShowInformationMessage(string message, string title)
         {
-            ShowMessage(message, title, MessageButtonStyle.BUTTONS_OK, MessageIconStyle.ICONS_INFORMATION, null);
+            ShowMessage(message, title, MessageButtonStyle.OK, MessageIconStyle.Information, null);
         }
         public void ShowInformationMessage(object parent, string message, string title)
         {
-            ShowMessage(parent, message, title, MessageButtonStyle.BUTTONS_OK, MessageIconStyle.ICONS_INFORMATION, null);
+            ShowMessage(parent, message, title, MessageButtonStyle.OK, MessageIconStyle.Information, null);
         }
         public void ShowInputErrorNoInputMessage(string message)
         {
             ShowWarningMessage(LocalizationLibraryQPBEdit.Properties.Resources.NOINPUT_ALERT + "\n\n" + message, LocalizationLibraryQPBEdit.Properties.Resources.TITLE_INPUT_ERROR);
+        }
+        public void ShowInputErrorNoInputMessage(string message, MessageDialogResultHandler handler)
+        {
+            ShowWarningMessage(LocalizationLibraryQPBEdit.Properties.Resources.NOINPUT_ALERT + "\n\n" + message, LocalizationLibraryQPBEdit.Properties.Resources.TITLE_INPUT_ERROR, handler);
         }
         public void ShowInputErrorOutOfRangeMessage(string message, decimal min, decimal max)
         {
@@ -145,7 +154,11 @@ namespace QPBEditor.Utility
         }
         public void ShowYesNoMessage(string message, string title, MessageDialogResultHandler handler)
         {
-            ShowMessage(message, title, MessageButtonStyle.BUTTONS_YESNO, handler);
+            ShowMessage(message, title, MessageButtonStyle.YesNo, handler);
+        }
+        public void ShowYesNoMessageWithInfoIcon(string message, string title, MessageDialogResultHandler handler)
+        {
+            ShowMessage(message, title, MessageButtonStyle.YesNo, MessageIconStyle.Information, handler);
         }
 
         public void ShowMessageFormatted(string message, string title, string[] AdditionalInfo)

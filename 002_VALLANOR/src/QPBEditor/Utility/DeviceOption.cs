@@ -47,7 +47,7 @@ namespace QPBEditor.Utility
                     // The previous selection is kept. The callback sets it to null and back, each
                     // time raising a change notification, so the bound control shows the old item
                     // again.
-                    messageHandler.ShowMessage(ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString(value.ErrorMessage) + "\n\n", ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString("TITLE_CONS_ALERT"), MessageButtonStyle.Ok, MessageIconStyle.Error, (result) =>
+                    messageHandler.ShowMessage(ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString(value.ErrorMessage) + "\n\n", ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString("TITLE_CONS_ALERT"), MessageButtonStyle.OK, MessageIconStyle.Error, (result) =>
                     {
                         // reset it again with as is.
                         var tempSavedValue = _SelectedOption; // set again

@@ -488,11 +488,11 @@ namespace QPBEditor.Utility
             // below either way.
             if (bNotifyUser && sb != null)
             {
-                messageHandler.ShowMessage(sb.ToString(), ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString("TITLE_CONS_CONFIRM"), MessageButtonStyle.OkCancel, (result) =>
+                messageHandler.ShowMessage(sb.ToString(), ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString("TITLE_CONS_CONFIRM"), MessageButtonStyle.OKCancel, (result) =>
                 {
                     // Any answer other than OK rolls back to the values saved by
                     // SavePreviousValues.
-                    if (result != MessageDialogResult.Ok)
+                    if (result != MessageDialogResult.OK)
                     {
                         this.LoadPreviousValues();
                     }

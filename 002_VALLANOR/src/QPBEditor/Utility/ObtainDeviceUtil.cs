@@ -1229,7 +1229,7 @@ namespace QPBEditor.Utility
 
             foreach (var memory in memoryCapacity)
             {
-                if (memory.Type == VALLANOR.V4DriverCommonLib.Utility.Snmp.BDC3_MEMORY_TYPE.BDC3_MEMORY_TYPE_SSD && memory.Size != 0)
+                if (memory.Type == VALLANOR.V4DriverCommonLib.Utility.Snmp.BDC3_MEMORY_TYPE.BDC3_MEM_SSD && memory.Size != 0)
                 {
                     return "Installed";
                 }

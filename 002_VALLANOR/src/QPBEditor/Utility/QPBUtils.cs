@@ -94,11 +94,11 @@ namespace QPBEditor.Utility
             internal const string ADMIN_CUSTOMIZE_FEATURE_LIST = "Admin_Customize_Feature_List";
             internal const string RENEWAL_INFO = "RenewalInfo";
             internal const string AUTO_SETTINGS_LIST = "AutoSettingsList";
+            internal const string PAPER_SETTINGS_PER_TRAY = "PaperSettingsPerTray";
 
             /// <summary>
             /// Every key here is loaded by PopulatePropertyListViewModel, in this order. Constants
-            /// not listed here, such as the WLAN, Wake on LAN and device selector keys, are never
-            /// loaded by it.
+            /// not listed here, such as the WLAN and device selector keys, are never loaded by it.
             /// </summary>
             internal static string[] Keys = new string[] {
             AUTO_RETRIEVAL_SETTINGS_FLAG,
@@ -145,7 +145,13 @@ namespace QPBEditor.Utility
             ADMIN_CUSTOMIZE,
             ADMIN_CUSTOMIZE_FEATURE_LIST,
             RENEWAL_INFO,
-            AUTO_SETTINGS_LIST
+            AUTO_SETTINGS_LIST,
+            VERIFY_BEFORE_PRINTING_FLAG,
+            POPUP_AUTHENTICATION_DIALOG_FLAG,
+            WAKEONLAN_FLAG,
+            WAKEONLAN_MACADDRESS,
+            PAPER_SETTINGS_PER_TRAY,
+            OAPI_FUNCTION_VERSION_MAPPING
         };
         }
 

@@ -16,6 +16,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows;
+using WPFWindowWrapper = QPBEditor.Utility.WPFWindowWrapper;
 
 namespace QPBEditor.ViewModels
 {
@@ -78,7 +79,7 @@ namespace QPBEditor.ViewModels
                 ServiceLocator.Default.GetService<IMessageHandler>()
                 .ShowMessage(ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString("DEV_SELECT_MESSAGE_PRINTER_NOT_FOUND"),
                              "",
-                             MessageButtonStyle.Cancel,
+                             MessageButtonStyle.OK,
                              MessageIconStyle.Warning,
                              null);
                 IsValid = false;

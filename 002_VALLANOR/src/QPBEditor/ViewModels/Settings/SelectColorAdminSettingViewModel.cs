@@ -4,6 +4,7 @@ using System.Reflection;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.ViewModel;
+using KW = VALLANOR.V4DriverCommonLib.Util.KW;
 
 namespace QPBEditor.ViewModels.Settings
 {

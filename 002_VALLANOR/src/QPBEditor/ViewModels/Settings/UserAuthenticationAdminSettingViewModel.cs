@@ -1,6 +1,7 @@
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.ViewModel;
+using KW = VALLANOR.V4DriverCommonLib.Util.KW;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -179,7 +179,7 @@ namespace QPBEditor.ViewModels.Windows
                     message,
                     title,
                     MessageButtonStyle.OK,
-                    MessageIconStyle.Warn,
+                    MessageIconStyle.Warning,
                     null);
             }
             else

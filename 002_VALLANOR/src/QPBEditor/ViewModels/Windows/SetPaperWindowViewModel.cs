@@ -6,6 +6,7 @@ using QPBEditor.Utility;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Reflection;
+using KW = VALLANOR.V4DriverCommonLib.Util.KW;
 
 namespace QPBEditor.ViewModels.Windows
 {
@@ -113,7 +114,7 @@ namespace QPBEditor.ViewModels.Windows
                         message,
                         ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString("TITLE_INPUT_ERROR"),
                         MessageButtonStyle.OK,
-                        MessageIconStyle.Warn, null);
+                        MessageIconStyle.Warning, null);
                     return;
                 }
             }
