@@ -111,7 +111,7 @@ namespace QPBEditor.Utility {
 
     public Expression MakeParseTree(string input, List<FeatureValue> featureTokenList = null) {
       Lexer lx = new Lexer();
-      List<string> tokens = lx.Tokenize(input);
+      IEnumerable<string> tokens = lx.Tokenize(input);
       return MakeParseTree(tokens, featureTokenList);
     }
 
