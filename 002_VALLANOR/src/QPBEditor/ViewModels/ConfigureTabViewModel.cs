@@ -26,7 +26,7 @@ namespace QPBEditor.ViewModels
     public class ConfigureTabViewModel : ViewModelBase
     {
         private PropertyListViewModel _properties;
-        private QPBEditWindowViewModel _mainViewModel;
+        private WindowViewModel _mainViewModel;
         private List<PaperSettingsProperty> _paperSettings;
         private DelegateCommand _obtainSettingsCommand;
         private DelegateCommand _obtainDeviceOptionsCommand;
