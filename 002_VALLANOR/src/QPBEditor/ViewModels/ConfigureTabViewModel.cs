@@ -4,6 +4,7 @@ using VALLANOR.V4DriverCommonLib.ViewModel;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using QPBEditor.Utility;
+using QPBEditor.ViewModels.Settings;
 using QPBEditor.ViewModels.Windows;
 using QPBEditor.Views.Windows;
 using System;

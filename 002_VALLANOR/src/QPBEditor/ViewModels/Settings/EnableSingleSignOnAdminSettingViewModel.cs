@@ -42,7 +42,8 @@ namespace QPBEditor.ViewModels.Settings
             }
 
             Option option = null;
-            if (AdminCustomizeSettingDict.ContainsKey(KW.SINGLE_SIGN_ON.NAME) && AdminCustomizeSettingDict[KW.SINGLE_SIGN_ON.NAME] != null)
+            if (AdminCustomizeSettingDict.ContainsKey(KW.SINGLE_SIGN_ON.NAME) && AdminCustomizeSettingDict[KW.SINGLE_SIGN_ON.NAME] != null
+                && AdminCustomizeSettingDict[KW.SINGLE_SIGN_ON.NAME].Value != null)
             {
                 option = feature[AdminCustomizeSettingDict[KW.SINGLE_SIGN_ON.NAME].Value];
             }
