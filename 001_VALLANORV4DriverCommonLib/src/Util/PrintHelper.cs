@@ -12,6 +12,7 @@ using VALLANOR.PrinterExtensionLibrary;
 using VALLANOR.PrinterExtensionLibrary.Types;
 using VALLANOR.V4DriverCommonLib.Model;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
+using VALLANOR.V4DriverCommonLib.ViewModel.Tabs;
 
 namespace VALLANOR.V4DriverCommonLib.Util
 {
@@ -347,21 +348,23 @@ namespace VALLANOR.V4DriverCommonLib.Util
         /// <summary>Width and height in microns of a paper size of the capabilities; 0 when it has none.</summary>
         public void GetPaperSize(string paperSize, out int width, out int height)
         {
-            width = 0;
-            height = 0;
-            XElement feature = capabilitiesDocument == null ? null : FindNamed(capabilitiesDocument.Root, PrintSchemaNamespaceHelper.PSF_FEATURE, "psk:PageMediaSize");
-            if (feature == null || paperSize == null)
-                return;
+            int.TryParse(GetScoredPropertyInFeature("psk:PageMediaSize", paperSize, "psk:MediaSizeWidth"), out width);
+            int.TryParse(GetScoredPropertyInFeature("psk:PageMediaSize", paperSize, "psk:MediaSizeHeight"), out height);
+        }
+
+        /// <summary>
+        /// The value of a scored property of one of the feature's options in the capabilities, e.g.
+        /// psk:MediaSizeWidth of a paper size; null when the capabilities lack it.
+        /// </summary>
+        public string GetScoredPropertyInFeature(string featureName, string optionName, string propertyName)
+        {
+            XElement feature = capabilitiesDocument == null ? null : FindNamed(capabilitiesDocument.Root, PrintSchemaNamespaceHelper.PSF_FEATURE, featureName);
+            if (feature == null || optionName == null)
+                return null;
             XElement option = feature.Elements(PrintSchemaNamespaceHelper.PSF_OPTION)
-                .FirstOrDefault(o => (string)o.Attribute("name") == paperSize || RemovePrefix((string)o.Attribute("name")) == RemovePrefix(paperSize));
-            if (option == null)
-                return;
-            XElement w = FindNamed(option, PrintSchemaNamespaceHelper.PSF_SCOREDPROPERTY, "psk:MediaSizeWidth");
-            XElement h = FindNamed(option, PrintSchemaNamespaceHelper.PSF_SCOREDPROPERTY, "psk:MediaSizeHeight");
-            if (w != null)
-                int.TryParse(w.Element(PrintSchemaNamespaceHelper.PSF_VALUE).Value, out width);
-            if (h != null)
-                int.TryParse(h.Element(PrintSchemaNamespaceHelper.PSF_VALUE).Value, out height);
+                .FirstOrDefault(o => (string)o.Attribute("name") == optionName || RemovePrefix((string)o.Attribute("name")) == RemovePrefix(optionName));
+            XElement scored = option == null ? null : FindNamed(option, PrintSchemaNamespaceHelper.PSF_SCOREDPROPERTY, propertyName);
+            return scored == null ? null : scored.Element(PrintSchemaNamespaceHelper.PSF_VALUE).Value;
         }
 
         /// <summary>
@@ -654,6 +657,39 @@ namespace VALLANOR.V4DriverCommonLib.Util
         }
 
         /// <summary>The driver's preset favorites, {"DefaultFS0": favorite, ...}; empty for no data.</summary>
+        /// <summary>The basic tab's panel layouts by series, from the driver bag's layout JSON.</summary>
+        public Dictionary<string, List<FlexPanelModel>> DeserializeBasicPanelModelList(string json)
+        {
+            return JsonConvert.DeserializeObject<Dictionary<string, List<FlexPanelModel>>>(json);
+        }
+
+        /// <summary>
+        /// Fills the enhanced server's login controls with the values the user saved: a JSON object of
+        /// control id and value in the user bag.
+        /// </summary>
+        public void SetEnhancedServerSettingControlValuesFromPropertyBag(EnhancedServerControlList controls)
+        {
+            string json = GetUserPropertyBagString(KW.ENHANCED_AUTHENTICATION.SETTING_KEY);
+            if (string.IsNullOrEmpty(json))
+                return;
+            Dictionary<string, string> values = JsonConvert.DeserializeObject<Dictionary<string, string>>(json);
+            foreach (EnhancedServerControl control in controls)
+            {
+                string value;
+                if (control.Id == null || !values.TryGetValue(control.Id, out value))
+                    continue;
+                EnhancedServerStaticSelectionControl selection = control as EnhancedServerStaticSelectionControl;
+                if (selection != null)
+                {
+                    selection.Value = selection.SelectionList.FirstOrDefault(item => item.Id == value) ?? selection.Value;
+                    continue;
+                }
+                System.Reflection.PropertyInfo valueProperty = control.GetType().GetProperty("Value", typeof(string));
+                if (valueProperty != null && valueProperty.CanWrite)
+                    valueProperty.SetValue(control, value);
+            }
+        }
+
         public Dictionary<string, Model.JSON.JSONFavSetting> DeserializeJSONFavSetting(string json)
         {
             if (string.IsNullOrEmpty(json))
@@ -710,6 +746,36 @@ namespace VALLANOR.V4DriverCommonLib.Util
             if (address.Count(c => c == ':') == 1)
                 address = address.Substring(0, address.IndexOf(':'));
             return address;
+        }
+
+        /// <summary>Whether the device answers at the port's address: set by SetIsPortIPValid.</summary>
+        public bool IsPortIPValid { get; private set; }
+
+        /// <summary>The port names a device address, so the device can be asked (SNMP, OpenAPI).</summary>
+        public bool IsValidBidiPort()
+        {
+            return !string.IsNullOrEmpty(IPAddress);
+        }
+
+        /// <summary>Checks that the port's address is an IP address or a host name that resolves.</summary>
+        public async Task SetIsPortIPValid()
+        {
+            System.Net.IPAddress address;
+            if (!IsValidBidiPort())
+                IsPortIPValid = false;
+            else if (System.Net.IPAddress.TryParse(IPAddress, out address))
+                IsPortIPValid = true;
+            else
+            {
+                try
+                {
+                    IsPortIPValid = (await System.Net.Dns.GetHostAddressesAsync(IPAddress)).Length > 0;
+                }
+                catch (System.Net.Sockets.SocketException)
+                {
+                    IsPortIPValid = false;
+                }
+            }
         }
 
         public Task<string> QueryDriverProperty_async(string printerName, string propertyName)
