@@ -72,5 +72,14 @@ namespace VALLANOR.V4DriverCommonLib.Util
         {
             return Lookup(CurrentSeries) ?? CurrentSeries;
         }
+
+        /// <summary>
+        /// The tabs' panel layout (the driver bag's FlexPanelLayoutPE): series name -> panels, each
+        /// with the features it shows.
+        /// </summary>
+        public Dictionary<string, List<VALLANOR.V4DriverCommonLib.ViewModel.Tabs.FlexPanelModel>> DeserializeBasicPanelModelList(string json)
+        {
+            return JsonConvert.DeserializeObject<Dictionary<string, List<VALLANOR.V4DriverCommonLib.ViewModel.Tabs.FlexPanelModel>>>(json);
+        }
     }
 }

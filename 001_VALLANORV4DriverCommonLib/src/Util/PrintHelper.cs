@@ -263,6 +263,19 @@ namespace VALLANOR.V4DriverCommonLib.Util
                 new XAttribute(PrintSchemaNamespaceHelper.XSI_TYPE, int.TryParse(value, out number) ? "xsd:integer" : "xsd:string"), value));
         }
 
+        /// <summary>
+        /// The capabilities' value of a scored property of one option of a feature, e.g.
+        /// psk:MediaSizeWidth of psk:ISOA4; null when the capabilities do not have it.
+        /// </summary>
+        public string GetScoredPropertyInFeature(string featureName, string optionName, string propertyName)
+        {
+            XElement feature = capabilitiesDocument == null ? null : FindNamed(capabilitiesDocument.Root, PrintSchemaNamespaceHelper.PSF_FEATURE, featureName);
+            XElement option = feature == null ? null : FindNamed(feature, PrintSchemaNamespaceHelper.PSF_OPTION, optionName);
+            XElement scored = FindNamed(option, PrintSchemaNamespaceHelper.PSF_SCOREDPROPERTY, propertyName);
+            XElement value = scored == null ? null : scored.Element(PrintSchemaNamespaceHelper.PSF_VALUE);
+            return value == null ? null : value.Value;
+        }
+
         /// <summary>The ticket's value of the parameter, or null when the ticket does not set it.</summary>
         public string GetParameterInitValueString(string name)
         {
