@@ -35,5 +35,7 @@ namespace VALLANOR.V4DriverCommonLib.Model
     {
         Color = 0,
         Mono = 1,
+        Native = 2,
+        PaperCut = 3,
     }
 }

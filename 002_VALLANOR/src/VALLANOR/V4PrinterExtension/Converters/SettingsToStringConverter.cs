@@ -6,6 +6,7 @@ using System.Windows.Data;
 using VALLANOR.V4DriverCommonLib.Model;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
+using KW = VALLANOR.V4DriverCommonLib.Util.KW;
 using System.Globalization;
 
 

@@ -35,21 +35,17 @@ namespace VALLANOR.V4PrinterExtension.Utility
             var numControl = item as EnhancedServerNumericControl;
             return GetDataTemplateFromDisplayType(numControl.DisplayType);
           }
-        case ControlType.Radio:
+        case ControlType.Toggle:
           return LabelRadioButtonTemplate;
         case ControlType.DateTime:
           return LabelDateTimeTemplate;
-        case ControlType.StaticText:
+        case ControlType.Text:
           return LabelStaticTextTemplate;
-        case ControlType.StaticSingle:
+        case ControlType.StaticSelection:
           return LabelStaticSelectionTemplate;
-        case ControlType.StaticMultiple:
+        case ControlType.StaticMultipleSelection:
           return LabelStaticMultipleSelectionTemplate;
-        // Both binary kinds and any unknown type share the regex text box template.
-        case ControlType.BinaryAndText:
-          return LabelRegexTextBoxTemplate;
-        case ControlType.BinaryAndNumber:
-          return LabelRegexTextBoxTemplate;
+        // Any other type shares the regex text box template.
         default:
           return LabelRegexTextBoxTemplate;
       }
@@ -57,9 +53,9 @@ namespace VALLANOR.V4PrinterExtension.Utility
 
     private DataTemplate GetDataTemplateFromDisplayType(DisplayType displayType)
     {
-      // Only the password display type gets a password box; every other display type is shown as a
+      // Only the masked (asterisk) display type gets a password box; every other display type is shown as a
       // regex text box.
-      if (displayType == DisplayType.Password)
+      if (displayType == DisplayType.Asterisk)
       {
         return LabelPasswordBoxTemplate;
       }
