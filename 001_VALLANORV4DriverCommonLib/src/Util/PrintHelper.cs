@@ -12,7 +12,6 @@ using VALLANOR.PrinterExtensionLibrary;
 using VALLANOR.PrinterExtensionLibrary.Types;
 using VALLANOR.V4DriverCommonLib.Model;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
-using VALLANOR.V4DriverCommonLib.ViewModel.Tabs;
 
 namespace VALLANOR.V4DriverCommonLib.Util
 {
@@ -656,13 +655,6 @@ namespace VALLANOR.V4DriverCommonLib.Util
             return JsonConvert.DeserializeObject<Dictionary<string, List<string>>>(json);
         }
 
-        /// <summary>The driver's preset favorites, {"DefaultFS0": favorite, ...}; empty for no data.</summary>
-        /// <summary>The basic tab's panel layouts by series, from the driver bag's layout JSON.</summary>
-        public Dictionary<string, List<FlexPanelModel>> DeserializeBasicPanelModelList(string json)
-        {
-            return JsonConvert.DeserializeObject<Dictionary<string, List<FlexPanelModel>>>(json);
-        }
-
         /// <summary>
         /// Fills the enhanced server's login controls with the values the user saved: a JSON object of
         /// control id and value in the user bag.
@@ -690,6 +682,7 @@ namespace VALLANOR.V4DriverCommonLib.Util
             }
         }
 
+        /// <summary>The driver's preset favorites, {"DefaultFS0": favorite, ...}; empty for no data.</summary>
         public Dictionary<string, Model.JSON.JSONFavSetting> DeserializeJSONFavSetting(string json)
         {
             if (string.IsNullOrEmpty(json))
