@@ -158,7 +158,7 @@ namespace VALLANOR.Tests
         [Theory]
         [InlineData("PosterWindowType1", "psk:PagePoster")]
         [InlineData("CombinationWindowType1", "psk:JobNUpAllDocumentsContiguously")]
-        public void TheLayoutDialogWritesTheChosenCountBackAndKeepsTheSingleOption(string windowType, string name)
+        public void TheLayoutDialogOffersNoSingleCountAndWritesTheChosenCountBack(string windowType, string name)
         {
             var current = Current(F("psk:PagePoster", "ns0000:_1", "ns0000:_1", "ns0000:_4", "ns0000:_9"),
                 F("psk:JobNUpAllDocumentsContiguously", "ns0000:_1", "ns0000:_1", "ns0000:_2", "ns0000:_9"),
@@ -178,9 +178,7 @@ namespace VALLANOR.Tests
 
             WindowViewModelStackController.Current.Push(WindowViewModelFactory.GetWindowViewModel(layout, "Layout"), true);
 
-            Feature written = (Feature)current.SettingsList[name];
-            Assert.Equal("ns0000:_9", written.CurrentlySelectedOption.OptionName);
-            Assert.Equal("ns0000:_1", written.OptionList[0].OptionName);
+            Assert.Equal("ns0000:_9", Value(current, name));
         }
 
         [Fact]
