@@ -75,7 +75,7 @@ namespace VALLANOR.V4DriverCommonLib.Util
             if (previous != null)
             {
                 _instance.QpbEditorInitSettings = previous.QpbEditorInitSettings;
-                _instance.MainWindow = previous.MainWindow;
+                _instance._mainWindow = previous._mainWindow;
             }
         }
 

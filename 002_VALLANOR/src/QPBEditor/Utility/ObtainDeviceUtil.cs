@@ -12,7 +12,6 @@ using System.Text;
 using System.Windows.Controls;
 using static VALLANOR.V4DriverCommonLib.Utility.OpenApi.OpenApiDllWrapper;
 using static VALLANOR.V4DriverCommonLib.Utility.Snmp.KmbdDllWrapper;
-using static QPBEditor.Utility.CommandlineUtil;
 using System.Windows;
 using Version = VALLANOR.V4DriverCommonLib.Utility.OpenApi.Version;
 

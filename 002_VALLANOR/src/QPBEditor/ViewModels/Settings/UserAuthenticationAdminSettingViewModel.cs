@@ -443,7 +443,7 @@ namespace QPBEditor.ViewModels.Settings
                 String inputValue = validationString == "" ? setting.Value.ToString() : validationString;
                 object selectedValue = this.UserAuthUserNameMode.GetCurrentValue();
                 int max = setting.MaxLength;
-                PRINTER_SERIES series = PrintHelper.GetInstance().CurrentSeries;
+                string series = PrintHelper.GetInstance().CurrentSeries;
                 string converter = PrintHelper.GetInstance().SeriesInfo.Converter;
 
                 // An empty user name always fails, whatever the mode.
