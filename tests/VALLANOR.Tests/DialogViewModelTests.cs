@@ -4,6 +4,7 @@ using VALLANOR.PrinterExtensionLibrary;
 using VALLANOR.PrinterExtensionLibrary.Types;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
+using VALLANOR.V4DriverCommonLib.ViewModel;
 using VALLANOR.V4DriverCommonLib.ViewModel.Windows;
 using Xunit;
 using KW = VALLANOR.V4DriverCommonLib.Util.KW;
@@ -101,12 +102,13 @@ namespace VALLANOR.Tests
             Assert.Equal(new[] { "PageMediaSizePSWidth: 3.55 - 11.69 inch" }, _messages.Shown);
             Assert.Equal(210000, _settings.SettingsList[KW.CUSTOM_SIZE_IN.WIDTH].GetCurrentValue());
 
+            // The length went through the inch display (11.69 inch), so it is saved from that value.
             vm.Width.DisplayValue = "8.5";
             vm.Save();
             Assert.Equal(WindowResult.OK, vm.Result);
             Assert.Equal(215900, _settings.SettingsList[KW.CUSTOM_SIZE_IN.WIDTH].GetCurrentValue());
             Assert.Equal("ns0000:Inch", _settings.SettingsList[KW.CUSTOM_SIZE_IN.UNIT].GetCurrentValue());
-            Assert.Equal("215900,297000,ns0000:Inch", _settings.SettingsList["ns0000:JobCustomInPaperDetails"].GetCurrentValue());
+            Assert.Equal("215900,296920,ns0000:Inch", _settings.SettingsList["ns0000:JobCustomInPaperDetails"].GetCurrentValue());
         }
     }
 }

@@ -30,16 +30,16 @@ namespace VALLANOR.V4PrinterExtension.Utility
                 MessageBoxButton button = MessageBoxButton.OK;
                 switch (messageButtonStyle)
                 {
-                    case MessageButtonStyle.MessageButtonStyle_OK:
+                    case MessageButtonStyle.OK:
                         button = MessageBoxButton.OK;
                         break;
-                    case MessageButtonStyle.MessageButtonStyle_OK_Cancel:
+                    case MessageButtonStyle.OKCancel:
                         button = MessageBoxButton.OKCancel;
                         break;
-                    case MessageButtonStyle.MessageButtonStyle_Yes_No:
+                    case MessageButtonStyle.YesNo:
                         button = MessageBoxButton.YesNo;
                         break;
-                    case MessageButtonStyle.MessageButtonStyle_Yes_No_Cancel:
+                    case MessageButtonStyle.YesNoCancel:
                         button = MessageBoxButton.YesNoCancel;
                         break;
                 }
@@ -48,31 +48,31 @@ namespace VALLANOR.V4PrinterExtension.Utility
                 MessageBoxImage icon = MessageBoxImage.None;
                 switch (messageIconStyle)
                 {
-                    case MessageIconStyle.MessageIconStyle_Asterisk:
+                    case MessageIconStyle.Asterisk:
                         icon = MessageBoxImage.Asterisk;
                         break;
-                    case MessageIconStyle.MessageIconStyle_Error:
+                    case MessageIconStyle.Error:
                         icon = MessageBoxImage.Error;
                         break;
-                    case MessageIconStyle.MessageIconStyle_Exclamation:
+                    case MessageIconStyle.Exclamation:
                         icon = MessageBoxImage.Exclamation;
                         break;
-                    case MessageIconStyle.MessageIconStyle_Hand:
+                    case MessageIconStyle.Hand:
                         icon = MessageBoxImage.Hand;
                         break;
-                    case MessageIconStyle.MessageIconStyle_Information:
+                    case MessageIconStyle.Information:
                         icon = MessageBoxImage.Information;
                         break;
-                    case MessageIconStyle.MessageIconStyle_None:
+                    case MessageIconStyle.None:
                         icon = MessageBoxImage.None;
                         break;
-                    case MessageIconStyle.MessageIconStyle_Question:
+                    case MessageIconStyle.Question:
                         icon = MessageBoxImage.Question;
                         break;
-                    case MessageIconStyle.MessageIconStyle_Stop:
+                    case MessageIconStyle.Stop:
                         icon = MessageBoxImage.Stop;
                         break;
-                    case MessageIconStyle.MessageIconStyle_Warning:
+                    case MessageIconStyle.Warning:
                         icon = MessageBoxImage.Warning;
                         break;
                 }
@@ -108,12 +108,12 @@ namespace VALLANOR.V4PrinterExtension.Utility
         }
         public void ShowMessage(string message, string title, MessageDialogResultHandler handler)
         {
-            ShowMessage(message, title, MessageButtonStyle.MessageButtonStyle_OK, MessageIconStyle.MessageIconStyle_None, handler);
+            ShowMessage(message, title, MessageButtonStyle.OK, MessageIconStyle.None, handler);
         }
 
         public void ShowMessage(string message, string title, MessageButtonStyle messageButtonStyle, MessageDialogResultHandler handler)
         {
-            ShowMessage(message, title, messageButtonStyle, MessageIconStyle.MessageIconStyle_None, handler);
+            ShowMessage(message, title, messageButtonStyle, MessageIconStyle.None, handler);
         }
 
 		/// <summary>
@@ -124,21 +124,21 @@ namespace VALLANOR.V4PrinterExtension.Utility
 		{
             string[] delimiter = { "\\n" };
             string adjustedMessage = StringUtils.SplitAndConcatenate(message, delimiter, "\n");
-            ShowMessage(adjustedMessage, title, MessageButtonStyle.MessageButtonStyle_OK, MessageIconStyle.MessageIconStyle_Exclamation, null);
+            ShowMessage(adjustedMessage, title, MessageButtonStyle.OK, MessageIconStyle.Exclamation, null);
         }
 		public void ShowWarningMessage(string message, string title, MessageDialogResultHandler handler)
         {
             string[] delimiter = { "\\n" };
             string adjustedMessage = StringUtils.SplitAndConcatenate(message, delimiter, "\n");
-            ShowMessage(adjustedMessage, title, MessageButtonStyle.MessageButtonStyle_OK, MessageIconStyle.MessageIconStyle_Exclamation, handler);
+            ShowMessage(adjustedMessage, title, MessageButtonStyle.OK, MessageIconStyle.Exclamation, handler);
         }
         public void ShowInformationMessage(string message, string title)
         {
-            ShowMessage(message, title, MessageButtonStyle.MessageButtonStyle_OK, MessageIconStyle.MessageIconStyle_Information, null);
+            ShowMessage(message, title, MessageButtonStyle.OK, MessageIconStyle.Information, null);
         }
 		public void ShowInformationMessage(object parent, string message, string title)
         {
-            ShowMessage(message, title, MessageButtonStyle.MessageButtonStyle_OK, MessageIconStyle.MessageIconStyle_Information, null);
+            ShowMessage(message, title, MessageButtonStyle.OK, MessageIconStyle.Information, null);
         }
 
 
@@ -171,12 +171,12 @@ namespace VALLANOR.V4PrinterExtension.Utility
 
         public void ShowYesNoMessage(string message, string title, MessageDialogResultHandler handler)
         {
-            ShowMessage(message, title, MessageButtonStyle.MessageButtonStyle_Yes_No, handler);
+            ShowMessage(message, title, MessageButtonStyle.YesNo, handler);
         }
 
         public void ShowYesNoMessageWithInfoIcon(string message, string title, MessageDialogResultHandler handler)
         {
-            ShowMessage(message, title, MessageButtonStyle.MessageButtonStyle_Yes_No, MessageIconStyle.MessageIconStyle_Information, handler);
+            ShowMessage(message, title, MessageButtonStyle.YesNo, MessageIconStyle.Information, handler);
         }
 
         /// <summary>

@@ -31,6 +31,7 @@ using System.Windows.Media.Animation;
 using WinInterop = System.Windows.Interop;
 using Drawers = System.Drawing;
 using System.Windows.Threading;
+using KW = VALLANOR.V4DriverCommonLib.Util.KW;
 
 namespace VALLANOR.V4PrinterExtension.Views
 {
