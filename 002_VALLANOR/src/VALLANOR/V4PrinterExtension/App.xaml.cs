@@ -57,7 +57,7 @@ namespace VALLANOR.V4PrinterExtension
 
             PrintPreferenceWindowViewModel vm = new PrintPreferenceWindowViewModel();
             WindowViewModelStackController.Current.Push(vm, args.WindowModal);
-            PrintSettingsManager.GetInstance().MakePrintSettings();
+            PrinterExtensionStart.LoadSettings();
             vm.ActivateRemainingControls();
         }
     }
@@ -86,6 +86,18 @@ namespace VALLANOR.V4PrinterExtension
             PrintHelper.MakePrintHelper(args);
             PrinterExtensionContextManager.Current = new WPFPrinterExtensionEventArgsWrapper(args);
             PrintSettingsManager.GetInstance().InitializePrinterSettings(args);
+        }
+
+        /// <summary>
+        /// Builds the settings (the window's view model hears that they are loaded), then their
+        /// constraints, paper size and favorites.
+        /// </summary>
+        internal static PrintSettingsCollection LoadSettings()
+        {
+            PrintSettingsCollection settings = PrintSettingsManager.GetInstance().MakePrintSettings();
+            settings.InitializeConstraintsAndPaperSize();
+            settings.LoadOtherPrintSettings();
+            return settings;
         }
     }
 }
