@@ -43,6 +43,12 @@ namespace VALLANOR.Tests
             Assert.Equal("psk:ISOA4", settings["psk:PageMediaSize"].GetCurrentValue());
             // The display names come from the registered string lookup, not the raw ids.
             Assert.NotEqual("psk:PageMediaSize", settings["psk:PageMediaSize"].DisplayName);
+
+            // Cancel goes through the context the start set: the print system's request is cancelled.
+            PrinterExtensionContextManager.Current.Cancel();
+            var request = (PrinterExtensionRequest)received.Request;
+            Assert.True(request.IsCancelled);
+            Assert.False(request.IsCompleted);
         }
     }
 }
