@@ -1,20 +1,30 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
+using VALLANOR.PrinterExtensionLibrary;
+using VALLANOR.PrinterExtensionLibrary.Types;
 using VALLANOR.Stubs.Device;
+using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.Utility.OpenApi;
 using VALLANOR.V4DriverCommonLib.Utility.Snmp;
+using VALLANOR.V4DriverCommonLib.ViewModel.Settings;
+using VALLANOR.V4DriverCommonLib.ViewModel.Windows;
+using VALLANOR.V4PrinterExtension.Utility;
 using Xunit;
 
 namespace VALLANOR.Tests
 {
     /// <summary>
     /// The device jobs against the device's stand-ins: the native libraries (stubs/native) and the
-    /// loopback device (stubs/device), both answering from stubs/device-data.txt on 127.0.0.1.
+    /// loopback device (stubs/device), both answering from stubs/device-data.txt on 127.0.0.1,
+    /// the sample printer's port.
     /// </summary>
-    public class DeviceTests : IClassFixture<DeviceTests.Device>
+    [Collection("PrintSettingsManager")]
+    public class DeviceTests : IClassFixture<DeviceTests.Device>, IDisposable
     {
         public sealed class Device : IDisposable
         {
@@ -37,6 +47,43 @@ namespace VALLANOR.Tests
         public DeviceTests(Device device)
         {
             _ip = device.Printer.Address;
+            PrinterExtensionEventArgs args = null;
+            var manager = new PrinterExtensionManager();
+            manager.OnDriverEvent += (s, e) => args = e;
+            manager.EnableEvents(Guid.Empty);
+            PrintHelper.MakePrintHelper(args);
+            ServiceLocator.Default = ServiceProvider.Default;
+            ServiceProvider.Default.AddService<ILocalizedStringLookup>(new PrinterExtensionStringLookup());
+            ServiceProvider.Default.AddService<IOpenAPI>(new OpenAPIUtilDesktopDllWrapper());
+        }
+
+        public void Dispose()
+        {
+            ServiceProvider.Default.Clear();
+        }
+
+        /// <summary>
+        /// The current settings that the authentication jobs read: the server choice and the user.
+        /// </summary>
+        private static PrintSettingsCollection Settings()
+        {
+            var settings = new PrintSettingsCollection();
+            var servers = new Feature("ns0000:JobCertSrvNum");
+            var boxType = new Feature("ns0000:JobBoxType");
+            foreach (string option in new[] { "ns0000:Server01", "ns0000:Server02", "ns0000:Server03" })
+            {
+                servers.AddOption(new Option(option, option, null));
+            }
+            boxType.AddOption(new Option("ns0000:Public", "ns0000:Public", null));
+            boxType.SetCurrentValue("ns0000:Public");
+            settings.SetSetting(servers.Name, servers);
+            settings.SetSetting(boxType.Name, boxType);
+            foreach (string name in new[] { "ns0000:JobKMUsername", "ns0000:JobKMUserkey2", "ns0000:JobSectName", "ns0000:JobSectKey2" })
+            {
+                settings.SetSetting(name, new CustomValueSetting(name));
+            }
+            PrintSettingsManager.GetInstance().InitializePrinterSettingsUT(settings, null, null);
+            return settings;
         }
 
         private BDC3_COMM Comm(string ip)
@@ -68,54 +115,33 @@ namespace VALLANOR.Tests
         }
 
         [Fact]
-        public void ServerListOverSnmp()
+        public void TheAuthenticationServersTakeTheDevicesNames()
         {
-            var comm = Comm(_ip);
-            uint version = 1;
-            var capability = new BDC3_AUTH_CAPABILITY();
-            Assert.Equal(0, KmbdDllWrapper.Bdc3GetAuthCapability(ref comm, ref version, ref capability));
+            var window = new ServerSettingsWindowViewModel(Settings());
 
-            Assert.Equal(BDC3_AUTH_TYPE.BDC3_AUTH_TYPE_MIDDLESERVER, capability.AuthType);
-            Assert.Equal(BDC3_PUBLIC_USER.BDC3_PUBLIC_USER_FALSE, capability.PublicUser);
-            Assert.Equal(2, capability.ServerInfoList.ArraySize);
-            Assert.Equal(2, capability.ServerInfoList.ServerList[1].Index);
-            Assert.Equal("AuthServer-West", capability.ServerInfoList.ServerList[1].ServerName);
+            Assert.Equal(new[] { "*AuthServer-East", "*AuthServer-West", "ns0000:Server03" },
+                ((Feature)window.ServerSetting).OptionList.Select(o => o.DisplayName));
+            var servers = new Dictionary<short, string> { { 1, "AuthServer-East" }, { 2, "AuthServer-West" } };
+            Assert.Equal(servers, window.getServerListOpenApi());
+            Assert.Equal(servers, window.getServerListSnmp());
         }
 
         [Fact]
-        public void ServerListOverOpenApi()
+        public void TheEnhancedServerControlsAreBuiltFromTheMiddleServerSetting()
         {
-            IntPtr handle = Open();
-            var capability = new AuthCapability();
-            Assert.Equal(OAPIErr.kOAPINoErr, OpenApiDllWrapper.OAPIGetAuthCapability(handle, ref capability));
-            OpenApiDllWrapper.OAPIAccessEnd(handle);
+            Settings();
+            var controls = (EnhancedServerControlList)typeof(UserAuthenticationAccountTrackSettingViewModel)
+                .GetMethod("GetControlsList", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(new UserAuthenticationAccountTrackSettingViewModel(), null);
 
-            Assert.Equal("MiddleServer", capability.authType);
-            Assert.Equal(2, capability.authenticationServerInfoList.arraySize);
-            Assert.Equal("AuthServer-East", capability.authenticationServerInfoList.authenticationServerInfo[0].serverName);
-            Assert.Equal(1, capability.middleServerRenewalFlag);
-        }
-
-        [Fact]
-        public void MiddleServerSettingCarriesEachControlKind()
-        {
-            IntPtr handle = Open();
-            var setting = new MiddleServerSetting();
-            Assert.Equal(OAPIErr.kOAPINoErr, OpenApiDllWrapper.OAPIGetMiddleServerSetting(handle, "Ja", ref setting));
-            OpenApiDllWrapper.OAPIAccessEnd(handle);
-
-            Assert.Equal("LOGIN01", setting.screen.id);
-            Assert.Equal(4, setting.controlList.arraySize);
-            var controls = setting.controlList.control;
-            Assert.Equal("USERID", controls[0].id.convertToUTF8());
-            Assert.Equal("bob", controls[0].stringControl.value.convertToUTF8());
-            Assert.Equal(32, controls[0].stringControl.max);
-            Assert.Equal(999, controls[1].numericControl.max);
-            Assert.True(controls[2].toggleControl.value);
-            Assert.Equal("No", controls[2].toggleControl.falseButtonName.convertToUTF8());
-            Assert.Equal(2, controls[3].staticSelectionControl.selectionList.arraySize);
-            Assert.Equal("Branch", controls[3].staticSelectionControl.selectionList.selection[1].name.convertToUTF8());
-            Assert.Equal("040", controls[3].icon.no.convertToUTF8());
+            Assert.Equal("LOGIN01", controls.ScreenId);
+            var userId = (EnhancedServerStringControl)controls[0];
+            Assert.Equal(new[] { "bob", "User ID*", "32" }, new[] { userId.Value, userId.DisplayName, userId.MaxLength.ToString() });
+            Assert.Equal(999, ((EnhancedServerNumericControl)controls[1]).MaxValue);
+            var keep = (EnhancedServerToggleControl)controls[2];
+            Assert.Equal(new[] { "True", "No" }, new[] { keep.Value, keep.FalseButtonName });
+            var site = (EnhancedServerStaticSelectionControl)controls[3];
+            Assert.Equal(new[] { "S2", "Branch", "040" }, new[] { site.Value.Id, site.Value.Name, site.Icon });
         }
 
         [Fact]
@@ -148,6 +174,10 @@ namespace VALLANOR.Tests
             Assert.Equal("Time1", stamp.dateTime.timeType);
         }
 
+        /// <summary>
+        /// The request of ManageProfilesWindowViewModel.GetIccProfileList, which filters the answer;
+        /// Mono does not load that view model (a field of WPF's Visibility).
+        /// </summary>
         [Fact]
         public void IccProfilesOverSoap()
         {
@@ -167,6 +197,15 @@ namespace VALLANOR.Tests
             Assert.Equal(3, profiles.Count);
             Assert.Equal("InternalRom", profiles[0].Element("Source").Value);
             Assert.Equal("press_cmyk.icc", profiles[2].Element("FileName").Value);
+        }
+
+        [Fact]
+        public void TheDeviceRefusesThePublicLogin()
+        {
+            var authenticator = new AuthenticatorDesktop(OpenAPIUtilDesktop.GetOpenAPIConfiguration(_ip));
+
+            Assert.Equal("", authenticator.Login());
+            Assert.Equal("AuthIllegalAccount", authenticator.GetErrorId());
         }
 
         [Fact]
