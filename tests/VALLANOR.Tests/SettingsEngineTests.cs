@@ -5,7 +5,9 @@ using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.View;
 using VALLANOR.V4DriverCommonLib.ViewModel;
+using VALLANOR.V4DriverCommonLib.ViewModel.Settings;
 using VALLANOR.V4DriverCommonLib.ViewModel.Windows;
+using VALLANOR.V4PrinterExtension.Utility;
 using Xunit;
 
 namespace VALLANOR.Tests
@@ -105,6 +107,28 @@ namespace VALLANOR.Tests
             F(settings, "psk:DocumentBinding").SetCurrentOption("psk:BindTop");
             duplex.SetCurrentlySelectedOption(duplex["psk:TwoSidedLongEdge"], true);
             Assert.Equal("psk:TwoSidedShortEdge", duplex.GetCurrentValue());
+        }
+
+        [Theory]
+        [InlineData("psk:JobNUpAllDocumentsContiguously", typeof(CombinationSettingViewModel), "CombinationUIType1")]
+        [InlineData("psk:DocumentBinding", null, null)] // a setting of the printer with no control of its own
+        public void TheFactoryMakesTheViewModelOfTheControlTypeThePrinterGivesASetting(string id, System.Type type, string displayType)
+        {
+            Load();
+            ServiceProvider.Default.AddService<IJSONParser>(new WPFJSONUtil());
+            ServiceProvider.Default.AddService<ILocalizedStringLookup>(new PrinterExtensionStringLookup());
+            SettingViewModelFactory.MakeInstance();
+            SettingViewModel vm = SettingViewModelFactory.GetInstance().CreateViewModel(id);
+
+            Assert.Equal(type, vm?.GetType());
+            if (vm != null)
+            {
+                Assert.Equal(new[] { displayType, id }, new[] { vm.DisplayType, vm.ControlId });
+                Assert.Equal("CombinationWindowType1", vm.DialogType["Layout"]);
+                // The tab shows it through the template its display type names.
+                Assert.True(TabSelectorMapping.typeTemplateMapping.ContainsKey(vm.DisplayType));
+                Assert.Same(vm, SettingViewModelFactory.GetInstance().CreateViewModel(id));
+            }
         }
 
         private class Window : IWindow
