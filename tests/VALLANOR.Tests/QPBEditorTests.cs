@@ -82,6 +82,7 @@ namespace VALLANOR.Tests
 
             // The options of the series, each on the value the bag holds.
             Assert.Equal(new[] { "Config_Finisher", "Config_Model", "Config_PunchUnit" }, _configureTab.DeviceOptions.Select(o => o.PropertyName).OrderBy(n => n));
+            Assert.Equal(new[] { "Finisher", "Model", "Punch Unit" }, _configureTab.DeviceOptions.Select(o => o.DisplayName).OrderBy(n => n));
             Assert.Equal("FS-Sample", Option("Config_Finisher").SelectedOption.Name);
             Assert.Equal("PK-Sample", Option("Config_PunchUnit").SelectedOption.Name);
             Assert.True(Option("Config_PunchUnit").IsEnabled);

@@ -74,7 +74,10 @@ namespace VALLANOR.V4DriverCommonLib.Util
                 feature.SetCurrentOption(selectedOption);
         }
 
-        /// <summary>The main window's tabs ("DisplayTabs" of the driver data), named by their strings.</summary>
+        /// <summary>
+        /// The main window's tabs ("DisplayTabs" of the driver data). A tab's display name is the id of
+        /// its string (TabViewModel looks the header up), which is the tab's name.
+        /// </summary>
         public List<DisplayTab> GetDisplayTabs()
         {
             return MakeDisplayTabs("DisplayTabs");
@@ -90,7 +93,7 @@ namespace VALLANOR.V4DriverCommonLib.Util
         {
             return GetDriverPropertyBagString(key).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
                 .Select(t => t.Trim())
-                .Select(t => new DisplayTab { TabName = t, DisplayName = Lookup(t) ?? t }).ToList();
+                .Select(t => new DisplayTab { TabName = t, DisplayName = t }).ToList();
         }
 
         /// <summary>The user's login as the current settings hold it.</summary>
