@@ -14,7 +14,8 @@ namespace VALLANOR.Tests
     /// The device jobs against the device's stand-ins: the native libraries (stubs/native) and the
     /// loopback device (stubs/device), both answering from stubs/device-data.txt on 127.0.0.1.
     /// </summary>
-    public class DeviceTests : IClassFixture<DeviceTests.Device>
+    [Collection("Device")]
+    public class DeviceTests
     {
         public sealed class Device : IDisposable
         {

@@ -20,13 +20,13 @@ namespace VALLANOR.Tests
         private readonly List<string> messages = new List<string>();
         private Action<WindowViewModel> script;
 
-        private class Strings : ILocalizedStringLookup
+        internal class Strings : ILocalizedStringLookup
         {
             public string GetString(string id) { return id; }
             public string GetFormattedString(string id, params object[] args) { return id; }
         }
 
-        private class Messages : IMessageHandler
+        internal class Messages : IMessageHandler
         {
             public List<string> Log;
             public void ShowMessage(string message, string title, MessageButtonStyle b = MessageButtonStyle.OK, MessageIconStyle i = MessageIconStyle.None, MessageDialogResultHandler h = null) { Log.Add(message); }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using System.Xml.Linq;
 using System.Xml.XPath;
@@ -73,7 +74,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows {
         /// Sets _overlays and _bGetOverlaysResult. When no configuration is found or the connection
         /// fails, the result is false and the array size is 0.
         /// </summary>
-        public async void getMachineOverlays() 
+        public async Task getMachineOverlays() 
         {
             // Get the OpenAPI configuration given a printer IP address from the PrintHelper singleton
             OpenAPIConfiguration config =  await ServiceProvider.Default.GetService<IOpenAPI>().GetOpenAPIConfigurationAsync(PrintHelper.GetInstance().IPAddress);
@@ -121,7 +122,8 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows {
             }
 
             try {
-                getMachineOverlays();
+                // Waited for off the UI's context, whose awaits inside would otherwise wait on this thread.
+                Task.Run(() => getMachineOverlays()).Wait();
 
                 // Fails when printer cannot be connected too!
                 if (!_bGetOverlaysResult && !bIsStartup) {
@@ -268,7 +270,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows {
                 WindowViewModelStackController.Current.Push(loadingWindow, false);
 
                 try {
-                    getMachineOverlays();
+                    Task.Run(() => getMachineOverlays()).Wait();
 
                     // Fails when printer cannot be connected too!
                     if (!_bGetOverlaysResult) {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
@@ -292,7 +293,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
         /// On a missing API configuration or a failed login, the stamp count is set to zero and the
         /// result flag is cleared, so the caller's loop does nothing.
         /// </summary>
-        public async void getHeaderFooter()
+        public async Task getHeaderFooter()
         {
             OpenAPIConfiguration openapiconfig = await ServiceProvider.Default.GetService<IOpenAPI>().GetOpenAPIConfigurationAsync(PrintHelper.GetInstance().IPAddress);
             _headerFooter.headerFooterStampList = new HeaderFooterStampList();
@@ -392,7 +393,8 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
 
             try
             {
-                getHeaderFooter();
+                // Waited for off the UI's context, whose awaits inside would otherwise wait on this thread.
+                Task.Run(() => getHeaderFooter()).Wait();
 
                 if (!_bGetHeaderFooterResult)
                 {
