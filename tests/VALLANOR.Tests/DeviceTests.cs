@@ -23,8 +23,8 @@ namespace VALLANOR.Tests
     /// loopback device (stubs/device), both answering from stubs/device-data.txt on 127.0.0.1,
     /// the sample printer's port.
     /// </summary>
-    [Collection("PrintSettingsManager")]
-    public class DeviceTests : IClassFixture<DeviceTests.Device>, IDisposable
+    [Collection("Device")]
+    public class DeviceTests : IDisposable
     {
         public sealed class Device : IDisposable
         {
