@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Linq;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
@@ -193,7 +194,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
             PrintHelper.GetInstance().SetUserPropertyBagString("ObtainDeviceSettings", json, false, false);
         }
 
-        public async void getTintBlockList()
+        public async Task getTintBlockList()
         {
             OpenAPIConfiguration openAPIConfiguration = await ServiceProvider.Default.GetService<IOpenAPI>().GetOpenAPIConfigurationAsync(PrintHelper.GetInstance().IPAddress);
             //Return when authenticator is not valid for printer.
@@ -232,7 +233,8 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
 
             try
             {
-                getTintBlockList();
+                // Waited for off the UI's context, whose awaits inside would otherwise wait on this thread.
+                Task.Run(() => getTintBlockList()).Wait();
 
                 // A failed fetch shows a cannot-connect message and leaves CharacterNames and the
                 // option display names unchanged.
