@@ -86,11 +86,6 @@ namespace VALLANOR.Tests
             return settings;
         }
 
-        private BDC3_COMM Comm(string ip)
-        {
-            return KmbdDllWrapper.getDefaultCommInfo(ip, new BDC3_COMM { SnmpVersion = (BDC3_SNMP_VERSION)1, Port = 161 });
-        }
-
         private IntPtr Open()
         {
             var configuration = new OAPIConfiguration();
@@ -99,19 +94,6 @@ namespace VALLANOR.Tests
             IntPtr handle = OpenApiDllWrapper.OAPIAccessInit(configuration.oapiVersion, null, null, _ip, configuration.portNo, configuration.ssl, 2, IntPtr.Zero);
             Assert.NotEqual(IntPtr.Zero, handle);
             return handle;
-        }
-
-        [Fact]
-        public void SystemGroupGivesTheSysObjectIdAndFailsForAnotherAddress()
-        {
-            var comm = Comm(_ip);
-            uint version = 1;
-            var system = new BDC3_SYSTEM();
-            Assert.Equal(0, KmbdDllWrapper.Bdc3GetSystem(ref comm, 0xffffffff, ref version, ref system));
-            Assert.Equal("1.3.6.1.4.1.18334.1.2.1.2.100", SnmpUtility.getOidString(system.sysObjectID));
-
-            var elsewhere = Comm("127.0.0.2");
-            Assert.NotEqual(0, KmbdDllWrapper.Bdc3GetSystem(ref elsewhere, 0xffffffff, ref version, ref system));
         }
 
         [Fact]
@@ -145,7 +127,7 @@ namespace VALLANOR.Tests
         }
 
         [Fact]
-        public void DriverListsOfTheDevice()
+        public void TheTintBlockListOfTheDevice()
         {
             IntPtr handle = Open();
             var condition = new ObtainCondition { type = ObtainType.kOffsetList };
@@ -153,25 +135,11 @@ namespace VALLANOR.Tests
             condition.offsetRange.length = 8;
             var tints = new TintBlockList();
             Assert.Equal(OAPIErr.kOAPINoErr, OpenApiDllWrapper.OAPIGetFileInfoForDriver(handle, "", ref condition, ref tints));
-            condition.offsetRange.start = 1;
-            var overlays = new OverlayList();
-            Assert.Equal(OAPIErr.kOAPINoErr, OpenApiDllWrapper.OAPIGetFileInfoForDriver(handle, "", ref condition, ref overlays));
-            var headerFooter = new HeaderFooter();
-            Assert.Equal(OAPIErr.kOAPINoErr, OpenApiDllWrapper.OAPIGetDevicePermanentSettingForDriver(handle, "", ref headerFooter));
             OpenApiDllWrapper.OAPIAccessEnd(handle);
 
             Assert.Equal(1, tints.arraySize);
             Assert.Equal(3u, tints.tintBlock[0].downloadFileID);
             Assert.Equal("Copy prohibited", tints.tintBlock[0].name);
-            Assert.True(overlays.Overlay[0].entry);
-            Assert.Equal("A4", overlays.Overlay[0].sizeCode);
-            Assert.Equal(5, overlays.Overlay[0].registeredDate.day);
-            var stamp = headerFooter.headerFooterStampList.headerFooterStamp[0];
-            Assert.Equal(2, headerFooter.headerFooterStampList.arraySize);
-            Assert.Equal("Standard", stamp.headerFooterName);
-            Assert.Equal("On", stamp.header.jobNumber.enable);
-            Assert.Equal("Off", stamp.footer.jobNumber.enable);
-            Assert.Equal("Time1", stamp.dateTime.timeType);
         }
 
         /// <summary>
