@@ -30,24 +30,12 @@ namespace VALLANOR.Tests
         private readonly PrintSettingsCollection current = new PrintSettingsCollection();
         private Action<WindowViewModel> script;
 
-        private class Window : IWindow, IWindowFactory
-        {
-            public DeviceDialogTests Test;
-            public IWindow CreateWindow(string identifier, object userData = null) { return new Window { Test = Test }; }
-            public void ShowDialog() { Test.script((WindowViewModel)DataContext); }
-            public void Show() { }
-            public void ReActivate() { }
-            public void Close() { }
-            public object DataContext { get; set; }
-            public object Handle { get { return this; } }
-        }
-
         public DeviceDialogTests()
         {
             ServiceLocator.Default = ServiceProvider.Default;
             ServiceProvider.Default.AddService<ILocalizedStringLookup>(new MissingDialogViewModelTests.Strings());
             ServiceProvider.Default.AddService<IMessageHandler>(new MissingDialogViewModelTests.Messages { Log = messages });
-            ServiceProvider.Default.AddService<IWindowFactory>(new Window { Test = this });
+            ServiceProvider.Default.AddService<IWindowFactory>(new MissingDialogViewModelTests.Window(vm => script(vm)));
             ServiceProvider.Default.AddService<IOpenAPI>(new OpenAPIUtilDesktopDllWrapper());
             PrintHelper.MakePrintHelper(new PrinterExtensionEventArgs(new SamplePrinter(SamplePrinter.DataFolder), PrinterExtensionReason.PrintPreferences));
             PrintSettingsManager.GetInstance().InitializePrinterSettingsUT(current, null, null);

@@ -44,11 +44,15 @@ namespace VALLANOR.Tests
             public void ShowInformationMessage(object parent, string message, string title) { Log.Add(message); }
         }
 
-        private class Window : IWindow, IWindowFactory
+        /// <summary>
+        /// The dialogs' views: showing one runs the test's script on its view model.
+        /// </summary>
+        internal class Window : IWindow, IWindowFactory
         {
-            public MissingDialogViewModelTests Test;
-            public IWindow CreateWindow(string identifier, object userData = null) { return new Window { Test = Test }; }
-            public void ShowDialog() { Test.script((WindowViewModel)DataContext); }
+            private readonly Action<WindowViewModel> _show;
+            public Window(Action<WindowViewModel> show) { _show = show; }
+            public IWindow CreateWindow(string identifier, object userData = null) { return new Window(_show); }
+            public void ShowDialog() { _show((WindowViewModel)DataContext); }
             public void Show() { }
             public void ReActivate() { }
             public void Close() { }
@@ -61,7 +65,7 @@ namespace VALLANOR.Tests
             ServiceLocator.Default = ServiceProvider.Default;
             ServiceProvider.Default.AddService<ILocalizedStringLookup>(new Strings());
             ServiceProvider.Default.AddService<IMessageHandler>(new Messages { Log = messages });
-            ServiceProvider.Default.AddService<IWindowFactory>(new Window { Test = this });
+            ServiceProvider.Default.AddService<IWindowFactory>(new Window(vm => script(vm)));
         }
 
         public void Dispose()
