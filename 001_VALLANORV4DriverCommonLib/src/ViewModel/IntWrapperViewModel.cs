@@ -4,8 +4,8 @@ using VALLANOR.V4DriverCommonLib.Model.Schema;
 namespace VALLANOR.V4DriverCommonLib.ViewModel
 {
     /// <summary>
-    /// A whole-number text box over a CustomValueSetting. The typed text stays here; the dialog
-    /// checks it and writes it to the setting when it saves.
+    /// A whole-number text box over a CustomValueSetting. A valid typed number is written through
+    /// to the setting; the dialog checks the text when it saves.
     /// </summary>
     public class IntWrapperViewModel : ViewModelBase
     {
@@ -32,6 +32,10 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel
             set
             {
                 _value = value;
+                if (IsValueValid)
+                {
+                    Property.Value = value;
+                }
                 OnPropertyChanged("Value");
                 OnPropertyChanged("IsValueValid");
             }
