@@ -9,7 +9,8 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
     /// User authentication and account tracking in one dialog: the user type, name, password and
     /// authentication server, the department name and key, and the login fields an enhanced
     /// server asks for. The device's answers (server names, login fields) come from the setting
-    /// that opens the dialog. Edits go to a copy of the print settings; only Save copies them back.
+    /// that opens the dialog. Edits go to a copy of the print settings; only Save copies them back,
+    /// and writes the login fields' values to the user bag, where the login reads them.
     /// </summary>
     public class UserAuthenticationAccountTrackWindowViewModel : WindowViewModel
     {
@@ -136,6 +137,22 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
                 return;
             }
             PrintSettingsManager.GetInstance().CurrentPrintSettings.CopySettingsFromCollection(copy);
+            if (ControlList != null)
+            {
+                // The login reads these values back by control id (PrintHelper.SetEnhancedServerSettingControlValuesFromPropertyBag).
+                Dictionary<string, string> values = new Dictionary<string, string>();
+                foreach (EnhancedServerControl control in ControlList)
+                {
+                    EnhancedServerStaticSelectionControl selection = control as EnhancedServerStaticSelectionControl;
+                    System.Reflection.PropertyInfo valueProperty = control.GetType().GetProperty("Value", typeof(string));
+                    if (control.Id != null && selection != null && selection.Value != null)
+                        values[control.Id] = selection.Value.Id;
+                    else if (control.Id != null && valueProperty != null)
+                        values[control.Id] = (string)valueProperty.GetValue(control);
+                }
+                PrintHelper.GetInstance().SetUserPropertyBagString(Util.KW.ENHANCED_AUTHENTICATION.SETTING_KEY,
+                    Newtonsoft.Json.JsonConvert.SerializeObject(values));
+            }
             base.Save();
         }
 
