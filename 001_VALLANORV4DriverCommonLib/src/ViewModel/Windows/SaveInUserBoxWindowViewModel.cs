@@ -101,7 +101,8 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
             var printerSettings = copy.SettingsList;
             this.BoxFilename = printerSettings["ns0000:JobBoxFName"];
             this.BoxFilename.DisplayName = ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString("JobBoxFName");
-            
+            // Decoded for editing as in the other constructor; Save encodes it again.
+            this.BoxFilename.SetCurrentValue(StringEncodingUtils.ConvertHexStringToString(Convert.ToString(this.BoxFilename.GetCurrentValue())));
             this._boxNumberSetting = printerSettings["ns0000:JobBoxNum"];
             this._PreviousBoxFileName = Convert.ToString(this.BoxFilename.GetCurrentValue());
             this.BoxNumber = new BaseTextInput();
