@@ -255,6 +255,7 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
             PrintSettingsManager.GetInstance().bFSDefaultSetUntitled = false;
             PrintSettingsManager.GetInstance().AllowAnimation = true;
             _printSettingsCollection = new PrintSettingsCollection();
+            PaperSettingsManager.GetInstance().Create();
             return _printSettingsCollection;
         }
 
