@@ -289,7 +289,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
             // of each unit.
             decimal interval = new decimal(0.01);
             // Any option other than MM falls into the inch branch.
-            if ((UnitTypeSetting as SubFeature).CurrentlySelectedOption.OptionName == "ns0000:MM")
+            if ((UnitTypeSetting as Feature).CurrentlySelectedOption.OptionName == "ns0000:MM")
             {// 単位：ミリ
                 frontSideHorizontalSettingValue = GetValue(frontSideHorizontalSettingValue, Unit.Millimeter);
                 frontSideVerticalSettingValue = GetValue(frontSideVerticalSettingValue, Unit.Millimeter);
@@ -353,7 +353,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
             }
 
             decimal inputMinValue;
-            if ((UnitTypeSetting as SubFeature).CurrentlySelectedOption.OptionName == "ns0000:MM")
+            if ((UnitTypeSetting as Feature).CurrentlySelectedOption.OptionName == "ns0000:MM")
             {
                 inputMinValue = millimeterMinValue;
             }
@@ -363,7 +363,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
             }
 
             decimal inputMaxValue;
-            if ((UnitTypeSetting as SubFeature).CurrentlySelectedOption.OptionName == "ns0000:MM")
+            if ((UnitTypeSetting as Feature).CurrentlySelectedOption.OptionName == "ns0000:MM")
             {
                 inputMaxValue = millimeterMaxValue;
             }
@@ -377,7 +377,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
             string unitName;
             // Unit names here are the literals "mm" and "inch", not the option display name used
             // in the constructor.
-            if ((UnitTypeSetting as SubFeature).CurrentlySelectedOption.OptionName == "ns0000:MM")
+            if ((UnitTypeSetting as Feature).CurrentlySelectedOption.OptionName == "ns0000:MM")
             {
                 inputInterval = new decimal(0.1);
                 decimalPlaces = 1;
@@ -405,7 +405,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
 
             // 上限下限値の設定の前に小数点以下の桁数設定を先にしてしておかないと
             // 現在interval=0.01が設定されているのに、0.1に丸めた値を設定しようとしても0.1のままになったりする
-            if ((UnitTypeSetting as SubFeature).CurrentlySelectedOption.OptionName == "ns0000:inch")
+            if ((UnitTypeSetting as Feature).CurrentlySelectedOption.OptionName == "ns0000:inch")
             {
                 // Switching to inch sets the decimal places before the values are converted, and
                 // the limits after. Millimetres use the reverse order. The existing comment
@@ -463,7 +463,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
             catch { }
 
             // 上限下限値の設定
-            if ((UnitTypeSetting as SubFeature).CurrentlySelectedOption.OptionName == "ns0000:MM")
+            if ((UnitTypeSetting as Feature).CurrentlySelectedOption.OptionName == "ns0000:MM")
             {
                 FrontSideHorizontalSetting.DecimalPlaces = decimalPlaces;
                 FrontSideVerticalSetting.DecimalPlaces = decimalPlaces;
@@ -537,7 +537,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
             }
 
             // Unitに合わせて、単位”1/1000インチ”に戻して、保存する。
-            if ((UnitTypeSetting as SubFeature).CurrentlySelectedOption.OptionName == "ns0000:MM")
+            if ((UnitTypeSetting as Feature).CurrentlySelectedOption.OptionName == "ns0000:MM")
             {
                 // Millimetres are converted to inches before scaling. Example: 5.0 mm / 25.4 =
                 // 0.19685 in.
@@ -682,11 +682,11 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
         private decimal ReduceDecimalPlaces(decimal value)
         {
             // Units other than MM and inch return the value unrounded.
-            if ((UnitTypeSetting as SubFeature).CurrentlySelectedOption.OptionName == "ns0000:MM")
+            if ((UnitTypeSetting as Feature).CurrentlySelectedOption.OptionName == "ns0000:MM")
             {// インチからミリに変換された値は小数点1位に丸める
                 return Math.Round(value, 1);
             }
-            else if ((UnitTypeSetting as SubFeature).CurrentlySelectedOption.OptionName == "ns0000:inch")
+            else if ((UnitTypeSetting as Feature).CurrentlySelectedOption.OptionName == "ns0000:inch")
             {
                 return Math.Round(value, 3);
             }
@@ -703,11 +703,11 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
         {
             // The direction depends on the new unit. If MM is now selected, the value is taken as
             // inches; otherwise it is taken as millimetres.
-            if ((UnitTypeSetting as SubFeature).CurrentlySelectedOption.OptionName == "ns0000:MM")
+            if ((UnitTypeSetting as Feature).CurrentlySelectedOption.OptionName == "ns0000:MM")
             {// インチからミリに変換
                 return InchToMillimeter(value);
             }
-            else if ((UnitTypeSetting as SubFeature).CurrentlySelectedOption.OptionName == "ns0000:inch")
+            else if ((UnitTypeSetting as Feature).CurrentlySelectedOption.OptionName == "ns0000:inch")
             {
                 return MillimeterToInch(value);
             }
