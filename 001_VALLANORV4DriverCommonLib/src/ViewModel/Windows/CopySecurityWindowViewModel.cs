@@ -295,7 +295,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
 
             try
             {
-                getTintBlockList();
+                Task.Run(() => getTintBlockList()).Wait();
 
                 if (!_bGetTintBlocklistResult)
                 {
