@@ -27,8 +27,8 @@ namespace VALLANOR.V4PrinterExtension.Views.Controls
 
 
 		/// <summary>
-		/// No default is given, so the property starts at 0. The value is stored only on this
-		/// control, and nothing shown copies it to the inner PasswordBox.
+		/// No default is given, so the property starts at 0 (no limit). The XAML binds the inner
+		/// PasswordBox's MaxLength to it.
 		/// </summary>
 		public static readonly DependencyProperty MaxLengthProperty = DependencyProperty.Register(
 			"MaxLength",
