@@ -1,6 +1,7 @@
-/* Stand-in for the maker's SNMP library kmbd.dll (Mono loads it as libkmbd.so): the two calls
- * the code reaches, Bdc3GetSystem and Bdc3GetAuthCapability, answered from the device data
- * file, with the layouts of Utility/Snmp (BDC3_COMM.cs, BDC3_STRUCTURES.cs). */
+/* Stand-in for the maker's SNMP library kmbd.dll (Mono loads it as libkmbd.so): the calls the
+ * code reaches, Bdc3GetSystem, Bdc3GetAuthCapability and the editor's installed-option read
+ * (Bdc3GetOptionInfo, Bdc3GetFinisherInfo, Bdc3GetHrStorage), answered from the device data
+ * file, with the layouts of Utility/Snmp (BDC3_COMM.cs, BDC3_STRUCTURES.cs, KmbdDllWrapper.cs). */
 #include <stdint.h>
 #include <stdlib.h>
 #include <string.h>
@@ -43,6 +44,26 @@ typedef struct {
         BDC3_SERVER_INFO ServerList[20];
     } ServerInfoList;
 } BDC3_AUTH_CAPABILITY;
+
+typedef struct {
+    uint32_t Ver;
+    int32_t OptionType;
+    char OptionName[64];
+    int32_t OptionStatus;
+} BDC3_OPTION;
+
+typedef struct {
+    uint32_t Ver;
+    uint32_t FinisherIndex;
+    char FinisherName[128];
+    int32_t Functions;
+} BDC3_FINISHER;
+
+typedef struct {
+    uint32_t Ver;
+    char Descr[64];
+    uint32_t Size;
+} BDC3_HR_STORAGE2;
 
 static int reachable(const BDC3_COMM *comm)
 {
@@ -110,4 +131,78 @@ int Bdc3GetAuthCapability(BDC3_COMM *comm, uint32_t *ver, BDC3_AUTH_CAPABILITY *
     }
     cap->ServerInfoList.ArraySize = (uint16_t)i;
     return 0;
+}
+
+/* The rows of a repeated key, each starting with its Ver: without a table, *num is set to how
+ * many there are; with one, at most *num rows of size bytes are filled by fill and *num is set
+ * to how many were. */
+static int rows(const BDC3_COMM *comm, const char *key, uint32_t *num, uint32_t ver, void *table, size_t size,
+                int nfields, void (*fill)(void *row, char **f))
+{
+    char buf[DD_LINE];
+    char *f[4];
+    const char *line;
+    uint32_t n;
+
+    if (!reachable(comm))
+        return BDC3_ERROR;
+    for (n = 0; (table == NULL || n < *num) && (line = dd_item(key, (int)n)) != NULL; n++) {
+        if (table != NULL) {
+            char *row = (char *)table + n * size;
+            memset(row, 0, size);
+            *(uint32_t *)row = ver;
+            dd_split(line, buf, f, nfields);
+            fill(row, f);
+        }
+    }
+    *num = n;
+    return 0;
+}
+
+static void fill_option(void *row, char **f)
+{
+    BDC3_OPTION *o = row;
+    o->OptionType = lookup("OTHER=1,UNKNOWN=2,INPUTTRAY=3,DRAWERBASE=4,FINISHER=5,FINISHEROPTION=6,DUPLEX=7,ADF=8,"
+                           "ACCELERATORPRINT=9,TPM=10,FUNCTION=1000", f[0]);
+    dd_copy(o->OptionName, 64, f[1]);
+    o->OptionStatus = lookup("NOTPRESENT=1,AVAILABLE=2,DISABLE=3", f[2]);
+}
+
+static void fill_finisher(void *row, char **f)
+{
+    BDC3_FINISHER *fin = row;
+    char *name;
+
+    fin->FinisherIndex = (uint32_t)atoi(f[0]);
+    dd_copy(fin->FinisherName, 128, f[1]);
+    for (name = strtok(f[2], "+"); name != NULL; name = strtok(NULL, "+"))
+        fin->Functions |= lookup("SHIFT=0x1,MAILBIN=0x2,CSTAPLE=0x4,SSTAPLE=0x8,PUNCH2=0x10,PUNCH3=0x20,PUNCH4=0x40,"
+                                 "HFOLD=0x80,MHFOLD=0x100,ZFOLD=0x200,ZGFOLD=0x400,TFOLD=0x800,MTFOLD=0x1000,"
+                                 "DPFOLD=0x2000,GFOLD=0x4000,HFCS=0x8000,PBIND=0x10000,COVER=0x20000,"
+                                 "TRIMMING=0x40000,PUNCHSWE4=0x100000", name);
+}
+
+static void fill_storage(void *row, char **f)
+{
+    BDC3_HR_STORAGE2 *s = row;
+    dd_copy(s->Descr, 64, f[0]);
+    s->Size = (uint32_t)strtoul(f[1], NULL, 10);
+}
+
+int Bdc3GetOptionInfo(BDC3_COMM *comm, uint32_t *num, uint32_t *ver, BDC3_OPTION *options)
+{
+    return rows(comm, "option", num, *ver, options, sizeof *options, 3, fill_option);
+}
+
+int Bdc3GetFinisherInfo(BDC3_COMM *comm, uint32_t *num, uint32_t *ver, BDC3_FINISHER *finishers)
+{
+    return rows(comm, "finisher", num, *ver, finishers, sizeof *finishers, 3, fill_finisher);
+}
+
+/* Answers in the BDC3_HR_STORAGE2 layout (version 2) and says so in *ver. */
+int Bdc3GetHrStorage(BDC3_COMM *comm, uint32_t *num, uint32_t level, uint32_t *ver, BDC3_HR_STORAGE2 *storage)
+{
+    (void)level;
+    *ver = 2;
+    return rows(comm, "hrstorage", num, *ver, storage, sizeof *storage, 2, fill_storage);
 }

@@ -1,7 +1,7 @@
 /* Stand-in for the maker's OpenAPI library KOAZ_J_O.dll (Mono loads it as libKOAZ_J_O.so): the
  * calls the code reaches (configuration check, session, auth capability, middle-server screen,
- * tint block / overlay / ICC profile lists, header/footer formats), answered from the device
- * data file, with the layouts of Utility/OpenApi. */
+ * login, tint block / overlay / ICC profile lists, header/footer formats), answered from the
+ * device data file, with the layouts of Utility/OpenApi. */
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -97,6 +97,30 @@ typedef struct {
     struct { char dateType[8], timeType[8]; } dateTime;
 } HeaderFooterStamp;
 typedef struct { struct { int16_t arraySize; HeaderFooterStamp headerFooterStamp[20]; } headerFooterStampList; } HeaderFooter;
+
+enum { kUser = 0, kAdmin, kPublic, kBoxAdmin, kDriverUser };
+
+/* OperatorInfoInternal: the strings are UTF-8, never NULL. */
+typedef struct {
+    int32_t userType;
+    const char *userName, *password, *trackName, *trackPassword;
+    int16_t serverIndex;
+    const char *directServerName;
+} OperatorInfo;
+
+/* CustomSetting: the login screen's id and, per control, its id and values (ValueList_in_Login). */
+typedef struct {
+    const char *Id;
+    int16_t arraySize;
+    const char *value[20];
+} ValueList;
+typedef struct {
+    const char *Id;
+    struct { int16_t arraySize; ValueList valueList[6]; } valueListList;
+} CustomSetting;
+
+typedef struct { int32_t eEnum; } BoxInfoFlag;
+typedef struct { uint32_t securityContextId; struct { int16_t tokenSize; char tokenData[24000]; } micToken; } SSOForBoxInfo;
 
 /* A session: the address it was opened for and the detail of its last error. */
 typedef struct { char error[256]; } Session;
@@ -351,4 +375,56 @@ int OAPIGetDevicePermanentSettingForDriver(void *session, const char *password, 
     }
     out->headerFooterStampList.arraySize = (int16_t)i;
     return kOAPINoErr;
+}
+
+/* The first value given to the login screen's control id, or "". */
+static const char *custom_value(const CustomSetting *custom, const char *id)
+{
+    int i;
+
+    for (i = 0; i < custom->valueListList.arraySize && i < 6; i++) {
+        const ValueList *v = &custom->valueListList.valueList[i];
+        if (v->Id != NULL && strcmp(v->Id, id) == 0 && v->arraySize > 0 && v->value[0] != NULL)
+            return v->value[0];
+    }
+    return "";
+}
+
+/* A user the device lists, with the password it lists for them. */
+static int check_user(Session *s, const char *name, const char *password)
+{
+    char buf[DD_LINE];
+    char *f[2];
+    const char *line;
+    int i;
+
+    for (i = 0; (line = dd_item("user", i)) != NULL; i++) {
+        dd_split(line, buf, f, 2);
+        if (strcmp(f[0], name) == 0)
+            return strcmp(f[1], password) == 0 ? kOAPINoErr : fail(s, kOAPIOpenAPIErr, "AuthIllegalPassword");
+    }
+    return fail(s, kOAPIOpenAPIErr, "AuthIllegalAccount");
+}
+
+/* With a custom setting (the enhanced server's login screen), the user and password are the
+ * values of the controls that middle.login names; else the operator's, where no operator, the
+ * public user type or an empty name is the public user. */
+int OAPILogin(void *session, const OperatorInfo *op, const char *language, const CustomSetting *custom,
+              const BoxInfoFlag *boxInfoFlag, const SSOForBoxInfo *sso)
+{
+    char buf[DD_LINE];
+    char *f[2];
+    const char *login = dd_get("middle.login");
+    const char *publicUser = dd_get("auth.publicUser");
+
+    (void)language; (void)boxInfoFlag; (void)sso;
+    if (session == NULL)
+        return kOAPIIllegalRequest;
+    if (custom != NULL) {
+        dd_split(login ? login : "", buf, f, 2);
+        return check_user(session, custom_value(custom, f[0]), custom_value(custom, f[1]));
+    }
+    if (op == NULL || op->userType == kPublic || op->userName[0] == '\0')
+        return strcmp(publicUser ? publicUser : "", "true") == 0 ? kOAPINoErr : fail(session, kOAPIOpenAPIErr, "AuthIllegalAccount");
+    return check_user(session, op->userName, op->password);
 }
