@@ -25,6 +25,8 @@ namespace VALLANOR.Tests
         {
             ServiceProvider.Default.Clear();
             ServiceLocator.Default = services ?? ServiceProvider.Default;
+            // The start registers a string lookup; the watermark's and per-page settings' load asks it.
+            ServiceProvider.Default.AddService<ILocalizedStringLookup>(new NoStrings());
             _printer = new SamplePrinter(SamplePrinter.DataFolder);
             _args = new PrinterExtensionEventArgs(_printer, PrinterExtensionReason.PrintPreferences);
             PrintHelper.MakePrintHelper(_args);
@@ -162,6 +164,12 @@ namespace VALLANOR.Tests
                 // Any non-null message handler makes the engine ask; the question goes through the window.
                 return typeof(T) == typeof(IMessageHandler) ? (T)(object)new Messages() : this as T;
             }
+        }
+
+        private class NoStrings : ILocalizedStringLookup
+        {
+            public string GetString(string id) { return null; }
+            public string GetFormattedString(string id, params object[] args) { return null; }
         }
 
         private class Messages : IMessageHandler
