@@ -22,8 +22,7 @@ namespace VALLANOR.Tests
     /// Each group of jobs reached from the start on the sample printer: the print system's event
     /// loads the printer and its settings, the factory makes the control a tab shows, and the
     /// control opens its dialog (the script stands for the user), whose OK writes the settings back.
-    /// The watermark and per-page controls wait for an installed-font stand-in (their load lists the
-    /// fonts through DirectWrite).
+    /// The watermark's dialog holds WPF types, which Mono does not load: its control is made.
     /// </summary>
     [Collection("Device")]
     public class SamplePrinterJobTests : IDisposable
@@ -153,6 +152,8 @@ namespace VALLANOR.Tests
         public void StampsOpenFromTheStampTabAndSaveTheirSettings()
         {
             Start();
+            Control<WatermarkSettingViewModel>("ns0000:JobWatermark");
+            Assert.Equal("Arial", Value("ns0000:JobWatermarkTextInstalledFontName"));
             settings["ns0000:JobOverlayPrint"].SetCurrentValue("ns0000:Host");
             Edit<EditOverlayWindowViewModel>(Control<OverlaySettingViewModel>("ns0000:JobOverlayPrint").EditOverlaysCommand, w => w.OverlayPages, "ns0000:FirstPage");
             Assert.Equal("ns0000:FirstPage", Value("ns0000:JobOverlayPages"));
@@ -223,6 +224,12 @@ namespace VALLANOR.Tests
             settings["ns0000:JobCarbonCopy"].SetCurrentValue("ns0000:On");
             Edit<CarbonCopySettingsWindowViewModel>(Control<CarbonCopySettingViewModel>("ns0000:JobCarbonCopy").OpenCarbonCopySettings, w => w.CarbonCopyTray2, "ns0000:On");
             Assert.Equal("ns0000:On", Value("ns0000:JobCarbonCopyTray2"));
+
+            // The per-page dialog's OK writes the chosen list (its lists are named by their strings).
+            settings["ns0000:JobPerPageSetting"].SetCurrentValue("ns0000:On");
+            Edit<PerPageWindowViewModel>(Control<PerPageSettingViewModel>("ns0000:JobPerPageSetting").OpenPerPageSettings, w => w.SelectedListItem = w.PerPageSettingLists[1]);
+            Assert.Equal("ns0000:List2", Value("ns0000:JobPerPageSettingList"));
+            Assert.Contains("List 2", Value("ns0000:JobPerPageListDetails"));
 
             // The poster dialog is the N-up control's with the poster window type.
             Edit<PosterWindowViewModel>(new DelegateCommand(o => WindowViewModelStackController.Current.Push(
