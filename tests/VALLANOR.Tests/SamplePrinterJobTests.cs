@@ -218,8 +218,8 @@ namespace VALLANOR.Tests
             Assert.Equal("ns0000:Reduce", Value("ns0000:JobBSMode"));
 
             settings["ns0000:JobImageShift"].SetCurrentValue("ns0000:On");
-            Edit<ImageShiftSettingsWindowViewModel>(Control<ImageShiftSettingViewModel>("ns0000:JobImageShift").OpenImageShiftSettings, w => w.UnitTypeSetting, "ns0000:Inch");
-            Assert.Equal("ns0000:Inch", Value("ns0000:JobImageShiftUnit"));
+            Edit<ImageShiftSettingsWindowViewModel>(Control<ImageShiftSettingViewModel>("ns0000:JobImageShift").OpenImageShiftSettings, w => w.UnitTypeSetting, "ns0000:inch");
+            Assert.Equal("ns0000:inch", Value("ns0000:JobImageShiftUnit"));
 
             settings["ns0000:JobCarbonCopy"].SetCurrentValue("ns0000:On");
             Edit<CarbonCopySettingsWindowViewModel>(Control<CarbonCopySettingViewModel>("ns0000:JobCarbonCopy").OpenCarbonCopySettings, w => w.CarbonCopyTray2, "ns0000:On");
