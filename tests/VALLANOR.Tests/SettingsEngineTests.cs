@@ -32,7 +32,6 @@ namespace VALLANOR.Tests
             PrintSettingsManager manager = PrintSettingsManager.GetInstance();
             manager.InitializePrinterSettings(_args);
             PrintSettingsCollection settings = manager.MakePrintSettings();
-            settings.InitializeConstraintsAndPaperSize();
             return settings;
         }
 

@@ -283,11 +283,6 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
             //Create PrintSettings.
             _printSettingsCollection.LoadPrintSettings();
             PerformanceLogger.FilterLog("14-LoadPrintSettings", "END");
-            //Raise event to let others know that the settings are available now.
-            if (PrinterSettingsLoaded != null)
-            {
-                PrinterSettingsLoaded(this, EventArgs.Empty);
-            }
 
             //Add event handlers for specific settings and constraints.
             _printSettingsCollection.OnConstraintsCompleted += CarbonCopyInputBinDependencyUtil.CarbonCopyInputBinChangeHandler;
@@ -299,7 +294,13 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
             if(PrintHelper.GetInstance().IsPS)
                 _printSettingsCollection.PrinterSettingChanged += PrintSettingsCollection.PageMediaSizeConstraintHandler;
             PerformanceLogger.FilterLog("15-UpdatePrintSettingsCollection", "START");
+            _printSettingsCollection.InitializeConstraintsAndPaperSize();
             PerformanceLogger.FilterLog("15-UpdatePrintSettingsCollection", "END");
+            //Raise event to let others know that the settings are available now.
+            if (PrinterSettingsLoaded != null)
+            {
+                PrinterSettingsLoaded(this, EventArgs.Empty);
+            }
             return _printSettingsCollection;
         }
 

@@ -55,10 +55,7 @@ namespace VALLANOR.V4PrinterExtension
                 return;
             }
 
-            PrintPreferenceWindowViewModel vm = new PrintPreferenceWindowViewModel();
-            WindowViewModelStackController.Current.Push(vm, args.WindowModal);
-            PrinterExtensionStart.LoadSettings();
-            vm.ActivateRemainingControls();
+            PrinterExtensionStart.ShowPrintPreferences(args.WindowModal);
         }
     }
 
@@ -89,15 +86,26 @@ namespace VALLANOR.V4PrinterExtension
         }
 
         /// <summary>
-        /// Builds the settings (the window's view model hears that they are loaded), then their
-        /// constraints, paper size and favorites.
+        /// Builds the settings with their constraints and paper size (the window's view model
+        /// hears that they are loaded), then the favorites.
         /// </summary>
         internal static PrintSettingsCollection LoadSettings()
         {
             PrintSettingsCollection settings = PrintSettingsManager.GetInstance().MakePrintSettings();
-            settings.InitializeConstraintsAndPaperSize();
             settings.LoadOtherPrintSettings();
             return settings;
+        }
+
+        /// <summary>
+        /// The preferences window: its view model hears the settings load, then the window shows.
+        /// </summary>
+        internal static PrintPreferenceWindowViewModel ShowPrintPreferences(bool modal)
+        {
+            PrintPreferenceWindowViewModel vm = new PrintPreferenceWindowViewModel();
+            LoadSettings();
+            vm.ActivateRemainingControls();
+            WindowViewModelStackController.Current.Push(vm, modal);
+            return vm;
         }
     }
 }
