@@ -81,6 +81,7 @@ namespace VALLANOR.V4PrinterExtension
         internal static void LoadPrinter(PrinterExtensionEventArgs args)
         {
             PrintHelper.MakePrintHelper(args);
+            BidiUtil.SendBidiQuery(args);
             PrinterExtensionContextManager.Current = new WPFPrinterExtensionEventArgsWrapper(args);
             PrintSettingsManager.GetInstance().InitializePrinterSettings(args);
         }
