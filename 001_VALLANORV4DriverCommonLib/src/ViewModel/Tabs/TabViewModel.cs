@@ -23,7 +23,8 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Tabs
         public FavoriteSettingViewModel FavoriteSettings { get; set; }
         private double _rightTopFunctionAreaWidth = 0;
         private double _rightTopFunctionAreaRightBlankWidth = 0;
-        private Thickness _rightTopFunctionAreaMargin = new Thickness(0, 0, 0, 0);
+        // A System.Windows.Thickness, held as object so that the class loads without WPF.
+        private object _rightTopFunctionAreaMargin;
         private bool _isTabEditMode = false;
         private bool _isDragDropMode = false;
 
@@ -218,7 +219,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Tabs
         {
             get
             {
-                return _rightTopFunctionAreaMargin;
+                return (Thickness?)_rightTopFunctionAreaMargin ?? new Thickness(0, 0, 0, 0);
             }
             set
             {
