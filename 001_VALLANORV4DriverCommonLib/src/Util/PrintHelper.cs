@@ -315,17 +315,14 @@ namespace VALLANOR.V4DriverCommonLib.Util
             string bare = RemovePrefix(name);
             string scope = bare.StartsWith("Page", StringComparison.Ordinal) ? "Page" : "Job";
             string initName = "ns0000:" + scope + "VALLANOR" + scope + "CustomProperties";
-            string json = GetParameterInitValueString(initName);
+            // From the second save on, the pieces hold the newer value; the whole entry stays behind.
+            var pieces = TicketDocument.Root.Elements(PrintSchemaNamespaceHelper.PSF_PARAMETERINIT)
+                .Where(x => ((string)x.Attribute("name")).StartsWith(initName, StringComparison.Ordinal) && (string)x.Attribute("name") != initName)
+                .OrderBy(x => (string)x.Attribute("name"), StringComparer.Ordinal)
+                .Select(x => x.Element(PrintSchemaNamespaceHelper.PSF_VALUE).Value).ToList();
+            string json = pieces.Count > 0 ? string.Concat(pieces) : GetParameterInitValueString(initName);
             if (json == null)
-            {
-                var pieces = TicketDocument.Root.Elements(PrintSchemaNamespaceHelper.PSF_PARAMETERINIT)
-                    .Where(x => ((string)x.Attribute("name")).StartsWith(initName, StringComparison.Ordinal))
-                    .OrderBy(x => (string)x.Attribute("name"), StringComparer.Ordinal)
-                    .Select(x => x.Element(PrintSchemaNamespaceHelper.PSF_VALUE).Value).ToList();
-                if (pieces.Count == 0)
-                    return null;
-                json = string.Concat(pieces);
-            }
+                return null;
             JToken value = JObject.Parse(json).SelectToken(group + "." + bare.Substring(scope.Length));
             return value == null ? null : value.ToString();
         }
