@@ -532,12 +532,12 @@ namespace VALLANOR.V4DriverCommonLib.Util
                 UserBag.SetString(key, value);
         }
 
-        /// <summary>A list kept in the user bag as JSON; empty when the bag has none.</summary>
+        /// <summary>A list kept in the user bag as JSON; null when the bag has none (never saved).</summary>
         public List<string> GetUserPropertyBagList(string key, bool IsForFavoriteSettings, bool IsReadFromDriver)
         {
             string json = GetUserPropertyBagString(key, IsForFavoriteSettings, IsReadFromDriver);
             if (string.IsNullOrEmpty(json))
-                return new List<string>();
+                return null;
             return JsonConvert.DeserializeObject<List<string>>(json) ?? new List<string>();
         }
 
