@@ -412,7 +412,7 @@ namespace VALLANOR.V4PrinterExtension.Views
             catch (Exception exception)
             {  
                 PrintHelper.GetInstance().IsPTWriteOngoing = false;
-                MessageBox.Show(exception.Message);
+                ServiceLocator.Default.GetService<IMessageHandler>().ShowMessage(exception.Message, string.Empty);
             }
             // Control returns to the host's parent window on both success and failure.
             WindowHelper.SetForegroundWindow(_eventArgs.WindowParent);
