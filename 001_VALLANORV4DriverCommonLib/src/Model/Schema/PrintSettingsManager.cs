@@ -283,7 +283,6 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
             //Create PrintSettings.
             _printSettingsCollection.LoadPrintSettings();
             PerformanceLogger.FilterLog("14-LoadPrintSettings", "END");
-            SettingViewModelFactory.MakeInstance();
 
             //Add event handlers for specific settings and constraints.
             _printSettingsCollection.OnConstraintsCompleted += CarbonCopyInputBinDependencyUtil.CarbonCopyInputBinChangeHandler;

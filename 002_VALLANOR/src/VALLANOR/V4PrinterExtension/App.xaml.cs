@@ -5,6 +5,7 @@ using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.View;
 using VALLANOR.V4DriverCommonLib.ViewModel;
+using VALLANOR.V4DriverCommonLib.ViewModel.Settings;
 using VALLANOR.V4DriverCommonLib.ViewModel.Windows;
 using VALLANOR.V4PrinterExtension.Utility;
 using VALLANOR.V4PrinterExtension.Views;
@@ -88,10 +89,12 @@ namespace VALLANOR.V4PrinterExtension
 
         /// <summary>
         /// Builds the settings with their constraints and paper size (the window's view model
-        /// hears that they are loaded), then the favorites.
+        /// hears that they are loaded and makes its controls through a factory renewed for them),
+        /// then the favorites.
         /// </summary>
         internal static PrintSettingsCollection LoadSettings()
         {
+            SettingViewModelFactory.MakeInstance();
             PrintSettingsCollection settings = PrintSettingsManager.GetInstance().MakePrintSettings();
             settings.LoadOtherPrintSettings();
             return settings;
