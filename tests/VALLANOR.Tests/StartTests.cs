@@ -66,10 +66,11 @@ namespace VALLANOR.Tests
             var basicTab = (BasicTabViewModel)((AdvancedSettingTabViewModel)vm.TabViewModels[1]).TabViewModels.Single(t => t.TabID == "BasicTabViewModel");
             Assert.Contains(basicTab.Panels["BasicLeftPanel"], control => control is OriginalSizeSettingViewModel);
 
-            // OK writes the changed setting into the ticket; the commit goes on through the WPF
-            // dispatcher, which Mono lacks, and its failure is shown.
+            // OK's save through the context (after the favorites' save, whose watermark list uses
+            // the WPF mouse) writes the changed setting into the ticket; the commit goes on through
+            // the WPF dispatcher, which Mono lacks, and its failure is shown.
             settings["psk:PageMediaSize"].SetCurrentValue("psk:ISOA3");
-            vm.SaveCommand.Execute(null);
+            PrinterExtensionContextManager.Current.Save(vm);
             Assert.Contains("PresentationFramework", messages.Last());
             XElement media = XDocument.Parse(((PrintSchemaTicket)received.Ticket).Xml).Root.Elements(PrintSchemaNamespaceHelper.PSF_FEATURE)
                 .Single(f => (string)f.Attribute("name") == "psk:PageMediaSize");
