@@ -736,6 +736,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Tabs
 
         public void DeleteFromMyTabCommandExecute(object ControlId)
         {
+            RemoveControlId(ControlId as string);
         }
 
         /// <summary>
