@@ -22,6 +22,7 @@ namespace VALLANOR.Tests
     public class MyTabEditTests : IDisposable
     {
         private Action<WindowViewModel> script;
+        private readonly List<string> messages = new List<string>();
 
         public void Dispose()
         {
@@ -35,6 +36,9 @@ namespace VALLANOR.Tests
             PrinterExtensionStart.LoadPrinter(new PrinterExtensionEventArgs(new SamplePrinter(SamplePrinter.DataFolder), PrinterExtensionReason.PrintPreferences));
             PrinterExtensionStart.LoadSettings();
             ServiceProvider.Default.AddService<IWindowFactory>(new MissingDialogViewModelTests.Window(vm => script(vm)));
+            // The factory's EditMyTabSettingViewModel asks WPF for touch input in Invoke, which Mono
+            // cannot load, so the tab's own Edit My Tab control gives a warning here.
+            ServiceProvider.Default.AddService<IMessageHandler>(new MissingDialogViewModelTests.Messages { Log = messages });
             var tab = new MyTabViewModel("MyTab", "LABEL_MY_TAB");
             tab.OnActivate();
             return tab;
@@ -64,8 +68,7 @@ namespace VALLANOR.Tests
         {
             MyTabViewModel tab = Start();
             List<string> left = Ids(tab.LeftColumnControls), right = Ids(tab.RightColumnControls);
-            // The factory's own EditMyTabSettingViewModel asks WPF for touch input in Invoke, which
-            // Mono cannot load; this one takes the sample printer's dialog type for its Edit button.
+            // In place of the factory's (see Start), with the sample printer's dialog type.
             var button = new EditMyTabSettingViewModel { MainMyTabVM = tab };
             button.DialogType = PrintSettingsManager.GetInstance().UserControlSettings["EditMyTab"].dialogType;
             string a = null, b = null, c = null;
