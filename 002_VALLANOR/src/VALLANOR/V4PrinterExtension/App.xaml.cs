@@ -49,6 +49,7 @@ namespace VALLANOR.V4PrinterExtension
 
             if (PrintHelper.GetInstance().IsQPBEditor)
             {
+                PrinterExtensionStart.LoadSettings();
                 IWindow editor = ServiceLocator.Default.GetService<IWindowFactory>().CreateWindow("QPBEDIT_WINDOW", args);
                 ((QPBEditorWindow)editor.Handle).PEEventArgs = args;
                 editor.Show();
