@@ -120,6 +120,14 @@ namespace QPBEditor.ViewModels
 
             PrintHelper.GetInstance().PopulateProperties(fileProperties);
 
+            // The saved SNMP settings and destination, as Obtain Settings applies them, so that
+            // model detection and the device reads below use them.
+            PrintHelper.GetInstance().SnmpSettings = PrintHelper.GetInstance().ParseSnmpSettings(_properties.GetProperty("SNMPSettings").Value);
+            if (_properties.GetProperty("DestCustomize").Value == "1")
+            {
+                PrintHelper.GetInstance().IPAddress = PrintHelper.GetInstance().ParseIPAddress(_properties.GetProperty("DestAddress").Value);
+            }
+
             // Get the model info, and perform any reference series mapping
             string qpbModel = _properties.GetProperty("Config_Model").Value.Trim();
             switch (qpbModel)
