@@ -126,15 +126,14 @@ namespace QPBEditor.ViewModels.Windows
                     PrintHelper.GetInstance().IPAddress = "";
                 }
 
-                // Setting IsCancel to "false" marks the dialog as confirmed; if the property is
-                // absent, null is passed to CopyFromProperty.
+                // Setting IsCancel to "false" marks the dialog as confirmed; the editor's list
+                // holds no such property, and then nothing is copied.
                 Property isCancel = this._main.GetProperty("IsCancel");
                 if (isCancel != null)
                 {
                     isCancel.Value = "false";
+                    _main.CopyFromProperty(isCancel);
                 }
-
-                _main.CopyFromProperty(isCancel);
 
                 Close();
             }
