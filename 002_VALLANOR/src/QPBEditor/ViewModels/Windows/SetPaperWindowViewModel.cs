@@ -38,7 +38,7 @@ namespace QPBEditor.ViewModels.Windows
 
                     // Dereferences value, so assigning null to SelectedCustomPaper throws after
                     // the change has already been raised.
-                    this.PaperTypeSetting = this.SelectedCustomPaper.CustomPaperType;
+                    this.PaperTypeSetting = this.SelectedCustomPaper.PaperTypeFeature;
                 }
             }
         }
@@ -54,7 +54,7 @@ namespace QPBEditor.ViewModels.Windows
                 // throws.
                 if (null == _PaperTypeSetting)
                 {
-                    _PaperTypeSetting = this.SelectedCustomPaper.CustomPaperType;
+                    _PaperTypeSetting = this.SelectedCustomPaper.PaperTypeFeature;
                 }
 
                 return _PaperTypeSetting;
