@@ -274,7 +274,7 @@ namespace QPBEditor.ViewModels
             {
                 PrintHelper.GetInstance().CloseBidiWindow(_mainViewModel);
                 ServiceLocator.Default.GetService<IMessageHandler>().ShowInformationMessage(
-                    ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString("OBTAIN_SETTINGS_ALERT1"),
+                    ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString("MSG_PRINTERS_CANNOT_CONNECT"),
                     ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString("TITLE_CONS_CONFIRM"));
             }
             OnPropertyChanged("DeviceOptions");
