@@ -1,13 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using QPBEditor.Utility;
 using QPBEditor.ViewModels;
+using QPBEditor.ViewModels.Settings;
+using QPBEditor.ViewModels.Windows;
 using VALLANOR.PrinterExtensionLibrary;
 using VALLANOR.PrinterExtensionLibrary.Types;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
+using VALLANOR.V4DriverCommonLib.Utility.Snmp;
+using VALLANOR.V4PrinterExtension;
 using Xunit;
+using KW = VALLANOR.V4DriverCommonLib.Util.KW;
 
 namespace VALLANOR.Tests
 {
@@ -43,12 +51,12 @@ namespace VALLANOR.Tests
         private readonly ConfigureTabViewModel _configureTab;
 
         /// <summary>
-        /// The start as the editor makes it: services, the helper for the printer and the port's
-        /// host, the queue bag read into the property list, the configuration tab filled.
+        /// The start as the app and the editor make it: services, the helper for the printer and
+        /// the port's host, the queue bag read into the property list, the configuration tab filled.
         /// </summary>
         public QPBEditorTests()
         {
-            ServiceLocator.Default = ServiceProvider.Default;
+            PrinterExtensionStart.RegisterServices();
             ServiceProvider.Default.AddService<ILocalizedStringLookup>(new AppStringLookup());
             ServiceProvider.Default.AddService<IMessageHandler>(_messages);
 
@@ -70,6 +78,33 @@ namespace VALLANOR.Tests
         private DeviceOption Option(string name)
         {
             return _configureTab.DeviceOptions.Single(o => o.PropertyName == name);
+        }
+
+        /// <summary>
+        /// SaveProperties below the window, with the paper trays shown: the paper per tray, the
+        /// device options, every changed property through the property setter, and the
+        /// administrator customization when it was changed.
+        /// </summary>
+        private static void Save(PropertyListViewModel properties, ConfigureTabViewModel configureTab)
+        {
+            properties.GetProperty("PaperSettingsPerTray").Value = configureTab.GetPaperSettingsJSON();
+            configureTab.SaveDeviceOptionList(properties);
+            var setter = new QPBPropertySetter();
+            foreach (Property property in properties.PropertyList.Where(p => p.IsDirty))
+            {
+                if (property.IsValueTypeJsonString)
+                    property.Value = PrintHelper.GetInstance().reassembleJsonStringForPowerShell(property.Value);
+                setter.AddProperty(property);
+            }
+            if (QPBSettingViewModelFactory.GetInstance().IsUpdated)
+                PrintHelper.GetInstance().SetQueuePropertyBagString("AdministratorCustomize", QPBSettingViewModelFactory.GetInstance().AdminCustomizeQPB);
+            Assert.True(setter.SavePropertiesToPowerShellAsync(PrintHelper.GetInstance().PrinterName).Result);
+        }
+
+        /// <summary>Calls a view model's private step that its window's handler calls.</summary>
+        private static object Private(object viewModel, string method, params object[] arguments)
+        {
+            return viewModel.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewModel, arguments);
         }
 
         [Fact]
@@ -131,18 +166,7 @@ namespace VALLANOR.Tests
             _configureTab.EncryptionPassphraseFlag.Checked = true;
             _configureTab.EncryptionPassphrase.Value = "Secret-1";
 
-            // SaveProperties below the window: the paper per tray, the device options, then every
-            // changed property through the property setter.
-            _properties.GetProperty("PaperSettingsPerTray").Value = _configureTab.GetPaperSettingsJSON();
-            _configureTab.SaveDeviceOptionList(_properties);
-            var setter = new QPBPropertySetter();
-            foreach (Property property in _properties.PropertyList.Where(p => p.IsDirty))
-            {
-                if (property.IsValueTypeJsonString)
-                    property.Value = PrintHelper.GetInstance().reassembleJsonStringForPowerShell(property.Value);
-                setter.AddProperty(property);
-            }
-            Assert.True(setter.SavePropertiesToPowerShellAsync(PrintHelper.GetInstance().PrinterName).Result);
+            Save(_properties, _configureTab);
 
             IPrinterPropertyBag bag = PrintHelper.GetInstance().GetQueue().GetProperties();
             Assert.Equal("None", bag.GetString("Config_Finisher"));
@@ -170,6 +194,113 @@ namespace VALLANOR.Tests
             var other = new Property("AutoConfig");
             other.Value = autoConfig.Value.Replace("18334.1.2.1.2.100", "18334.1.2.1.2.999");
             Assert.Equal("Baseline", ObtainDeviceUtil.UpdateDeviceModel(other, null, "127.0.0.1"));
+        }
+
+        /// <summary>
+        /// The editor as the Configure button's restart opens it: RestartPE's init file turns the
+        /// app's start to the editor branch. The editor window's own start (InitializeViewModel)
+        /// and Save (SaveProperties) need WPF, so their steps run here as they run them, and each
+        /// dialog's view model is driven as its window drives it.
+        /// </summary>
+        [Fact]
+        public void TheRestartedEditorDetectsTheModelObtainsSetsPaperAndCustomizes()
+        {
+            // RestartPE's init file, as the preferences window leaves it.
+            Directory.CreateDirectory(KW.DEVICE_SETTINGS.GetQPBEditorInitFileLocation());
+            File.WriteAllText(KW.DEVICE_SETTINGS.GetQPBEditorInitFilePath(), EncryptionPInvoke.EncryptString(new QPBEditorInitSettings("500", "400", "http://127.0.0.1/").ToString()));
+            var printer = new SamplePrinter(SamplePrinter.DataFolder);
+            IPrinterPropertyBag bag = printer.Queue.GetProperties();
+            // Not configured yet, with SNMP v3 settings saved earlier.
+            bag.SetString("Config_Model", "NotSpecified");
+            bag.SetString("SNMPSettings", "{'Version':'1','UserName':'reader','SecLevel':'0','PortSetting':'161'}");
+            var args = new PrinterExtensionEventArgs(printer, PrinterExtensionReason.PrintPreferences);
+
+            // App: the start, then its editor branch.
+            PrinterExtensionStart.RegisterServices();
+            PrinterExtensionStart.LoadPrinter(args);
+            Assert.True(PrintHelper.GetInstance().IsQPBEditor);
+            Assert.Equal("400", PrintHelper.GetInstance().QpbEditorInitSettings.MidTop);
+            PrinterExtensionStart.LoadSettings();
+
+            // InitializeViewModel: its services, the helper for the port's host, the queue bag with
+            // the saved SNMP settings and destination applied.
+            ServiceProvider.Default.AddService<ILocalizedStringLookup>(new AppStringLookup());
+            ServiceProvider.Default.AddService<IMessageHandler>(_messages);
+            string port = PrintHelper.GetInstance().QueryDriverProperty_async(printer.Queue.Name, "PortName").Result;
+            string host = QPBUtils.GetHostNameFromPortPropertiesString(port);
+            PrintHelper.QPBEditor_MakePrintHelper(printer.Queue.Name, string.IsNullOrEmpty(host) ? port : host, args);
+            PropertyListViewModel properties = QPBUtils.PopulatePropertyListViewModel();
+            PrintHelper.GetInstance().PopulateProperties(properties.PropertyList.ToDictionary(p => p.PropertyName, p => p.Value));
+            PrintHelper.GetInstance().SnmpSettings = PrintHelper.GetInstance().ParseSnmpSettings(properties.GetProperty("SNMPSettings").Value);
+            Assert.Equal(BDC3_SNMP_VERSION.BDC3_SNMP_V3, PrintHelper.GetInstance().SnmpSettings.SnmpVersion);
+            Assert.Equal("reader", PrintHelper.GetInstance().SnmpSettings.SecurityName);
+
+            // No model: Select Model's Auto button asks the device with those settings (its
+            // command's async void body names the window; the device query it awaits runs here).
+            var select = new SelectModelWindowViewModel(properties, PrintHelper.GetInstance().PortAddress, false);
+            Assert.Null(select.SelectedModel);
+            ((Task)Private(select, "UpdateDeviceModelAsync", properties.GetProperty("AutoConfig"), properties.GetProperty("OAPIFunctionVersionMapping"), PrintHelper.GetInstance().IPAddress)).Wait();
+            select.Save();
+            Assert.Equal("VALLANOR Sample 1", properties.GetProperty("Config_Model").Value);
+            PrintHelper.GetInstance().QPBEditor_SetModel("VALLANOR Sample 1", "SampleSeries", "4.0");
+            var configureTab = new ConfigureTabViewModel();
+            configureTab.PopulatePropertyList(properties, null).Wait();
+
+            // Obtain Settings: OK with the typed address.
+            var obtain = new ObtainSettingsWindowViewModel(properties);
+            obtain.DestinationSettingsPortFlag.Checked = false;
+            obtain.DestinationSettingsAddressFlag.Checked = true;
+            obtain.DestinationSettingsAddress.Value = "127.0.0.1";
+            obtain.Save();
+            Assert.True(obtain.IsClosed);
+            Assert.Equal("1", properties.GetProperty("DestCustomize").Value);
+
+            // Set Paper: the Type box's selection is what Save writes.
+            var setPaper = new SetPaperWindowViewModel(properties);
+            var paperType = (Feature)setPaper.PaperTypeSetting;
+            paperType.CurrentlySelectedOption = paperType.OptionList.Single(o => o.OptionName == "ns0000:Thick1");
+            Assert.Equal("ns0000:Thick1", paperType.CurrentlySelectedOption.OptionName);
+            setPaper.Save();
+
+            // Admin Customize: the colour locked to grayscale and two-sided made the default,
+            // exported, put back to the defaults, and imported again; its OK keeps the result for
+            // the editor's Save.
+            var admin = new AdminCustomizeWindowViewModel(properties);
+            var colorMode = (Feature)admin.SelectColorAdminSettingViewModel.ColorSettingMode;
+            var duplexMode = (Feature)admin.PrintTypeAdminSettingViewModel.PrintTypeSettingMode;
+            colorMode.SetCurrentOption("Lock");
+            ((Feature)admin.SelectColorAdminSettingViewModel.ColorSetting).SetCurrentOption("psk:Grayscale");
+            duplexMode.SetCurrentOption("Default");
+            ((Feature)admin.PrintTypeAdminSettingViewModel.PrintTypeSetting).SetCurrentOption("psk:TwoSidedLongEdge");
+            // Export writes what this gives through a file dialog, which does not run here.
+            string exported = (string)Private(admin, "GetAdminCustomizeSettingJSONString", true, false);
+            Assert.Contains("Config_Model", exported);
+            admin.Default();
+            Assert.Equal("None", colorMode.CurrentlySelectedOption.OptionName);
+            Assert.Equal("None", duplexMode.CurrentlySelectedOption.OptionName);
+            admin.importAdminCustomProcess(exported);
+            Assert.Equal("Lock", colorMode.CurrentlySelectedOption.OptionName);
+            Assert.Equal("Default", duplexMode.CurrentlySelectedOption.OptionName);
+            admin.Save();
+            Assert.True(admin.IsClosed);
+
+            // The editor's Save, with the paper trays shown: SetVisibility finds each customize
+            // setting.
+            QPBEditorCustomizeSettings customize = QPBUtils.GetCustomizeSettings(properties);
+            Assert.DoesNotContain(null, new[] { customize.EncryptionPassphrase, customize.SetPaperNameByUser, customize.AuthenticationSettings, customize.SecurePrintSettings });
+            Assert.Equal("Enable", customize.PaperTrayInformation);
+            Save(properties, configureTab);
+            Assert.Equal(1, bag.GetInt32("DestCustomize"));
+            Assert.Equal("127.0.0.1", bag.GetString("DestAddress"));
+            Assert.Equal("ns0000:Thick1", Newtonsoft.Json.JsonConvert.DeserializeObject<List<VALLANOR.V4DriverCommonLib.Model.JSON.CustomPaperTypeJSON>>(bag.GetString("CustomPaperTypes"))[0].Type);
+            Assert.NotEmpty(new DevicePaperSettingsCollection().GetPaperSettingsPerTray(bag.GetString("PaperSettingsPerTray")));
+            var customized = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, AdminCustomizeSetting>>(bag.GetString("AdministratorCustomize"));
+            Assert.Equal("Lock", customized["psk:PageOutputColor"].Mode);
+            Assert.Equal("psk:Grayscale", customized["psk:PageOutputColor"].Value);
+            Assert.Equal("Default", customized["psk:JobDuplexAllDocumentsContiguously"].Mode);
+            Assert.Equal("psk:TwoSidedLongEdge", customized["psk:JobDuplexAllDocumentsContiguously"].Value);
+            // The editor ends here; its customization is not kept for the next test.
+            configureTab.ConfigureTabCancel();
         }
     }
 }
