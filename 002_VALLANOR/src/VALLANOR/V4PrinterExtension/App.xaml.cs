@@ -5,6 +5,7 @@ using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
 using VALLANOR.V4DriverCommonLib.View;
 using VALLANOR.V4DriverCommonLib.ViewModel;
+using VALLANOR.V4DriverCommonLib.ViewModel.Settings;
 using VALLANOR.V4DriverCommonLib.ViewModel.Windows;
 using VALLANOR.V4PrinterExtension.Utility;
 using VALLANOR.V4PrinterExtension.Views;
@@ -56,10 +57,7 @@ namespace VALLANOR.V4PrinterExtension
                 return;
             }
 
-            PrintPreferenceWindowViewModel vm = new PrintPreferenceWindowViewModel();
-            WindowViewModelStackController.Current.Push(vm, args.WindowModal);
-            PrinterExtensionStart.LoadSettings();
-            vm.ActivateRemainingControls();
+            PrinterExtensionStart.ShowPrintPreferences(args.WindowModal);
         }
     }
 
@@ -85,20 +83,34 @@ namespace VALLANOR.V4PrinterExtension
         internal static void LoadPrinter(PrinterExtensionEventArgs args)
         {
             PrintHelper.MakePrintHelper(args);
+            BidiUtil.SendBidiQuery(args);
             PrinterExtensionContextManager.Current = new WPFPrinterExtensionEventArgsWrapper(args);
             PrintSettingsManager.GetInstance().InitializePrinterSettings(args);
         }
 
         /// <summary>
-        /// Builds the settings (the window's view model hears that they are loaded), then their
-        /// constraints, paper size and favorites.
+        /// Builds the settings with their constraints and paper size (the window's view model
+        /// hears that they are loaded and makes its controls through a factory renewed for them),
+        /// then the favorites.
         /// </summary>
         internal static PrintSettingsCollection LoadSettings()
         {
+            SettingViewModelFactory.MakeInstance();
             PrintSettingsCollection settings = PrintSettingsManager.GetInstance().MakePrintSettings();
-            settings.InitializeConstraintsAndPaperSize();
             settings.LoadOtherPrintSettings();
             return settings;
+        }
+
+        /// <summary>
+        /// The preferences window: its view model hears the settings load, then the window shows.
+        /// </summary>
+        internal static PrintPreferenceWindowViewModel ShowPrintPreferences(bool modal)
+        {
+            PrintPreferenceWindowViewModel vm = new PrintPreferenceWindowViewModel();
+            LoadSettings();
+            vm.ActivateRemainingControls();
+            WindowViewModelStackController.Current.Push(vm, modal);
+            return vm;
         }
     }
 }
