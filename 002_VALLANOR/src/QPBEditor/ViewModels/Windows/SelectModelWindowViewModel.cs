@@ -154,7 +154,7 @@ namespace QPBEditor.ViewModels.Windows
             catch
             {
                 PrintHelper.GetInstance().CloseBidiWindow(this);
-                string message = ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString("MSG_PRINTERS_CANNOT_CONNECT");
+                string message = ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString("OBTAIN_SETTINGS_ALERT1");
                 string title = ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString("TITLE_CONS_CONFIRM");
 
                 ServiceLocator.Default.GetService<IMessageHandler>().ShowInformationMessage(WindowView,
