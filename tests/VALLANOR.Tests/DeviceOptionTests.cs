@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using QPBEditor.Utility;
 using QPBEditor.ViewModels;
 using VALLANOR.PrinterExtensionLibrary;
@@ -45,20 +43,7 @@ namespace VALLANOR.Tests
             PrintHelper.GetInstance().PopulateProperties(_properties.PropertyList.ToDictionary(p => p.PropertyName, p => p.Value));
             PrintHelper.GetInstance().QPBEditor_SetModel(_properties.GetProperty("Config_Model").Value, "SampleSeries", "4.0");
 
-            // The sample series' Auto rules for the finisher and punch unit, and a hard disk option
-            // (the sample printer lists neither).
-            Add("AutoConfig", "", "Config_Finisher", "[{'Name':'FS-Sample','KeyValues':[{'Key':'OptionType','Value':'Finisher'},{'Key':'OptionName','Value':'FS-Sample'}]}]");
-            Add("AutoConfig", "", "Config_PunchUnit", "[{'Name':'PK-Sample','KeyValues':[{'Key':'OptionType','Value':'FinisherOption'},{'Key':'OptionName','Value':'PK-Sample'},{'Key':'Functions','Value':'BDCFIN_PUNCH2'}]}]");
-            Add("InstallableOptionList", "", "Config_HardDisk", "[{'Name':'None','dispID':'Config_HardDisk_None'},{'Name':'Installed','dispID':'Config_HardDisk_Installed'}]");
-            Add("AvailableOptionList", "SampleSeries", "Config_HardDisk", "['None','Installed']");
             _configureTab.PopulatePropertyList(_properties, null).Wait();
-        }
-
-        private void Add(string property, string path, string key, string json)
-        {
-            JObject value = JObject.Parse(_properties.GetProperty(property).Value);
-            ((JObject)value.SelectToken(path))[key] = JToken.Parse(json);
-            _properties.GetProperty(property).Value = value.ToString(Formatting.None);
         }
 
         private string Selected(string name)

@@ -116,8 +116,8 @@ namespace VALLANOR.Tests
             Assert.NotNull(_properties.GetProperty("PopupAuthenticationDialog_Flag"));
 
             // The options of the series, each on the value the bag holds.
-            Assert.Equal(new[] { "Config_Finisher", "Config_Model", "Config_PunchUnit" }, _configureTab.DeviceOptions.Select(o => o.PropertyName).OrderBy(n => n));
-            Assert.Equal(new[] { "Finisher", "Model", "Punch Unit" }, _configureTab.DeviceOptions.Select(o => o.DisplayName).OrderBy(n => n));
+            Assert.Equal(new[] { "Config_Finisher", "Config_HardDisk", "Config_Model", "Config_PunchUnit" }, _configureTab.DeviceOptions.Select(o => o.PropertyName).OrderBy(n => n));
+            Assert.Equal(new[] { "Finisher", "Hard Disk", "Model", "Punch Unit" }, _configureTab.DeviceOptions.Select(o => o.DisplayName).OrderBy(n => n));
             Assert.Equal("FS-Sample", Option("Config_Finisher").SelectedOption.Name);
             Assert.Equal("PK-Sample", Option("Config_PunchUnit").SelectedOption.Name);
             Assert.True(Option("Config_PunchUnit").IsEnabled);
