@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using QPBEditor.Utility;
 using QPBEditor.ViewModels;
@@ -121,6 +122,30 @@ namespace VALLANOR.Tests
             Assert.Equal("FS-Sample", Option("Config_Finisher").SelectedOption.Name);
             Assert.Equal("PK-Sample", Option("Config_PunchUnit").SelectedOption.Name);
             Assert.True(Option("Config_PunchUnit").IsEnabled);
+        }
+
+        /// <summary>
+        /// The Auto button (ObtainDeviceOptions): the installed options, finishers and storage that
+        /// the SNMP stand-in answers from stubs/device-data.txt select the installable options.
+        /// </summary>
+        [Fact]
+        public void AutoSelectsTheOptionsTheDeviceHasInstalled()
+        {
+            foreach (var option in _configureTab.DeviceOptions.Where(o => o.PropertyName != "Config_Model"))
+            {
+                option.SetCurrentlySelectedOption("None");
+            }
+            var done = new ManualResetEventSlim();
+            _configureTab.PropertyChanged += (s, e) => { if (e.PropertyName == "DeviceOptions") done.Set(); };
+
+            _configureTab.ObtainDeviceOptionsCommand.Execute(null);
+
+            Assert.True(done.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Empty(_messages.Shown);
+            // The finisher by its option entry, the punch unit by its option entry and the punch
+            // function of the finisher, the hard disk by a storage row of nonzero size.
+            Assert.Equal(new[] { "FS-Sample", "PK-Sample", "Installed" }, new[] { "Config_Finisher", "Config_PunchUnit", "Config_HardDisk" }.Select(name => Option(name).SelectedOption.Name));
+            Assert.Equal("PK-Sample", DeviceSettingsCollection.GetInstance().AutoSettingsList["Config_PunchUnit"]);
         }
 
         [Fact]
