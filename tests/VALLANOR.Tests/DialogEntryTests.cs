@@ -40,7 +40,6 @@ namespace VALLANOR.Tests
             args = Event();
             PrinterExtensionStart.LoadPrinter(args);
             settings = PrinterExtensionStart.LoadSettings();
-            SettingViewModelFactory.MakeInstance();
         }
 
         public void Dispose()

@@ -55,7 +55,6 @@ namespace VALLANOR.Tests
             }
             settings = PrinterExtensionStart.LoadSettings();
             PrintSettingsManager.GetInstance().FSInitialization = false;
-            SettingViewModelFactory.MakeInstance();
         }
 
         private T Control<T>(string id) where T : SettingViewModel
