@@ -28,26 +28,8 @@ namespace VALLANOR.Tests
     /// </summary>
     public class QPBEditorTests
     {
-        /// <summary>Records the messages the editor shows.</summary>
-        private sealed class Messages : IMessageHandler
-        {
-            public readonly List<string> Shown = new List<string>();
-            public void ShowMessage(string message, string title, MessageButtonStyle messageButtonStyle = MessageButtonStyle.OK, MessageIconStyle messageIconStyle = MessageIconStyle.None, MessageDialogResultHandler handler = null) { Shown.Add(message); }
-            public void ShowMessage(string message, string title, MessageDialogResultHandler handler) { Shown.Add(message); }
-            public void ShowMessage(string message, string title, MessageButtonStyle messageButtonStyle, MessageDialogResultHandler handler) { Shown.Add(message); }
-            public void ShowWarningMessage(string message, string title) { Shown.Add(message); }
-            public void ShowWarningMessage(string message, string title, MessageDialogResultHandler handler) { Shown.Add(message); }
-            public void ShowInformationMessage(string message, string title) { Shown.Add(message); }
-            public void ShowYesNoMessage(string message, string title, MessageDialogResultHandler handler) { Shown.Add(message); }
-            public void ShowYesNoMessageWithInfoIcon(string message, string title, MessageDialogResultHandler handler) { Shown.Add(message); }
-            public void ShowInputErrorNoInputMessage(string message) { Shown.Add(message); }
-            public void ShowInputErrorNoInputMessage(string message, MessageDialogResultHandler handler) { Shown.Add(message); }
-            public void ShowInputErrorOutOfRangeMessage(string message, decimal min, decimal max) { Shown.Add(message); }
-            public void ShowMessageFormatted(string message, string title, string[] AdditionalInfo) { Shown.Add(message); }
-            public void ShowInformationMessage(object parentWindow, string message, string title) { Shown.Add(message); }
-        }
-
-        private readonly Messages _messages = new Messages();
+        /// <summary>The messages the editor shows.</summary>
+        private readonly List<string> _messages = new List<string>();
         private readonly PropertyListViewModel _properties;
         private readonly ConfigureTabViewModel _configureTab;
 
@@ -59,7 +41,7 @@ namespace VALLANOR.Tests
         {
             PrinterExtensionStart.RegisterServices();
             ServiceProvider.Default.AddService<ILocalizedStringLookup>(new AppStringLookup());
-            ServiceProvider.Default.AddService<IMessageHandler>(_messages);
+            ServiceProvider.Default.AddService<IMessageHandler>(new MissingDialogViewModelTests.Messages { Log = _messages });
 
             var args = new PrinterExtensionEventArgs(new SamplePrinter(SamplePrinter.DataFolder), PrinterExtensionReason.PrintPreferences);
             PrintHelper.MakePrintHelper(args);
@@ -141,7 +123,7 @@ namespace VALLANOR.Tests
             _configureTab.ObtainDeviceOptionsCommand.Execute(null);
 
             Assert.True(done.Wait(TimeSpan.FromSeconds(10)));
-            Assert.Empty(_messages.Shown);
+            Assert.Empty(_messages);
             // The finisher by its option entry, the punch unit by its option entry and the punch
             // function of the finisher, the hard disk by a storage row of nonzero size.
             Assert.Equal(new[] { "FS-Sample", "PK-Sample", "Installed" }, new[] { "Config_Finisher", "Config_PunchUnit", "Config_HardDisk" }.Select(name => Option(name).SelectedOption.Name));
@@ -177,11 +159,11 @@ namespace VALLANOR.Tests
             _configureTab.EncryptionPassphraseFlag.Checked = true;
             _configureTab.EncryptionPassphrase.Value = "";
             Assert.False(_configureTab.CheckPassphraseIsValid());
-            Assert.Single(_messages.Shown);
+            Assert.Single(_messages);
 
             _configureTab.EncryptionPassphrase.Value = "Secret-1";
             Assert.True(_configureTab.CheckPassphraseIsValid());
-            Assert.Single(_messages.Shown);
+            Assert.Single(_messages);
         }
 
         [Fact]
@@ -250,7 +232,7 @@ namespace VALLANOR.Tests
             // InitializeViewModel: its services, the helper for the port's host, the queue bag with
             // the saved SNMP settings and destination applied.
             ServiceProvider.Default.AddService<ILocalizedStringLookup>(new AppStringLookup());
-            ServiceProvider.Default.AddService<IMessageHandler>(_messages);
+            ServiceProvider.Default.AddService<IMessageHandler>(new MissingDialogViewModelTests.Messages { Log = _messages });
             string port = PrintHelper.GetInstance().QueryDriverProperty_async(printer.Queue.Name, "PortName").Result;
             string host = QPBUtils.GetHostNameFromPortPropertiesString(port);
             PrintHelper.QPBEditor_MakePrintHelper(printer.Queue.Name, string.IsNullOrEmpty(host) ? port : host, args);
