@@ -110,26 +110,49 @@ namespace VALLANOR.Tests
         }
 
         [Fact]
-        public void DeleteInTheTabsEditModeTakesTheSettingOffMyTab()
+        public void TheEditButtonTurnsEditModeOnAndOffAndADeleteIsKept()
         {
-            MyTabViewModel tab = Start();
-            // As the Edit button turns edit mode on (PrintPreferenceWindowViewModel.OpenEditMyTabExecute).
-            tab.ReloadEditMyTabControls();
+            ServiceProvider.Default.Clear();
+            PrinterExtensionStart.RegisterServices();
+            PrinterExtensionStart.LoadPrinter(new PrinterExtensionEventArgs(new SamplePrinter(SamplePrinter.DataFolder), PrinterExtensionReason.PrintPreferences));
+            ServiceProvider.Default.AddService<IMessageHandler>(new MissingDialogViewModelTests.Messages { Log = messages });
+            ServiceProvider.Default.AddService<IWindowFactory>(new MissingDialogViewModelTests.Window(vm => { }));
+            PrintPreferenceWindowViewModel window = PrinterExtensionStart.ShowPrintPreferences(true);
+            var tab = (MyTabViewModel)window.TabViewModels[0];
+            var allTab = (AdvancedSettingTabViewModel)window.TabViewModels[1];
+            // The layout's accordion buttons fill the All tab's top bar.
+            Assert.True(allTab.IsExistRightTopFunctionArea);
+            // In place of the factory's (see Start).
+            tab.EditMyTabSettingVM = new EditMyTabSettingViewModel { MainMyTabVM = tab };
+
+            // The Edit button's steps (PrintPreferenceWindowViewModel.OpenEditMyTabExecute, whose
+            // wait cursor is WPF's): edit mode on, with a new undo history.
+            window.OpenEditMyTab = true;
+            tab.ReloadEditMyTabControls(true);
             tab.IsDragDropMode = true;
             tab.ReloadControls();
-            SettingViewModel first = MyTabViewModel.AllControls.First(s => s.ColNumber == 0);
-            List<string> left = Ids(tab.LeftColumnControls);
+            allTab.SetTabToEditMode(true);
+            Assert.All(allTab.TabViewModels, t => Assert.True(t.IsDragDropMode));
 
             // The Delete button: Command DeleteFromMyTabCommand, CommandParameter ControlId.
+            SettingViewModel first = MyTabViewModel.AllControls.First(s => s.ColNumber == 0);
+            List<string> left = Ids(tab.LeftColumnControls);
             first.DeleteFromMyTabCommand.Execute(first.ControlId);
-            Assert.DoesNotContain(first, MyTabViewModel.AllControls);
             Assert.False(first.IsMyTabItem);
 
-            // As the Edit button turns edit mode off: the edited columns are saved and shown.
+            // Edit again: edit mode off, the columns saved and shown.
+            window.OpenEditMyTab = false;
             tab.IsDragDropMode = false;
             tab.SaveEditMyTab();
             tab.ReloadControls();
-            Assert.Equal(left.Where(id => id != first.ControlId), Ids(tab.LeftColumnControls));
+            allTab.SetTabToEditMode(false);
+            Assert.All(allTab.TabViewModels, t => Assert.False(t.IsDragDropMode));
+            List<string> kept = left.Where(id => id != first.ControlId).ToList();
+            Assert.Equal(kept, Ids(tab.LeftColumnControls));
+
+            // OK: the user's columns are in the user bag that the next start reads.
+            PrinterExtensionContextManager.Current.Save(window);
+            Assert.Equal(kept, PrintHelper.GetInstance().GetUserPropertyBagList(EditMyTabWindowViewModel.MY_TAB_SAVED_SETTINGS_LEFT_COLUMN, false, false));
         }
     }
 }

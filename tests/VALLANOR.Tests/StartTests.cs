@@ -91,6 +91,22 @@ namespace VALLANOR.Tests
         }
 
         [Fact]
+        public void AQueueWithNoModelChosenOpensAskingForOne()
+        {
+            ServiceProvider.Default.Clear();
+            PrinterExtensionStart.RegisterServices();
+            var printer = new SamplePrinter(SamplePrinter.DataFolder);
+            printer.Queue.GetProperties().SetString("Config_Model", "NotSpecified");
+            PrinterExtensionStart.LoadPrinter(new PrinterExtensionEventArgs(printer, PrinterExtensionReason.PrintPreferences));
+            ServiceProvider.Default.AddService<IMessageHandler>(new MissingDialogViewModelTests.Messages { Log = new List<string>() });
+            ServiceProvider.Default.AddService<IWindowFactory>(new MissingDialogViewModelTests.Window(vm => { }));
+
+            PrintPreferenceWindowViewModel window = PrinterExtensionStart.ShowPrintPreferences(true);
+            Assert.Equal(ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString("MSG_MODEL_SELECT"), window.LogMessage);
+            Assert.True(window.IsFullyLoaded);
+        }
+
+        [Fact]
         public void AMyTabColumnNeverSavedShowsTheSeriesDefaults()
         {
             ServiceProvider.Default.Clear();

@@ -553,7 +553,8 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
                 case "ns0000:JobWatermark":
                     return favorite.RWatermark;
                 default:
-                    return true;
+                    // The watermark's own parameters follow the watermark.
+                    return !name.StartsWith("ns0000:JobWm") || favorite.RWatermark;
             }
         }
 

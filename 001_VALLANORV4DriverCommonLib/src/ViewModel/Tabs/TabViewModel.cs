@@ -211,7 +211,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Tabs
             set
             {
                 _rightTopFunctionAreaRightBlankWidth = value;
-                RightTopFunctionAreaMargin = new Thickness(0,0, _rightTopFunctionAreaRightBlankWidth, 0);
+                OnPropertyChanged("RightTopFunctionAreaMargin");
             }
         }
 
@@ -219,7 +219,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Tabs
         {
             get
             {
-                return (Thickness?)_rightTopFunctionAreaMargin ?? new Thickness(0, 0, 0, 0);
+                return (Thickness?)_rightTopFunctionAreaMargin ?? new Thickness(0, 0, _rightTopFunctionAreaRightBlankWidth, 0);
             }
             set
             {
