@@ -5,7 +5,6 @@ using VALLANOR.PrinterExtensionLibrary;
 using VALLANOR.V4DriverCommonLib.Model.JSON;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
 using VALLANOR.V4DriverCommonLib.Util;
-using VALLANOR.V4DriverCommonLib.View;
 using VALLANOR.V4DriverCommonLib.ViewModel.Settings;
 using VALLANOR.V4DriverCommonLib.ViewModel.Windows;
 using VALLANOR.V4PrinterExtension;
@@ -52,14 +51,9 @@ namespace VALLANOR.Tests
         [Fact]
         public void AFreshStartSelectsThePreset()
         {
-            ServiceProvider.Default.Clear();
-            PrinterExtensionStart.RegisterServices();
-            PrinterExtensionStart.LoadPrinter(new PrinterExtensionEventArgs(new SamplePrinter(SamplePrinter.DataFolder), PrinterExtensionReason.PrintPreferences));
-            ServiceProvider.Default.AddService<IMessageHandler>(new MissingDialogViewModelTests.Messages { Log = new List<string>() });
-            ServiceProvider.Default.AddService<IWindowFactory>(new MissingDialogViewModelTests.Window(vm => { }));
             // My Tab's watermark control writes the first watermark's name and text while the
             // watermark is off; the preset does not recall the watermark.
-            PrinterExtensionStart.ShowPrintPreferences(true);
+            StartTests.OpenPreferences(new SamplePrinter(SamplePrinter.DataFolder), new List<string>());
             Assert.Equal("Factory Default", PrintSettingsManager.FavoriteSettingsInstance().selectedItem.DisplayName);
         }
 

@@ -112,12 +112,7 @@ namespace VALLANOR.Tests
         [Fact]
         public void TheEditButtonTurnsEditModeOnAndOffAndADeleteIsKept()
         {
-            ServiceProvider.Default.Clear();
-            PrinterExtensionStart.RegisterServices();
-            PrinterExtensionStart.LoadPrinter(new PrinterExtensionEventArgs(new SamplePrinter(SamplePrinter.DataFolder), PrinterExtensionReason.PrintPreferences));
-            ServiceProvider.Default.AddService<IMessageHandler>(new MissingDialogViewModelTests.Messages { Log = messages });
-            ServiceProvider.Default.AddService<IWindowFactory>(new MissingDialogViewModelTests.Window(vm => { }));
-            PrintPreferenceWindowViewModel window = PrinterExtensionStart.ShowPrintPreferences(true);
+            PrintPreferenceWindowViewModel window = StartTests.OpenPreferences(new SamplePrinter(SamplePrinter.DataFolder), messages);
             var tab = (MyTabViewModel)window.TabViewModels[0];
             var allTab = (AdvancedSettingTabViewModel)window.TabViewModels[1];
             // The layout's accordion buttons fill the All tab's top bar.
@@ -138,6 +133,7 @@ namespace VALLANOR.Tests
             SettingViewModel first = MyTabViewModel.AllControls.First(s => s.ColNumber == 0);
             List<string> left = Ids(tab.LeftColumnControls);
             first.DeleteFromMyTabCommand.Execute(first.ControlId);
+            Assert.DoesNotContain(first, MyTabViewModel.AllControls);
             Assert.False(first.IsMyTabItem);
 
             // Edit again: edit mode off, the columns saved and shown.

@@ -90,18 +90,26 @@ namespace VALLANOR.Tests
             Assert.False(request.IsCompleted);
         }
 
-        [Fact]
-        public void AQueueWithNoModelChosenOpensAskingForOne()
+        /// <summary>
+        /// The start of a printing-preferences event for printer up to the preferences window, with
+        /// the messages recorded and the dialogs' windows doing nothing.
+        /// </summary>
+        internal static PrintPreferenceWindowViewModel OpenPreferences(SamplePrinter printer, List<string> messages)
         {
             ServiceProvider.Default.Clear();
             PrinterExtensionStart.RegisterServices();
+            PrinterExtensionStart.LoadPrinter(new PrinterExtensionEventArgs(printer, PrinterExtensionReason.PrintPreferences));
+            ServiceProvider.Default.AddService<IMessageHandler>(new MissingDialogViewModelTests.Messages { Log = messages });
+            ServiceProvider.Default.AddService<IWindowFactory>(new MissingDialogViewModelTests.Window(vm => { }));
+            return PrinterExtensionStart.ShowPrintPreferences(true);
+        }
+
+        [Fact]
+        public void AQueueWithNoModelChosenOpensAskingForOne()
+        {
             var printer = new SamplePrinter(SamplePrinter.DataFolder);
             printer.Queue.GetProperties().SetString("Config_Model", "NotSpecified");
-            PrinterExtensionStart.LoadPrinter(new PrinterExtensionEventArgs(printer, PrinterExtensionReason.PrintPreferences));
-            ServiceProvider.Default.AddService<IMessageHandler>(new MissingDialogViewModelTests.Messages { Log = new List<string>() });
-            ServiceProvider.Default.AddService<IWindowFactory>(new MissingDialogViewModelTests.Window(vm => { }));
-
-            PrintPreferenceWindowViewModel window = PrinterExtensionStart.ShowPrintPreferences(true);
+            PrintPreferenceWindowViewModel window = OpenPreferences(printer, new List<string>());
             Assert.Equal(ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString("MSG_MODEL_SELECT"), window.LogMessage);
             Assert.True(window.IsFullyLoaded);
         }
