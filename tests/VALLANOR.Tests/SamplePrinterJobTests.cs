@@ -255,6 +255,7 @@ namespace VALLANOR.Tests
             script = vm => about = Assert.IsType<AboutWindowViewModel>(vm);
             Control<AboutSettingViewModel>("About").OpenSettingWindow.Execute(null);
             Assert.Contains("1.0.0.0", about.DriverVersion);
+            Assert.Equal("Model: VALLANOR Sample 1", about.Model);
             Assert.Equal("Enable", PrintHelper.GetInstance().GetCustomizeSettings().SecurePrintSettings);
         }
     }
