@@ -133,15 +133,15 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
 			Feature tColorSetting = settings.SettingsList["ns0000:JobTColor"] as Feature;
 			Feature tColorTypeSetting = settings.SettingsList["ns0000:JobTColorType"] as Feature;
 
-			// Assumes all three features exist. A null cast here throws to the caller, because
-			// this method has no catch.
-			if (outputColorSetting.IsLocked)
+			// A feature that this model lacks is skipped, because a null here would throw to the
+			// caller and this method has no catch.
+			if (outputColorSetting != null && outputColorSetting.IsLocked)
 			{
 				outputColorSetting.IsLocked = false;
 				outputColorSetting.IsEnabled = true;
 				settings.DoConstraints(settings.SettingsList["psk:PageOutputColor"], true);
 			}
-			if (tColorTypeSetting.IsLocked)
+			if (tColorTypeSetting != null && tColorTypeSetting.IsLocked)
 			{
 				tColorTypeSetting.IsLocked = false;
 				tColorTypeSetting.IsEnabled = true;
