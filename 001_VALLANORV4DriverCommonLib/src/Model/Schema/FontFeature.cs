@@ -41,7 +41,9 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
         /// </summary>
         public override PrinterSetting Clone()
         {
-            return new FontFeature(this);
+            var clone = new FontFeature(this);
+            clone._saveAsHexString = _saveAsHexString;
+            return clone;
         }
     }
 }
