@@ -23,11 +23,15 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
         #endregion Data Members
 
         /// <summary>
-        /// Only the Feature state is copied; the fields declared in this class stay unset in the
-        /// copy.
+        /// Copies the Feature state and the fields declared in this class; the copy shares the
+        /// parent feature and the parameter.
         /// </summary>
         public IccProfile(IccProfile iccProfile) : base (iccProfile)
         {
+            parent = iccProfile.parent;
+            parameter = iccProfile.parameter;
+            customProfiles = iccProfile.customProfiles;
+            _selectedOption = iccProfile._selectedOption == null ? null : this[iccProfile._selectedOption.OptionName];
         }
 
         public IccProfile(Feature parentFeature, CustomValueSetting customParameter, List<ManageProfilesICCProfile> customProfileList) : base(parentFeature.Name)
