@@ -331,7 +331,7 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
             }
             else
             {
-                if (IsTabRow && PageNumber is CustomValueSetting)
+                if (IsTabRow && PageNumber is CustomValueSetting && s.Length > 0)
                 {
                     (PageNumber as CustomValueSetting).SetCurrentValue(s.Substring(0, s.Length - 1));
                 }
