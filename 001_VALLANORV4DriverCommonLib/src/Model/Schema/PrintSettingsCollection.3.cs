@@ -82,19 +82,21 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
         public void AddToChangeList(string messageID, string selectedFeature, string settingName, string settingValue)
         {
             // Keys have the form "name : value\n", or begin with the feature name and two newlines
-            // for the first entry. Splitting on " => " finds no match in that form, so the whole
-            // key is compared with settingName.
-            KeyValuePair<string, string> duplicated = changeList.FirstOrDefault(s => s.Key.Split(new string[] { " => " }, StringSplitOptions.None)[0] == settingName);
+            // for the first entry. The name is matched at the start of the key or just after the
+            // feature heading.
+            KeyValuePair<string, string> duplicated = changeList.FirstOrDefault(s => s.Key.StartsWith(settingName + " : ", StringComparison.Ordinal) || s.Key.Contains("\n\n" + settingName + " : "));
             // KeyValuePair defaults to a null Value, so a non-null Value means an earlier entry
-            // matched and is replaced.
+            // matched and is replaced; replacing the first entry keeps its heading.
+            bool keepHeading = false;
             if (duplicated.Value != null)
             {
+                keepHeading = duplicated.Key.Contains("\n\n" + settingName + " : ");
                 changeList.Remove(duplicated.Key);
             }
             var NotifyMessage = "";
             // Only the first entry carries the selected feature's name as a heading. Later entries
             // add just their own "name : value" line.
-            if (changeList.Count() == 0)
+            if (changeList.Count() == 0 || keepHeading)
             {
                 NotifyMessage = selectedFeature + "\n\n" + settingName + " : " + settingValue + "\n";
             }
@@ -102,8 +104,7 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
             {
                 NotifyMessage = settingName + " : " + settingValue + "\n";
             }
-            // Dictionary.Add throws on a duplicate key, and the Remove above clears only the one
-            // match it found.
+            // The Remove above clears the earlier entry for this setting, so the key is new.
             changeList.Add(NotifyMessage, messageID);
         }
 
