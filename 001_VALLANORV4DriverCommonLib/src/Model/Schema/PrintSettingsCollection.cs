@@ -122,8 +122,10 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
 			}
 			else
 			{
-                // For other paper sizes only the nearest size option is enabled again; "use paper
-                // size" stays as it was.
+                // For other paper sizes both the nearest size and "use paper size" options are
+                // enabled again.
+                if (PageOutPaperSize["ns0000:UsePaperSize"] != null)
+                    PageOutPaperSize["ns0000:UsePaperSize"].IsEnabled = true;
                 if (PageOutPaperSize["ns0000:NearestPaperSize"] != null)
                     PageOutPaperSize["ns0000:NearestPaperSize"].IsEnabled = true;
 			}
@@ -281,22 +283,17 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
 				Feature jobPerPageSetting_ListPaperSize = new Feature("ns0000:JobPerPageSettingListPaperSize" + listIndex);
 
 				string selectedPaperSize = PrintHelper.GetInstance().GetUserPropertyBagString(jobPerPageSetting_ListPaperSize.Name, false, false);
-				// The option list is read before AddOptions fills it, so this lookup only matches
-				// options that already exist on the new feature; when nothing matches, the driver
-				// default is used.
-				var option = jobPerPageSetting_ListPaperSize.OptionList.Where(o => o.OptionName == selectedPaperSize).FirstOrDefault();
-
-				string opt = "";
-				if (option != null)
-				{
-					opt = option.ToString();
-				}
-				else
-				{
-					opt = PrintHelper.GetInstance().GetDefault("ns0000:JobPerPageSettingListPaperSize");
-				}
+				// The options are added with the driver default first; a saved paper size that
+				// matches one of them then replaces the default.
+				string opt = PrintHelper.GetInstance().GetDefault("ns0000:JobPerPageSettingListPaperSize");
 
 				PrintHelper.GetInstance().AddOptions("ns0000:JobPerPageSettingListPaperSize", jobPerPageSetting_ListPaperSize, opt);
+
+				var option = jobPerPageSetting_ListPaperSize.OptionList.Where(o => o.OptionName == selectedPaperSize).FirstOrDefault();
+				if (option != null)
+				{
+					jobPerPageSetting_ListPaperSize.CurrentlySelectedOption = option;
+				}
 
 				AddSetting(jobPerPageSetting_ListPaperSize);
 
@@ -306,20 +303,16 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
 				Feature jobPerPageSetting_ListPaperNumberOfTabs = new Feature("ns0000:JobPerPageSettingListPaperNumberOfTabs" + listIndex);
 
 				string selectedNumber = PrintHelper.GetInstance().GetUserPropertyBagString(jobPerPageSetting_ListPaperNumberOfTabs.Name, false, false);
-				var option1 = jobPerPageSetting_ListPaperNumberOfTabs.OptionList.Where(o => o.OptionName == selectedNumber).FirstOrDefault();
-
-				string opt_selectedNumber = "";
-				if (option1 != null)
-				{
-					opt_selectedNumber = option1.OptionName;
-				}
-				else
-				{
-					// With no saved number of tabs, the list starts at option "ns0000:5".
-					opt_selectedNumber = "ns0000:5";
-				}
+				// With no saved number of tabs, the list starts at option "ns0000:5".
+				string opt_selectedNumber = "ns0000:5";
 
 				PrintHelper.GetInstance().AddOptions("ns0000:JobPerPageSettingListPaperNumberOfTabs", jobPerPageSetting_ListPaperNumberOfTabs, opt_selectedNumber);
+
+				var option1 = jobPerPageSetting_ListPaperNumberOfTabs.OptionList.Where(o => o.OptionName == selectedNumber).FirstOrDefault();
+				if (option1 != null)
+				{
+					jobPerPageSetting_ListPaperNumberOfTabs.CurrentlySelectedOption = option1;
+				}
 
 
 				// Change Tab Option Display
