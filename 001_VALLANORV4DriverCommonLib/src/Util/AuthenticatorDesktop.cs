@@ -275,8 +275,8 @@ namespace VALLANOR.V4DriverCommonLib.Util
                                         this.OpenAPIConfig.VersionMajor, this.OpenAPIConfig.VersionMinor,
                                         SecurityElement.Escape(this.UserInfo.Username), SecurityElement.Escape(this.UserInfo.Password), SecurityElement.Escape(this.UserInfo.AccountTrackName), SecurityElement.Escape(this.UserInfo.AccountTrackPassword), this.UserInfo.ServerIndex, this.UserInfo.UserType.ToString());
 
-            // The header's CONTENT-LENGTH is the character count of the formatted body.
-            return CreateSoapHeader("AppReqLogin", bodyStr.Length) + bodyStr;
+            // The header's CONTENT-LENGTH is the UTF-8 byte count of the formatted body.
+            return CreateSoapHeader("AppReqLogin", Encoding.UTF8.GetByteCount(bodyStr)) + bodyStr;
         }
 
         /// <summary>
@@ -292,7 +292,7 @@ namespace VALLANOR.V4DriverCommonLib.Util
                                         this.OpenAPIConfig.VersionMajor, this.OpenAPIConfig.VersionMinor,
                                         this.OpenAPIConfig.VersionMajor, this.OpenAPIConfig.VersionMinor);
 
-            return CreateSoapHeader("AppReqLogin", bodyStr.Length) + bodyStr;
+            return CreateSoapHeader("AppReqLogin", Encoding.UTF8.GetByteCount(bodyStr)) + bodyStr;
         }
 
         private string CreateEncryptionPassphraseSoapRequest()
@@ -310,7 +310,7 @@ namespace VALLANOR.V4DriverCommonLib.Util
             {
                 requestType = "AppReqGetPrinterEncryptionSetting";
             }
-            return CreateSoapHeader(requestType, bodyStr.Length) + bodyStr;
+            return CreateSoapHeader(requestType, Encoding.UTF8.GetByteCount(bodyStr)) + bodyStr;
         }
 
         private string CreateMiddleServerSettingSoapRequest()
@@ -601,6 +601,11 @@ namespace VALLANOR.V4DriverCommonLib.Util
                             valueElement.Add(arraySize);
                             valueElement.Add(valueListElement);
                             elementValueListList.Add(valueElement);
+                        }
+
+                        foreach (var textNode in elementValueListList.DescendantNodes().OfType<XText>().ToList())
+                        {
+                            textNode.Value = textNode.Value.Replace("{", "{{").Replace("}", "}}");
                         }
                     }
                 }
