@@ -88,10 +88,10 @@ namespace VALLANOR.V4DriverCommonLib.Util
 
                 // First check if this is USB
                 IEnumerable<XElement> usbElements = _schemaElements.Where(element =>
-                    element.FirstAttribute.Value.Equals(@"\Printer.Configuration.USBConfiguration:Value"));
+                    (string)element.Attribute("name") == @"\Printer.Configuration.USBConfiguration:Value");
 
-                // The USB check reads only the first attribute of each Schema element, so the name
-                // attribute must come first. On a match the dictionary stays empty and the caller
+                // The USB check reads the name attribute of each Schema element, in any attribute
+                // order. On a match the dictionary stays empty and the caller
                 // gets no values.
                 if (usbElements.Any())
                 {
@@ -103,9 +103,11 @@ namespace VALLANOR.V4DriverCommonLib.Util
 
                     foreach (XElement element in _schemaElements)
                     {
-                        // Each Schema element needs a name attribute and at least one child
-                        // element, and only the first child's text is kept. A name that appears
-                        // twice makes Add throw ArgumentException.
+                        // Each Schema element needs at least one child element, and only the first
+                        // child's text is kept. One without a name attribute is skipped. A name
+                        // that appears twice makes Add throw ArgumentException.
+                        if (element.Attribute("name") == null)
+                            continue;
                         string key = element.Attribute("name").Value; //Get the BIDI Schema....
                         string schemaValue = element.Elements().Select(bidiValue => bidiValue).First().Value;
 
