@@ -107,6 +107,10 @@ namespace VALLANOR.V4DriverCommonLib.Util.KW
             {
                 return SettingTabType.COVERMODE;
             }
+            if (System.Array.IndexOf<string>(stampFeatures, feature) >= 0)
+            {
+                return SettingTabType.STAMP;
+            }
             if (System.Array.IndexOf<string>(qualityFeatures, feature) >= 0)
             {
                 return SettingTabType.QUALITY;
