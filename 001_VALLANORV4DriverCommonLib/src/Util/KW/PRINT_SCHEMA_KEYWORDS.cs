@@ -24,7 +24,7 @@ namespace VALLANOR.V4DriverCommonLib.Util.KW
         public const string VALUE_DATA_TYPE_STRING = "xsd:string";
         public const string VALUE_DATA_TYPE_QNAME = "xsd:QName";
 
-        public const string MANDATORY_UNCONDITIONAL = "psk:Unconditonal";
+        public const string MANDATORY_UNCONDITIONAL = "psk:Unconditional";
         public const string MANDATORY_CONDITIONAL = "psk:Conditional";
         public const string MANDATORY_OPTIONAL = "psk:Optional";
     }
