@@ -106,7 +106,7 @@ namespace VALLANOR.V4DriverCommonLib.Util
                 offset += recv;
                 remain -= recv;
             } while (remain > 0);
-            String recvString = Encoding.UTF8.GetString(recvBuffer);
+            String recvString = Encoding.UTF8.GetString(recvBuffer, 0, offset);
 
             recvBuffer = null;
 
