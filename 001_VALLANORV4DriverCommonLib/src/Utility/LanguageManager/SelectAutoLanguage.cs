@@ -69,13 +69,17 @@ namespace VALLANOR.V4DriverCommonLib.Utility.LanguageManager
             {
                 foreach (string items in strings)
                 {
-                    // Lines starting with ';' are comments. Every other line needs at least four
-                    // comma-separated fields, or the parts index throws. The fields are not
+                    // Lines starting with ';' are comments. Other lines with fewer than four
+                    // comma-separated fields are skipped. The fields are not
                     // trimmed.
                     if (!items.StartsWith(";"))
                     {
                         //entry format: LocaleID,LCID,Fallback1,Fallback2
                         string[] parts = items.Split(',');
+                        if (parts.Length < 4)
+                        {
+                            continue;
+                        }
                         FallbackLanguageTable.Add(new FallbackLanguageModel());
                         FallbackLanguageTable[i].LocaleID = parts[0];       
                         FallbackLanguageTable[i].LCID = parts[1];
