@@ -81,9 +81,9 @@ namespace VALLANOR.V4DriverCommonLib.Utility.LanguageManager
             {
                 foreach (string items in lstsupportedlangs)
                 {
-                    // Lines starting with ';' are comments. Every other line must contain '=', or
-                    // parts[1] throws. A key that appears twice makes Dictionary.Add throw.
-                    if (!items.StartsWith(";"))
+                    // Lines starting with ';' are comments. Lines without '=' are skipped.
+                    // A key that appears twice makes Dictionary.Add throw.
+                    if (!items.StartsWith(";") && items.Contains("="))
                     {
                         string[] parts = items.Split('=');
                         d.Add(parts[0].Trim(),parts[1].Trim());                        
