@@ -263,7 +263,7 @@ namespace VALLANOR.V4DriverCommonLib.Utility.OpenApi
         public byte arraySize;
         /* Indicates the drawing order from the left. If arraySize=1, "Draw from left+1". */
         /* Indicates the type of button (reset,mobile connect) */
-        [MarshalAs(UnmanagedType.ByValArray, ArraySubType = UnmanagedType.LPStr, SizeConst = 3)]
+        [MarshalAs(UnmanagedType.ByValArray, ArraySubType = UnmanagedType.Struct, SizeConst = 3)]
         public LinkButton[] linkButton;
     }
 
