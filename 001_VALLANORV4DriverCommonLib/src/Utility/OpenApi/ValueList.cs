@@ -13,7 +13,7 @@ namespace VALLANOR.V4DriverCommonLib.Utility.OpenApi
 		/// <summary>
 		/// Twenty fixed 32-byte entries are marshalled in place.
 		/// </summary>
-		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 20, ArraySubType = UnmanagedType.LPStr)]
+		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 20, ArraySubType = UnmanagedType.Struct)]
 		public String32ByteFixedLength[] value;
 	}
 }
