@@ -95,9 +95,9 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
                         {
                             colorSettingFeature.AddOption(OnOption);
                         }
-                        // Two-colour is shown only if it is on and the colour value is psk:Color,
+                        // Two-colour is shown only if it is on and the colour value is Color,
                         // before the colour feature is switched to On.
-                        if (this.TwoColorFeature.CurrentlySelectedOption == OnOption && (this.ColorSetting.GetCurrentValue().ToString() == "psk:Color"))
+                        if (this.TwoColorFeature.CurrentlySelectedOption == OnOption && (this.ColorSetting.GetCurrentValue().ToString() == "psk:Color" || this.ColorSetting.GetCurrentValue().ToString() == "ns0000:Color"))
                         {
                             colorSettingFeature.SetCurrentOption("ns0000:On");
                             IsTwoColorVisibible = true;
@@ -130,7 +130,8 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
                     if (this.ColorSetting.IsAvailable)
                     {
                         // Picking the merged On option turns two-colour on. Any other option turns
-                        // it off, and the colour value falls back to Grayscale or Color.
+                        // it off; a grayscale or monochrome value is kept, and any other falls back
+                        // to Color.
                         string currentOption = (this.ColorSetting as Feature).CurrentlySelectedOption.OptionName;
                         if (currentOption == "ns0000:On")
                         {
@@ -143,9 +144,9 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
                         }
                         else
                         {
-                            if (currentOption == "psk:Grayscale")
+                            if (currentOption == "psk:Grayscale" || currentOption == "psk:Monochrome" || currentOption == "ns0000:Grayscale")
                             {
-                                ColorSetting.SetCurrentValue("psk:Grayscale");
+                                ColorSetting.SetCurrentValue(currentOption);
                             }
                             else
                             {
