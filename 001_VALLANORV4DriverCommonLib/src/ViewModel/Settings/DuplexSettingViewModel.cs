@@ -223,7 +223,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
             // A hard cast, so a sender that is not a Feature throws here instead of being skipped.
             Feature feature = (Feature)sender;
             if (feature.Name == "ns0000:JobLayout"
-                || (feature.Name == "psk:JobDuplexAllDocumentsContiguously" && (e as PropertyChangedEventArgs).PropertyName == "CurrentlySelectedOption"))
+                || ((feature.Name == "psk:JobDuplexAllDocumentsContiguously" || feature.Name == "ns0000:DocumentKMDuplex") && (e as PropertyChangedEventArgs).PropertyName == "CurrentlySelectedOption"))
             {
                 if (DuplexSetting != null && DuplexSetting.IsAvailable)
                 {                    
@@ -235,7 +235,10 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
 
                     if (duplexFeatureSelectedOption == "psk:OneSided" ||
                         duplexFeatureSelectedOption == "psk:TwoSidedShortEdge" ||
-                        duplexFeatureSelectedOption == "psk:TwoSidedLongEdge")
+                        duplexFeatureSelectedOption == "psk:TwoSidedLongEdge" ||
+                        duplexFeatureSelectedOption == "ns0000:_1Sided" ||
+                        duplexFeatureSelectedOption == "ns0000:_2Sided" ||
+                        duplexFeatureSelectedOption == "ns0000:DuplexTumble")
                     {
                         IsDuplexBookletConstrains = true;
                         BookletSetting.SetCurrentlySelectedOption(BookletSetting["ns0000:Off"], false);
@@ -295,7 +298,10 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
 
                 if (duplexFeatureSelectedOption == "psk:OneSided" ||
                     duplexFeatureSelectedOption == "psk:TwoSidedShortEdge" ||
-                    duplexFeatureSelectedOption == "psk:TwoSidedLongEdge")
+                    duplexFeatureSelectedOption == "psk:TwoSidedLongEdge" ||
+                    duplexFeatureSelectedOption == "ns0000:_1Sided" ||
+                    duplexFeatureSelectedOption == "ns0000:_2Sided" ||
+                    duplexFeatureSelectedOption == "ns0000:DuplexTumble")
                 {
                     BookletSetting.SetCurrentlySelectedOption(BookletSetting["ns0000:Off"], false);
                 }
@@ -696,7 +702,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
                 return;
             Feature feature = (Feature)sender;
             if (feature.Name == "ns0000:JobLayout"
-                || (feature.Name == "psk:JobDuplexAllDocumentsContiguously" && (e as PropertyChangedEventArgs).PropertyName == "CurrentlySelectedOption"))
+                || ((feature.Name == "psk:JobDuplexAllDocumentsContiguously" || feature.Name == "ns0000:DocumentKMDuplex") && (e as PropertyChangedEventArgs).PropertyName == "CurrentlySelectedOption"))
             {
                 if (DuplexSetting != null && DuplexSetting.IsAvailable)
                 {                  
@@ -708,7 +714,10 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
 
                     if (duplexFeatureSelectedOption == "psk:OneSided" ||
                         duplexFeatureSelectedOption == "psk:TwoSidedShortEdge" ||
-                        duplexFeatureSelectedOption == "psk:TwoSidedLongEdge")
+                        duplexFeatureSelectedOption == "psk:TwoSidedLongEdge" ||
+                        duplexFeatureSelectedOption == "ns0000:_1Sided" ||
+                        duplexFeatureSelectedOption == "ns0000:_2Sided" ||
+                        duplexFeatureSelectedOption == "ns0000:DuplexTumble")
                     {
                         IsDuplexBookletConstrains = true;
                         BookletSetting.SetCurrentlySelectedOption(BookletSetting["ns0000:Off"], false);
@@ -759,7 +768,10 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
 
                 if (duplexFeatureSelectedOption == "psk:OneSided" ||
                     duplexFeatureSelectedOption == "psk:TwoSidedShortEdge" ||
-                    duplexFeatureSelectedOption == "psk:TwoSidedLongEdge")
+                    duplexFeatureSelectedOption == "psk:TwoSidedLongEdge" ||
+                    duplexFeatureSelectedOption == "ns0000:_1Sided" ||
+                    duplexFeatureSelectedOption == "ns0000:_2Sided" ||
+                    duplexFeatureSelectedOption == "ns0000:DuplexTumble")
                 {
                     BookletSetting.SetCurrentlySelectedOption(BookletSetting["ns0000:Off"], false);
                     // Switching back to plain duplex also resets output paper size to use the
