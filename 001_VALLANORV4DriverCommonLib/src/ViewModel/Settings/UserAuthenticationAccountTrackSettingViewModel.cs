@@ -21,6 +21,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
 
         private MiddleServerSetting _middleServerResult = new MiddleServerSetting();
         private bool _bGetMiddleServerResult = false;
+        private bool _deviceOptionEnabled = false;
 
         public PrinterSetting BoxHoldTypeSetting
         {
@@ -66,11 +67,12 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
             PrintHelper ph = PrintHelper.GetInstance();
             var authOption = ph.GetDeviceSettingValue("Config_UserAuthentication") != "Disable";
             var accountOption = ph.GetDeviceSettingValue("Config_AccountTrack") != "Disable";
-            IsEnabled = authOption || accountOption;
+            _deviceOptionEnabled = authOption || accountOption;
+            IsEnabled = _deviceOptionEnabled;
 
             this.BoxHoldTypeSetting = PrintSettingsManager.GetInstance().CurrentPrintSettings.SettingsList["ns0000:JobBoxType"];
-            // Must run after IsEnabled is computed from the device options, because it only ANDs
-            // the option-visibility result into that value.
+            // Must run after _deviceOptionEnabled is computed from the device options, because it
+            // ANDs the option-visibility result with that value.
             updateIsEnabled();
             // Each InitViewModel call adds another handler to the same setting, so repeated Invoke
             // calls stack subscriptions.
@@ -103,9 +105,9 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
                     break;
                 }
             }
-            // The flag can only be cleared here, never set, so it narrows the result computed from
-            // the device options in InitViewModel.
-            IsEnabled &= eVisible;
+            // The flag combines the result computed from the device options in InitViewModel with
+            // the option visibility.
+            IsEnabled = _deviceOptionEnabled && eVisible;
         }
 
         public ICommand OpenUserAuthenticationAccountTrackWindow
@@ -257,9 +259,9 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
         {
             try
             {
-                // OpenAPI is tried first and SNMP is used only when it returns no servers; an
-                // OpenAPI exception skips SNMP and yields an empty dictionary.
-                Dictionary<short, string> serverList = getServerListOpenApi();
+                // OpenAPI is tried first and SNMP is used when it returns no servers or fails.
+                Dictionary<short, string> serverList = null;
+                try { serverList = getServerListOpenApi(); } catch { serverList = null; }
                 if (serverList == null || serverList.Count == 0)
                 {
                     serverList = getServerListSnmp();

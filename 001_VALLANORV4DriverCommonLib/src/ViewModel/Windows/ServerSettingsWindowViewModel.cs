@@ -165,10 +165,10 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
         {
             try
             {
-                Dictionary<short, string> serverList = getServerListOpenApi();
+                Dictionary<short, string> serverList = null;
+                try { serverList = getServerListOpenApi(); } catch { serverList = null; }
 
-                // The web API is tried first. SNMP is the fallback only when it returns nothing;
-                // an exception skips SNMP entirely.
+                // The web API is tried first. SNMP is the fallback when it returns nothing or fails.
                 if (serverList == null || serverList.Count == 0)
                 {
                     serverList = getServerListSnmp();

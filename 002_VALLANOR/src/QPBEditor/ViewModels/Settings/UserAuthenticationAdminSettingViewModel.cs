@@ -651,9 +651,10 @@ namespace QPBEditor.ViewModels.Settings
         {
             try
             {
-                // The server list is read through OpenAPI first, and SNMP is tried only when that
-                // gives nothing.
-                Dictionary<short, string> serversDic = getServerListOpenApi();
+                // The server list is read through OpenAPI first, and SNMP is tried when that gives
+                // nothing or fails.
+                Dictionary<short, string> serversDic = null;
+                try { serversDic = getServerListOpenApi(); } catch { serversDic = null; }
                 if (serversDic == null || serversDic.Count == 0)
                 {
                     serversDic = getServerListSnmp();
