@@ -331,11 +331,12 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Tabs
         }
 
         /// <summary>
-        /// Left column first, then right. Each column is cleared before it is filled, but
-        /// settingList keeps growing across calls.
+        /// Left column first, then right. Each column and settingList are cleared before they
+        /// are filled.
         /// </summary>
         public void ReloadControls()
         {
+            settingList?.Clear();
             ReloadColumn(0, MY_TAB_SAVED_SETTINGS_LEFT_COLUMN);
             ReloadColumn(1, MY_TAB_SAVED_SETTINGS_RIGHT_COLUMN);
         }
