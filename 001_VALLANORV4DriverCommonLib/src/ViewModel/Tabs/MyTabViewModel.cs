@@ -320,7 +320,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Tabs
 
                     // Don't want to create SettingViewModels for the Advanced Settings Panel
                     if (panel.Name == "AdvancedSettingsPanel")
-                        return;
+                        continue;
 
                     foreach (var Control in panel.Features)
                     {
