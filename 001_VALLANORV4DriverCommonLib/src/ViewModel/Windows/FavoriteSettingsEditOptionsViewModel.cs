@@ -262,7 +262,10 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
                             rOverlay = true;
                             rPerPage = true;
                             rWatermark = true;
-                            rWCommon = true;
+                            if (isWCEnabled)
+                            {
+                                rWCommon = true;
+                            }
                         }
                      );
                 }
