@@ -66,9 +66,9 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
 
             // Constrain settings
             OperatingSystem osInfo = Environment.OSVersion;
-            // Version 6.1 and later with a minor number of 1 or more; a version such as 10.0 has
-            // minor 0 and does not match, so the two options stay enabled there.
-            if (osInfo.Platform == PlatformID.Win32NT && osInfo.Version.Major >= 6 && osInfo.Version.Minor >= 1)
+            // Version 6.1 and later, including later major versions such as 10.0, so the two
+            // options are disabled there.
+            if (osInfo.Platform == PlatformID.Win32NT && osInfo.Version >= new Version(6, 1))
             {
                 IcmMethod["ns0000:Printer"].IsEnabled = false;
                 IcmMethod["ns0000:PrinterCalibration"].IsEnabled = false;
@@ -86,7 +86,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
         {
             // Constrain settings
             OperatingSystem osInfo = Environment.OSVersion;
-            if (osInfo.Platform == PlatformID.Win32NT && osInfo.Version.Major >= 6 && osInfo.Version.Minor >= 1)
+            if (osInfo.Platform == PlatformID.Win32NT && osInfo.Version >= new Version(6, 1))
             {
                 IcmMethod["ns0000:Printer"].IsEnabled = false;
                 IcmMethod["ns0000:PrinterCalibration"].IsEnabled = false;
