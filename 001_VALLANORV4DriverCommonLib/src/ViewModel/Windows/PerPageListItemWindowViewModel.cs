@@ -149,9 +149,9 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
 
 
 
-            // Unlike the other wrappers, this one wraps the entry's own setting rather than a
-            // clone.
-            TextPositionSetting = new IntWrapperViewModel((CustomValueSetting)ListItem.PositionText);
+            // Like the other wrappers, this one wraps a clone, so the entry's setting changes
+            // only when Save copies the value back.
+            TextPositionSetting = new IntWrapperViewModel(ListItem.PositionText.Clone() as CustomValueSetting);
 
 
 
@@ -336,6 +336,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
             String controlName = SpaceAboveSetting.DisplayName + " : 0 - 50 mm";
 
             String controlValueForSaveCheck = SpaceAboveSetting.Value.ToString();
+            int parsedValue;
 
             
 
@@ -355,9 +356,9 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
 
                         {
 
-                           // Convert.ToInt32 throws on text that is not a number, so only empty
-                           // text reaches the warning path.
-                           if (Convert.ToInt32(controlValueForSaveCheck) > 50 || Convert.ToInt32(controlValueForSaveCheck) < 0)
+                           // Text that is not a number fails to parse and also reaches the
+                           // warning path.
+                           if (!int.TryParse(controlValueForSaveCheck, out parsedValue) || parsedValue > 50 || parsedValue < 0)
 
                             {
 
@@ -393,7 +394,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
 
                         {
 
-                            if (Convert.ToInt32(controlValueForSaveCheck) > 50 || Convert.ToInt32(controlValueForSaveCheck) < 0)
+                            if (!int.TryParse(controlValueForSaveCheck, out parsedValue) || parsedValue > 50 || parsedValue < 0)
 
                             {
 
@@ -435,7 +436,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
 
                             // The lower limit is checked against 0 here, not against MinValue,
                             // even though the message shows MinValue.
-                            if (Convert.ToInt32(controlValueForSaveCheck) > GapSetting.MaxValue || Convert.ToInt32(controlValueForSaveCheck) < 0)
+                            if (!int.TryParse(controlValueForSaveCheck, out parsedValue) || parsedValue > GapSetting.MaxValue || parsedValue < 0)
 
                             {
 
@@ -475,7 +476,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
 
                             // IsValueValid is checked first so the wrapper's own validation can
                             // reject the value before the numeric comparison.
-                            if (!TextPositionSetting.IsValueValid || Convert.ToInt32(controlValueForSaveCheck) > 5 || Convert.ToInt32(controlValueForSaveCheck) < -10)
+                            if (!TextPositionSetting.IsValueValid || !int.TryParse(controlValueForSaveCheck, out parsedValue) || parsedValue > 5 || parsedValue < -10)
 
                             {
 
