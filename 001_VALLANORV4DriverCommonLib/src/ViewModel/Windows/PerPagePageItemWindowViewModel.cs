@@ -208,9 +208,10 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
 
                         {
 
-                            // Convert.ToInt32 throws on text that is not a number, so only empty
-                            // or out-of-range numbers show the warning.
-                            if (Convert.ToInt32(CurrentJobSize) < 8)
+                            // Text that is not a number, or a number outside 8 - 32, shows the
+                            // warning.
+                            int size;
+                            if (!Int32.TryParse(CurrentJobSize, out size) || size < 8)
 
                             {
 
@@ -220,7 +221,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
 
                             }
 
-                            else if (Convert.ToInt32(CurrentJobSize) > 32)
+                            else if (size > 32)
 
                             {
 
