@@ -1038,7 +1038,10 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
             }
 
             DelayToFinishUIRendering();//controls with multi-select list shouldn't change their selected states when edit favorite is clicked
-            MyTabVM.AnimateEditMyTabButtons();
+            if (MyTabVM != null)
+            {
+                MyTabVM.AnimateEditMyTabButtons();
+            }
             DelayToFinishUIRendering();
 
             Mouse.OverrideCursor = null;//NERHQ_DC-2455
