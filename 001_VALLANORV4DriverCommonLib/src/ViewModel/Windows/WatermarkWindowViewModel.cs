@@ -1343,12 +1343,16 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
             // Saving only during final saving. On every other operation, only the watermark list is updated.
             if (isForFinalSaving)
             {
-                // The shared list is written only when at least one shared watermark exists. With
-                // none, the queue property keeps its previous value.
+                // The shared list is written when at least one shared watermark exists. With none,
+                // an administrator clears the stored value.
                 if (mWMJSONListAdmin.Count > 0)
                 {
                     string reducedAdminWMList = StringEncodingUtils.ConvertStringToBase64String(Newtonsoft.Json.JsonConvert.SerializeObject(ReduceWatermarkSize(mWMJSONListAdmin)));
                     PrintHelper.GetInstance().SetQueuePropertyBagString("SharedWatermarks", reducedAdminWMList);
+                }
+                else if (ViewModelBase.IsAdministrator(false) == true)
+                {
+                    PrintHelper.GetInstance().SetQueuePropertyBagString("SharedWatermarks", "");
                 }
 
                 if (mWMJSONListUser.Count > 0)
