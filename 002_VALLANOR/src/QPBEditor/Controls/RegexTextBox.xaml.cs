@@ -81,11 +81,12 @@ namespace QPBEditor.Controls
             }
             
             var newRegex = Regex;
-            // Appends a star so the pattern may repeat its last element, letting partial
+            // Appends a star so the pattern may repeat its last element (or the whole pattern,
+            // grouped, when it already ends in a quantifier), letting partial
             // composition text such as a single digit still match.
             if (Regex[Regex.Length-1] != '*')
             {
-                newRegex = newRegex + '*';
+                newRegex = "+?}".IndexOf(Regex[Regex.Length-1]) >= 0 ? "(?:" + Regex + ")*" : newRegex + '*';
             }
             var re = new Regex(newRegex);
             var m = re.Match(input);
@@ -100,6 +101,7 @@ namespace QPBEditor.Controls
 
             if (correctedText == tb.Text)
             {              
+                oldValidText = tb.Text;
                 oldCaretIndex = tb.CaretIndex;
                 return;
             }
