@@ -78,6 +78,8 @@ namespace QPBEditor.Utility
         {
             fromUI = false;
             var selected = DisplayOptionList.Where((o) => o.Name == name).FirstOrDefault();
+            // Reading DisplayOptionList may assign SelectedOption, which sets fromUI back to true.
+            fromUI = false;
             if (selected != null)
             {
                 SelectedOption = selected;
@@ -105,6 +107,7 @@ namespace QPBEditor.Utility
                 selected = DisplayOptionList.Where((o) => (o.Name == configItem.Name && o.IsEnabled)).FirstOrDefault();
                 if (selected != null)
                 {
+                    fromUI = false;
                     SelectedOption = selected;
                     // Allowed again after a match. If the user-selection flag was false, the
                     // fallback below still skips the alert check.
@@ -115,7 +118,9 @@ namespace QPBEditor.Utility
             if (selected == null)
             {
                 //set none as default
-                SelectedOption = DisplayOptionList[0];
+                var firstOption = DisplayOptionList[0];
+                fromUI = false;
+                SelectedOption = firstOption;
             }
             IsfromUI = true;
         }
