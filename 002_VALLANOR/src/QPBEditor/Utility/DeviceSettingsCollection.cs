@@ -14,6 +14,7 @@ namespace QPBEditor.Utility
         private static object objLock = new Object();
         private static DeviceSettingsCollection instance = null;
         private List<string> messageChangeList;
+        internal List<OptionListItemViewModel> hiddenOptions = new List<OptionListItemViewModel>();
 
         public static DeviceSettingsCollection GetInstance()
         {
@@ -77,6 +78,7 @@ namespace QPBEditor.Utility
                                 {                                    
                                     item.IsEnabled = false;
                                     item.IsVisible = false;
+                                    hiddenOptions.Remove(item);
                                 }
                             }                            
                         }
@@ -405,7 +407,7 @@ namespace QPBEditor.Utility
             {
                 
                 // Everything is enabled first so that disabling from an earlier pass does not
-                // persist. Visibility is not reset here.
+                // persist. Visibility set by hide rules is reset as well.
                 EnableAllOptions(collection);
 
                 // Order matters: changes first, then hide, then warnings, so hide and disable
@@ -443,9 +445,15 @@ namespace QPBEditor.Utility
             /// <param name="collection"></param>
             public static void EnableAllOptions( DeviceSettingsCollection collection )
             {
+                foreach (OptionListItemViewModel hidden in collection.hiddenOptions)
+                {
+                    hidden.IsVisible = true;
+                }
+                collection.hiddenOptions.Clear();
                 foreach (DeviceOption option in collection.SettingsList.Values)
                 {
                     option.IsEnabled = true;
+                    option.IsVisible = true;
 
                     DeviceOption deviceOption = (DeviceOption)option;
 
@@ -735,6 +743,10 @@ namespace QPBEditor.Utility
                     OptionListItemViewModel oi = option.OptionList.Find((OptionListItemViewModel o) => { return o.Name == optionName; });
                     if (oi != null)
                     {
+                        if (oi.IsVisible)
+                        {
+                            context.hiddenOptions.Add(oi);
+                        }
                         oi.IsVisible = false;
                     }
                 }
