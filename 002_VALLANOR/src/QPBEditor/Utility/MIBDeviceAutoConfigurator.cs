@@ -215,9 +215,9 @@ namespace QPBEditor.Utility
                             select (string)configuration["Value"];
             if (modelItem.Count() > 0)
             {
-                // The key is the description text itself, not "Config_Model". Only the first
+                // The value is stored under "Config_Model". Only the first
                 // matching entry is used.
-                list[systemDescription] = modelItem.FirstOrDefault().ToString();
+                list["Config_Model"] = modelItem.FirstOrDefault().ToString();
             }
         }
 

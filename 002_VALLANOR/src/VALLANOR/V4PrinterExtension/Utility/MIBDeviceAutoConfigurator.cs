@@ -236,8 +236,8 @@ namespace VALLANOR.V4PrinterExtension.Utility
 
       if (result.Count()>0)
       {
-        // The key is the device description text itself, not a Config_ name.
-        list[systemDescription] = result.FirstOrDefault().ToString();      
+        // The value is stored under "Config_Model".
+        list["Config_Model"] = result.FirstOrDefault().ToString();      
       }
     }
 
