@@ -175,11 +175,15 @@ namespace QPBEditor.Utility
             }
 
             // for HR_STORAGE2
-            if (version != 2 || countMax == 0)
+            if (version != 2)
             {
                 // Rejects a reply in any other layout, because the array allocated below is
-                // HR_STORAGE2. Rejects zero rows too, so callers always get at least one row.
+                // HR_STORAGE2. An empty table is returned as is, so callers report no storage.
                 throw new Exception();
+            }
+            if (countMax == 0)
+            {
+                return new VALLANOR.V4DriverCommonLib.Utility.Snmp.BDC3_HR_STORAGE2[0];
             }
 
             bdc3Hrstorage2 = new VALLANOR.V4DriverCommonLib.Utility.Snmp.BDC3_HR_STORAGE2[countMax];
@@ -459,11 +463,10 @@ namespace QPBEditor.Utility
                 int index;
                 // Every digit in the string is concatenated before parsing. For example,
                 // "ns0000:CustomType3" yields "00003", which is 3, so it reads paperList[2].
-                // Entries are 1-based, so paperList must hold at least that many items. This
-                // lookup is outside any try block.
+                // Entries are 1-based; an index outside the list keeps the name found above.
                 if (Int32.TryParse(new string(selectedPaperType.Where(c => Char.IsDigit(c)).ToArray()), out index))
                 {
-                    if (paperList != null)
+                    if (paperList != null && index > 0 && index <= paperList.Count)
                     {
                         customDisplayName = paperList[index - 1].DisplayName;
                     }
@@ -520,16 +523,16 @@ namespace QPBEditor.Utility
                             b = optionsFromDevice.Where(m => m.OptionType == optionInt && m.OptionName == OptionName.Value).Count() == 1;
                         }
 
-                        // For "A|B", each name is tested in turn and each test overwrites b. Only
-                        // the last name decides the result. The whole-string test above is
-                        // discarded in this case.
+                        // For "A|B", every name must be listed by the device. The whole-string
+                        // test above is discarded in this case.
                         if (OptionName.Value.Contains("|"))
                         {
                             var optionNames = OptionName.Value.Split('|');
+                            b = true;
                             for (var i = 0; i < optionNames.Length; ++i)
                             {
                                 var optionName1 = optionNames[i];
-                                b = optionsFromDevice.Where(m => m.OptionType == optionInt && m.OptionName == optionName1).Count() == 1;
+                                b = b && optionsFromDevice.Where(m => m.OptionType == optionInt && m.OptionName == optionName1).Count() == 1;
                             }
                         }
 
@@ -582,10 +585,11 @@ namespace QPBEditor.Utility
                         if (OptionName.Value.Contains("|"))
                         {
                             var optionNames = OptionName.Value.Split('|');
+                            b = true;
                             for (var i = 0; i < optionNames.Length; ++i)
                             {
                                 var optionName1 = optionNames[i];
-                                b = optionsFromDevice.Where(m => m.OptionType == optionInt && m.OptionName == optionName1).Count() == 1;
+                                b = b && optionsFromDevice.Where(m => m.OptionType == optionInt && m.OptionName == optionName1).Count() == 1;
                             }
                         }
 
@@ -794,8 +798,8 @@ namespace QPBEditor.Utility
         {
             List<AutoConfigItem> list = new List<AutoConfigItem>();
             // Highest score added so far, where the score is the device option count plus the
-            // finisher count. Items scoring lower than an earlier accepted item are skipped. Items
-            // with an equal or higher score are still added.
+            // finisher count. Items scoring lower than an earlier accepted item are skipped. An item
+            // with a higher score removes the lower-scoring items added before it.
             int finishCount = 0;
             try
             {
@@ -850,6 +854,10 @@ namespace QPBEditor.Utility
 
                             if (optionFunctionCount == 1 && finisherCount == functions.Count() && finishCount <= optionFunctionCount + finisherCount)
                             {
+                                if (finishCount < optionFunctionCount + finisherCount)
+                                {
+                                    list.RemoveAll(c => c.KeyValues.Where(k => k.Key == "Functions").FirstOrDefault().Value != null);
+                                }
                                 finishCount = (optionFunctionCount + finisherCount);
                                 list.Add(autoItem);
                             }
@@ -865,6 +873,10 @@ namespace QPBEditor.Utility
 
                             if (optionFunctionCount == 1 && finisherCount == 1 && finishCount <= (optionFunctionCount + finisherCount))
                             {
+                                if (finishCount < optionFunctionCount + finisherCount)
+                                {
+                                    list.RemoveAll(c => c.KeyValues.Where(k => k.Key == "Functions").FirstOrDefault().Value != null);
+                                }
                                 finishCount = (optionFunctionCount + finisherCount);
                                 list.Add(autoItem);
                             }
@@ -884,8 +896,8 @@ namespace QPBEditor.Utility
         }
 
         /// <summary>
-        /// Combined punch and Z-fold items take priority. Once one is accepted, single-function
-        /// items that come later in the list are rejected.
+        /// Combined punch and Z-fold items take priority. Once one is accepted, the single-function
+        /// items before it are removed and those that come later in the list are rejected.
         /// </summary>
         public static List<AutoConfigItem> getPunchUnitOptionFromDevice(string deviceSettingName, VALLANOR.V4DriverCommonLib.Utility.Snmp.BDC3_OPTION[] optionsFromDevice, List<VALLANOR.V4DriverCommonLib.Utility.Snmp.BDC3_FINISHER> finisherList, Dictionary<string, List<AutoConfigItem>> autoConfig)
         {
@@ -930,6 +942,7 @@ namespace QPBEditor.Utility
                             // must be reported exactly once.
                             if (optionFunctionCount == 1 && finisherCountPunch == 1 && finisherCountZFold == 1)
                             {
+                                list.RemoveAll(c => !(c.KeyValues.Where(k => k.Key == "Functions").FirstOrDefault().Value ?? "").Contains("|"));
                                 list.Add(autoItem);
                                 finishCount = 2;
                             }
