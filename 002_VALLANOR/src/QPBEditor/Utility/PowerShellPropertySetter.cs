@@ -73,10 +73,10 @@ namespace QPBEditor.Utility
                             // instead of piping into the next.
                             powershell.AddStatement();
                         }
-                        // Errors written by the commands are not examined, so the task returns
-                        // true whenever Invoke does not throw.
+                        // The task returns true only when Invoke does not throw and the commands
+                        // wrote nothing to the error stream.
                         powershell.Invoke();
-                        return true;
+                        return powershell.Streams.Error.Count == 0;
                     }
                 }
             });
