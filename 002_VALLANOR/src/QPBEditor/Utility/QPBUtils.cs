@@ -436,7 +436,7 @@ namespace QPBEditor.Utility
             Collection<PSObject> printerPortCollection = await GetPrinterPortAsync(printerName);
             string printerPortResult = "";
             // An empty result gives an empty string rather than an error.
-            if (printerPortCollection.Count > 0)
+            if (printerPortCollection != null && printerPortCollection.Count > 0)
             {
                 printerPortResult = printerPortCollection[0].ToString();
             }
@@ -452,7 +452,7 @@ namespace QPBEditor.Utility
         {
             Collection<PSObject> printerCollection = await GetPrinterPortPropertiesAsync(portName);
             string printerResult = "";
-            if (printerCollection.Count > 0)
+            if (printerCollection != null && printerCollection.Count > 0)
             {
                 // The first result's ToString gives the @{Name=value; ...} text that
                 // GetHostNameFromPortPropertiesString parses.
@@ -522,7 +522,7 @@ namespace QPBEditor.Utility
         {
             Collection<PSObject> printerProperties = await GetPrinterPropertyAsync(propertyName);
 
-            foreach (PSObject printerProperty in printerProperties)
+            foreach (PSObject printerProperty in printerProperties ?? new Collection<PSObject>())
             {
                 // Each result carries PropertyName and Value members. Only the one matching the
                 // requested name is returned, and no match gives an empty string.
