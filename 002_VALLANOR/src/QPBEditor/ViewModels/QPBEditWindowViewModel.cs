@@ -294,9 +294,10 @@ namespace QPBEditor.ViewModels
                 await qpbPropertySetter.SavePropertiesToPowerShellAsync(PrintHelper.GetInstance().PrinterName);
 
                 CanClose = true;
+                return true;
 
             }
-            return CanClose;
+            return false;
         }
 
         public override void Cancel()
