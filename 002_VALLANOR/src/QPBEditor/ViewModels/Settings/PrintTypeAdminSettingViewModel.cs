@@ -282,15 +282,11 @@ namespace QPBEditor.ViewModels.Settings
                 DuplexFeature["psk:TwoSidedLongEdge"].ImagePath = null;
             }
 
-            // Only one two-sided option stays visible; the short-edge one is hidden when it
-            // exists, otherwise the long-edge one is.
-            if (DuplexFeature["psk:TwoSidedShortEdge"] != null)
+            // Only one two-sided option stays visible; the short-edge one is hidden when both
+            // exist.
+            if (DuplexFeature["psk:TwoSidedShortEdge"] != null && DuplexFeature["psk:TwoSidedLongEdge"] != null)
             {
                 DuplexFeature["psk:TwoSidedShortEdge"].IsVisible = false;
-            }
-            else if (DuplexFeature["psk:TwoSidedLongEdge"] != null)
-            {
-                DuplexFeature["psk:TwoSidedLongEdge"].IsVisible = false;
             }
         }
         private void FeatureSettingMode_SettingChanged(string settingName)
