@@ -121,22 +121,29 @@ namespace QPBEditor.ViewModels.Settings
             if (filenameMode != null && AdminCustomizeSettingDict.ContainsKey("ns0000:JobBoxFName"))
             {
                 AdminCustomizeSetting ModeInfoObj = AdminCustomizeSettingDict["ns0000:JobBoxFName"];
-                // An unknown Mode makes the indexer return null and this line throw;
-                // InitModeAndFeature checks for null but this block does not.
-                selectOption = filenameMode[ModeInfoObj.Mode].OptionName;
-                // The raw saved value is kept, so the file name stays hex-encoded here, matching
-                // what SaveSettingValue writes.
-                value = ModeInfoObj.Value;
-                settings.Add(new AdminCustomizeFeatureSetting(BoxFilename.Name, selectOption, value));
+                // As in InitModeAndFeature, an empty or unknown Mode adds no entry.
+                Option filenameOption = string.IsNullOrEmpty(ModeInfoObj.Mode) ? null : filenameMode[ModeInfoObj.Mode];
+                if (filenameOption != null)
+                {
+                    selectOption = filenameOption.OptionName;
+                    // The raw saved value is kept, so the file name stays hex-encoded here, matching
+                    // what SaveSettingValue writes.
+                    value = ModeInfoObj.Value;
+                    settings.Add(new AdminCustomizeFeatureSetting(BoxFilename.Name, selectOption, value));
+                }
             }
 
             Feature numberMode = this.BoxNumberMode as Feature;
             if (numberMode != null && AdminCustomizeSettingDict.ContainsKey("ns0000:JobBoxNum"))
             {
                 AdminCustomizeSetting ModeInfoObj = AdminCustomizeSettingDict["ns0000:JobBoxNum"];
-                selectOption = numberMode[ModeInfoObj.Mode].OptionName;
-                value = ModeInfoObj.Value;
-                settings.Add(new AdminCustomizeFeatureSetting(BoxNumber.Name, selectOption, value));
+                Option numberOption = string.IsNullOrEmpty(ModeInfoObj.Mode) ? null : numberMode[ModeInfoObj.Mode];
+                if (numberOption != null)
+                {
+                    selectOption = numberOption.OptionName;
+                    value = ModeInfoObj.Value;
+                    settings.Add(new AdminCustomizeFeatureSetting(BoxNumber.Name, selectOption, value));
+                }
             }
 
             string result = "";

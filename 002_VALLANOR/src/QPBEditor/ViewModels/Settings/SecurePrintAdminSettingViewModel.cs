@@ -113,19 +113,27 @@ namespace QPBEditor.ViewModels.Settings
             if (_securePrintID != null && AdminCustomizeSettingDict.ContainsKey("ns0000:JobKMJobID"))
             {
                 var _securePrintIDSetting = AdminCustomizeSettingDict["ns0000:JobKMJobID"];
-                // The imported Mode is looked up as an option of the mode feature; the result's
-                // OptionName is read without a null check, unlike in InitModeAndFeature.
-                _mode = _securePrintID[_securePrintIDSetting.Mode].OptionName;
-                _value = _securePrintIDSetting.Value;
-                FeatureSettings.Add(new AdminCustomizeFeatureSetting(this.SecurePrintID.Name, _mode, _value));
+                // The imported Mode is looked up as an option of the mode feature; as in
+                // InitModeAndFeature, an empty or unknown mode adds no entry.
+                Option _securePrintIDOption = string.IsNullOrEmpty(_securePrintIDSetting.Mode) ? null : _securePrintID[_securePrintIDSetting.Mode];
+                if (_securePrintIDOption != null)
+                {
+                    _mode = _securePrintIDOption.OptionName;
+                    _value = _securePrintIDSetting.Value;
+                    FeatureSettings.Add(new AdminCustomizeFeatureSetting(this.SecurePrintID.Name, _mode, _value));
+                }
             }
             Feature _securePrintPassword = this.SecurePrintPasswordMode as Feature;
             if (_securePrintPassword != null && AdminCustomizeSettingDict.ContainsKey("ns0000:JobHoldKey"))
             {
                 var _securePrintPasswordSetting = AdminCustomizeSettingDict["ns0000:JobHoldKey"];
-                _mode = _securePrintPassword[_securePrintPasswordSetting.Mode].OptionName;
-                _value = _securePrintPasswordSetting.Value;
-                FeatureSettings.Add(new AdminCustomizeFeatureSetting(this.SecurePrintPassword.Name, _mode, _value));
+                Option _securePrintPasswordOption = string.IsNullOrEmpty(_securePrintPasswordSetting.Mode) ? null : _securePrintPassword[_securePrintPasswordSetting.Mode];
+                if (_securePrintPasswordOption != null)
+                {
+                    _mode = _securePrintPasswordOption.OptionName;
+                    _value = _securePrintPasswordSetting.Value;
+                    FeatureSettings.Add(new AdminCustomizeFeatureSetting(this.SecurePrintPassword.Name, _mode, _value));
+                }
             }
 
 
