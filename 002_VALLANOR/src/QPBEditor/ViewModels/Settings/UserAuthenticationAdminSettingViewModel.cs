@@ -754,7 +754,10 @@ namespace QPBEditor.ViewModels.Settings
            
             if (ImportSettings.ContainsKey("ns0000:JobKMUsername"))
             {
-                if (!IsUserNameValid(ImportSettings["ns0000:JobKMUsername"].Value) || !this.UserAuthUserName.IsAvailable 
+                // An empty user name is expected when the login-ID switch selects the Windows login name.
+                bool useLoginName = ImportSettings.ContainsKey("ns0000:UseWindowsLoginID") && ImportSettings["ns0000:UseWindowsLoginID"].Value != "false";
+                bool emptyNameAllowed = useLoginName && String.IsNullOrEmpty(ImportSettings["ns0000:JobKMUsername"].Value);
+                if ((!emptyNameAllowed && !IsUserNameValid(ImportSettings["ns0000:JobKMUsername"].Value)) || !this.UserAuthUserName.IsAvailable 
                     || !ImportSettings["ns0000:JobKMUsername"].IsModeValid())
                 {
                     ImportSettings.Remove("ns0000:JobKMUsername");
