@@ -163,9 +163,8 @@ namespace QPBEditor.ViewModels
             //Show V3Mode UI
             CustomValueSetting readUserName = new CustomValueSetting("UserName");
             readUserName.DisplayName = ReadUserNameLabel;
-            // Minimum 0, but V3 validation still runs the length check, so an empty user name
-            // passes.
-            readUserName.MinLength = 0;
+            // Minimum 1, so the V3 validation length check rejects an empty user name.
+            readUserName.MinLength = 1;
             readUserName.MaxLength = 32;
             readUserName.Value = "initial";
             readUserName.Regex = regexText;
