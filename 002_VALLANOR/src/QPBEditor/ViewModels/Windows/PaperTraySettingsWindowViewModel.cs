@@ -329,13 +329,16 @@ namespace QPBEditor.ViewModels.Windows
             // Copying back the original settings
             for (int i = 0; i < DevicePaperSetting.Count; i++)
             {
-                DevicePaperSetting[i].InputTrayName = TempDevicePaperSetting[i].InputTrayName;
-                DevicePaperSetting[i].InputSize = TempDevicePaperSetting[i].InputSize;
-                DevicePaperSetting[i].InputDirection = TempDevicePaperSetting[i].InputDirection;
-                DevicePaperSetting[i].InputPaperTypeName = TempDevicePaperSetting[i].InputPaperTypeName;
-                DevicePaperSetting[i].selectedPaperSize = TempDevicePaperSetting[i].selectedPaperSize;
-                DevicePaperSetting[i].selectedInputDirection = TempDevicePaperSetting[i].selectedInputDirection;
-                DevicePaperSetting[i].selectedPaperType = TempDevicePaperSetting[i].selectedPaperType;
+                var original = TempDevicePaperSetting.Find(t => t.InputTrayIndex == DevicePaperSetting[i].InputTrayIndex);
+                if (original == null)
+                    continue;
+                DevicePaperSetting[i].InputTrayName = original.InputTrayName;
+                DevicePaperSetting[i].InputSize = original.InputSize;
+                DevicePaperSetting[i].InputDirection = original.InputDirection;
+                DevicePaperSetting[i].InputPaperTypeName = original.InputPaperTypeName;
+                DevicePaperSetting[i].selectedPaperSize = original.selectedPaperSize;
+                DevicePaperSetting[i].selectedInputDirection = original.selectedInputDirection;
+                DevicePaperSetting[i].selectedPaperType = original.selectedPaperType;
             }
             Close();
         }
