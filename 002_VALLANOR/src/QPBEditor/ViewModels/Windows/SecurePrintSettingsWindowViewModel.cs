@@ -34,8 +34,7 @@ namespace QPBEditor.ViewModels.Windows
                 }
 
                 // Kept as a separate inverse so the view can bind each button set to its own bool;
-                // it is set only here, so it can drift from isPrintWithoutPassword once that
-                // changes.
+                // it is set here and in Default, and the radio group keeps the two in step otherwise.
                 notIsPrintWithoutPassword = !isPrintWithoutPassword;
             }
         }
@@ -58,12 +57,16 @@ namespace QPBEditor.ViewModels.Windows
         }
 
         /// <summary>
-        /// Resets only the cloned flags; nothing reaches the main list until Save.
+        /// Resets the cloned flags and the bound bools; nothing reaches the main list until Save.
         /// </summary>
         public override void Default()
         {
             SecurePrintOnlyFlag.Checked = false;
             PrintWithoutPasswordFlag.Checked = true;
+            isPrintWithoutPassword = PrintWithoutPasswordFlag.Checked;
+            notIsPrintWithoutPassword = !isPrintWithoutPassword;
+            OnPropertyChanged("isPrintWithoutPassword");
+            OnPropertyChanged("notIsPrintWithoutPassword");
         }
 
         public string SecurePrintSettingsWindowTitle { get { return ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString("TITLE_SECUREPRINTONLY_SETTINGS"); } }
