@@ -178,6 +178,10 @@ namespace QPBEditor.ViewModels.Windows
                         );
                 }
             }
+            while (customPaperTypes.Count < CustomPaperNo)
+            {
+                customPaperTypes.Add(new CustomPaperTypeJSON());
+            }
             //generate the custom paper types
             for (int i = 1; i <= CustomPaperNo; i++)
             {
@@ -250,7 +254,7 @@ namespace QPBEditor.ViewModels.Windows
 
             // Double quotes become single quotes in the stored value; Newtonsoft.Json accepts
             // single-quoted JSON on read.
-            string resultJSONString = JsonConvert.SerializeObject(result).Replace("\"", "'");//replace double quotes with single quotes
+            string resultJSONString = JsonConvert.SerializeObject(result, new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeHtml }).Replace("\"", "'");//replace double quotes with single quotes
 
             return resultJSONString;
         }
