@@ -46,7 +46,7 @@ namespace QPBEditor.Views.Controls
 
         /// <summary>
         /// Keeps only the parts of the input that match the pattern, joined in order; if nothing
-        /// matches, falls back to the last corrected text.
+        /// matches, falls back to the last accepted text.
         /// </summary>
         private string correctText(string input)
         {
@@ -70,7 +70,7 @@ namespace QPBEditor.Views.Controls
                 finalOutput.Append(m.Value);
             }
 
-            // An empty join means every character was rejected, so the previous corrected value is
+            // An empty join means every character was rejected, so the last accepted value is
             // restored instead.
             if (mc.Count == 0 || finalOutput.Length == 0)
             {
@@ -88,11 +88,12 @@ namespace QPBEditor.Views.Controls
             }
 
             string regexPattern = Regex;
-            // Appending '*' repeats the pattern's last element, so a run of several valid
-            // characters still passes as one match.
+            // Appending '*' repeats the pattern's last element (or the whole pattern, grouped, when
+            // it already ends in a quantifier), so a run of several valid characters still passes
+            // as one match.
             if (Regex[Regex.Length - 1] != '*')
             {
-                regexPattern += "*";
+                regexPattern = "+?}".IndexOf(Regex[Regex.Length - 1]) >= 0 ? "(?:" + Regex + ")*" : regexPattern + "*";
             }
 
             Regex regexValidation = new Regex(regexPattern);
@@ -107,10 +108,11 @@ namespace QPBEditor.Views.Controls
             TextBox tb = (TextBox)sender;
             string correctedText = correctText(tb.Text);
 
-            // Text that needs no correction only records the caret, so the value is not
+            // Text that needs no correction is recorded as the fallback, with its caret, and is not
             // reassigned.
             if (correctedText == tb.Text)
             {
+                oldValidText = tb.Text;
                 oldCaretIndex = tb.CaretIndex;
                 return;
             }
