@@ -46,9 +46,21 @@ namespace QPBEditor.Views
                         ret += txt[i].ToString();
                     }
                 }
-                tb.Text = ret;
-                // Replacing Text moves the caret, so it is put back at the end.
-                tb.CaretIndex = tb.Text.Length;
+                if (ret != txt)
+                {
+                    int caret = tb.CaretIndex;
+                    int removedBefore = 0;
+                    for (int j = 0; j < caret && j < txt.Length; j++)
+                    {
+                        if (!regex.IsMatch(txt[j].ToString()))
+                        {
+                            removedBefore++;
+                        }
+                    }
+                    tb.Text = ret;
+                    // Replacing Text moves the caret, so it is put back where it was, less the stripped characters before it.
+                    tb.CaretIndex = caret - removedBefore;
+                }
             }
         }
     }

@@ -49,10 +49,22 @@ namespace QPBEditor.Views.Windows
                     }
                 }
 
-                tb.Text = selectText;
-                // The caret always ends up after the last character, even if the user was editing
-                // in the middle.
-                tb.CaretIndex = tb.Text.Length;
+                if (selectText != text)
+                {
+                    int caret = tb.CaretIndex;
+                    int removedBefore = 0;
+                    for (int j = 0; j < caret && j < text.Length; j++)
+                    {
+                        if (!regex.IsMatch(text[j].ToString()))
+                        {
+                            removedBefore++;
+                        }
+                    }
+                    tb.Text = selectText;
+                    // Replacing Text moves the caret, so it is put back where it was, less the
+                    // stripped characters before it.
+                    tb.CaretIndex = caret - removedBefore;
+                }
             }
         }
     }
