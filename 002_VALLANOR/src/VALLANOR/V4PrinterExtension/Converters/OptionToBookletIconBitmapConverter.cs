@@ -135,12 +135,14 @@ namespace VALLANOR.V4PrinterExtension.Converters
                     {
                         TempSetting.TryGetValue("ns0000:JobBooklet", out NupLayout);
                     }
-                    TempSetting.TryGetValue("psk:DocumentBinding", out bindingLocation);
+                    if (TempSetting.TryGetValue("psk:DocumentBinding", out bindingLocation)) duplexBindingLocation = bindingLocation;
                     TempSetting.TryGetValue("ns0000:PageBlBorder", out pageBorder);
                     TempSetting.TryGetValue("psk:PresentationDirection", out presentationDirection);
                     TempSetting.TryGetValue("ns0000:JobNupBorder", out nupBorder);
                     TempSetting.TryGetValue("ns0000:JobCStapleFold", out jobCStaple);
                     TempSetting.TryGetValue("ns0000:JobFolding", out jobFolding);
+                    if (string.IsNullOrEmpty(jobCStaple)) jobCStaple = "ns0000:Off";
+                    if (string.IsNullOrEmpty(jobFolding)) jobFolding = "ns0000:Off";
 
                     // The output orientation comes from the page orientation combined with the
                     // N-up count. Portrait with 1, 4, 9 or 16 pages, or Landscape with 2 or 6
