@@ -46,8 +46,10 @@ namespace VALLANOR.V4PrinterExtension.Converters
         /// <returns>Option to setup</returns>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // Ignores the incoming boolean and always returns the option named by the parameter
-            // from the current print settings, so unchecking also yields that option.
+            // Unchecking leaves the source untouched; checking returns the option named by the
+            // parameter from the current print settings.
+            if (value is bool && !(bool)value)
+                return Binding.DoNothing;
             return PrintSettingsManager.GetInstance().CurrentPrintSettings.GetOption(parameter as string);
         }
 
