@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows;
 
 namespace VALLANOR.V4PrinterExtension.Utility
@@ -21,9 +22,9 @@ namespace VALLANOR.V4PrinterExtension.Utility
       {
         foreach (ResourceDictionary resourceDictionary in Application.Current.Resources.MergedDictionaries)
         {
-          // This loop casts every key to String, so a dictionary holding a non-string key throws
-          // an exception, which then turns into the not-found error below.
-          foreach (String strKey in resourceDictionary.Keys)
+          // This loop only visits String keys; keys of other types, such as implicit style
+          // type keys, are skipped.
+          foreach (String strKey in resourceDictionary.Keys.OfType<String>())
           {
             if (strKey == searchKey)
             {
