@@ -337,7 +337,10 @@ namespace VALLANOR.V4PrinterExtension.Utility
         void StopReordering()
         {
             if (_draggingObject == null)
+            {
+                touchmode = false;
                 return;
+            }
             _draggingObject.ClearValue(ZIndexProperty);
             // Measure runs later, after _draggingObject is cleared. The dropped item then gets a
             // desired slot again, and its change callback animates it there.
