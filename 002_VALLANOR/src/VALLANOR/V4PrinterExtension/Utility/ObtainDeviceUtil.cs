@@ -197,12 +197,15 @@ namespace VALLANOR.V4PrinterExtension.Utility
                 throw new Exception();
             }
 
-            // Unlike the other table readers, this one rejects an empty table and any reply whose
-            // version is not 2. getStorageInfo therefore throws instead of reporting "None" when
-            // the device lists no storage.
-            if (version != 2 || count == 0)
+            // Any reply whose version is not 2 is rejected. An empty table is returned as is, so
+            // getStorageInfo reports "None" when the device lists no storage.
+            if (version != 2)
             {
                 throw new Exception();
+            }
+            if (count == 0)
+            {
+                return new BDC3_HR_STORAGE2[0];
             }
 
             hrStorageTable = new BDC3_HR_STORAGE2[count];
@@ -495,16 +498,16 @@ namespace VALLANOR.V4PrinterExtension.Utility
                         Enum.TryParse<BDC3_OPTION_TYPE>("BDC3_OPTION_TYPE_" + OptionType.Value.ToUpper(), out optionInt);
                         bool isItemMatched = true;
                         isItemMatched = optionsFromDevice.Where(m => m.OptionType == optionInt && m.OptionName == OptionName.Value).Count() == 1;
-                        // For a name like "A|B", every part is tested, but each test overwrites
-                        // isItemMatched. Only the last part decides. With "A|B" where the device
-                        // lists only A, the item is not added.
+                        // For a name like "A|B", every part is tested, and every part must be
+                        // listed. With "A|B" where the device lists only A, the item is not added.
                         if (OptionName.Value.Contains("|"))
                         {
                             string[] finishers = OptionName.Value.Split('|');
+                            isItemMatched = true;
                             for (int i = 0; i < finishers.Length; i++)
                             {
                                 string optionName1 = finishers[i];
-                                isItemMatched = optionsFromDevice.Where(m => m.OptionType == optionInt && m.OptionName == optionName1).Count() == 1;
+                                isItemMatched = isItemMatched && optionsFromDevice.Where(m => m.OptionType == optionInt && m.OptionName == optionName1).Count() == 1;
                             }
                         }
                         if (isItemMatched)
@@ -544,14 +547,15 @@ namespace VALLANOR.V4PrinterExtension.Utility
                         Enum.TryParse<BDC3_OPTION_TYPE>("BDC3_OPTION_TYPE_" + OptionType.Value.ToUpper(), out optionInt);
                         bool isItemMatched = true;
                         isItemMatched = optionsFromDevice.Where(m => m.OptionType == optionInt && m.OptionName == OptionName.Value).Count() == 1;
-                        // With "|" names, only the result for the last part is kept.
+                        // With "|" names, every part must be listed by the device.
                         if (OptionName.Value.Contains("|"))
                         {
                             string[] finishers = OptionName.Value.Split('|');
+                            isItemMatched = true;
                             for (int i = 0; i < finishers.Length; i++)
                             {
                                 string optionName1 = finishers[i];
-                                isItemMatched = optionsFromDevice.Where(m => m.OptionType == optionInt && m.OptionName == optionName1).Count() == 1;
+                                isItemMatched = isItemMatched && optionsFromDevice.Where(m => m.OptionType == optionInt && m.OptionName == optionName1).Count() == 1;
                             }
                         }
                         if (isItemMatched)
@@ -837,10 +841,10 @@ namespace VALLANOR.V4PrinterExtension.Utility
         {
             List<AutoConfigItem> listMatchedConfig = new List<AutoConfigItem>();
             // This running maximum only lets an item in if its score is at least the best seen so
-            // far. Earlier lower-scoring items are not removed, so the list grows in
-            // non-decreasing score order. For example, a single-function item scores 1+1=2 and a
-            // two-function item scores 1+2=3. After the 3, a later 2 is rejected, but an earlier 2
-            // stays.
+            // far. When a higher score is found, earlier lower-scoring items are removed, so only
+            // the best-scoring items remain. For example, a single-function item scores 1+1=2 and a
+            // two-function item scores 1+2=3. After the 3, a later 2 is rejected, and an earlier 2
+            // is removed.
             int maxNumberParams = 0;
             try
             {
@@ -880,6 +884,9 @@ namespace VALLANOR.V4PrinterExtension.Utility
                                     funcMatched += finisherList.Where(a => PrintHelper.GetInstance().isBitSet((uint)a.Functions, (uint)finisherInt)).Count();
                                 }
                                 if(numMatchedFinisherOption == 1 && funcMatched == funcList.Count() && maxNumberParams <= (numMatchedFinisherOption+funcMatched)){
+                                    if(maxNumberParams < (numMatchedFinisherOption+funcMatched)){
+                                        listMatchedConfig.RemoveAll(c => c.KeyValues.Where(k => k.Key == "Functions").FirstOrDefault().Value != null);
+                                    }
                                     maxNumberParams = numMatchedFinisherOption+funcMatched;
                                     listMatchedConfig.Add(configItem);
                                 }
@@ -890,6 +897,9 @@ namespace VALLANOR.V4PrinterExtension.Utility
                                 int funcMatched = finisherList.Where(a => PrintHelper.GetInstance().isBitSet((uint)a.Functions, (uint)finisherInt)).Count();
                                 if (numMatchedFinisherOption == 1 && funcMatched == 1 && maxNumberParams <= (numMatchedFinisherOption+funcMatched))
                                 {
+                                    if(maxNumberParams < (numMatchedFinisherOption+funcMatched)){
+                                        listMatchedConfig.RemoveAll(c => c.KeyValues.Where(k => k.Key == "Functions").FirstOrDefault().Value != null);
+                                    }
                                     maxNumberParams = numMatchedFinisherOption+funcMatched;
                                     listMatchedConfig.Add(configItem);
                                 }
@@ -945,6 +955,7 @@ namespace VALLANOR.V4PrinterExtension.Utility
                             int funcMatched1 = finisherList.Where(a => PrintHelper.GetInstance().isBitSet((uint)a.Functions, (uint)finisherInt1)).Count();
                             if (numMatchedFinisherOption == 1 && funcMatched == 1 && funcMatched1 == 1)
                             {
+                                listMatchedConfig.RemoveAll(c => !c.KeyValues.Where(k => k.Key == "Functions").FirstOrDefault().Value.Contains("|"));
                                 listMatchedConfig.Add(configItem);
                                 // Flag that stops any further single-function matches for the rest
                                 // of the loop.
