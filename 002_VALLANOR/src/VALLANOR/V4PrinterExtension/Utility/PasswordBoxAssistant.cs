@@ -33,7 +33,7 @@ namespace VALLANOR.V4PrinterExtension.Utility
 
     /// <summary>
     /// This field is static and shared by every PasswordBox. A box whose DataContext is not a
-    /// CustomValueSetting keeps the pattern from the last box that had one.
+    /// CustomValueSetting gets no pattern.
     /// </summary>
     static string _regex;
 
@@ -97,9 +97,9 @@ namespace VALLANOR.V4PrinterExtension.Utility
       var box = sender as PasswordBox;
       try
       {
-        // If the cast yields null, the resulting exception is swallowed, and _regex keeps its
-        // earlier value.
-        _regex = (box.DataContext as CustomValueSetting).Regex;
+        // If the cast yields null, no pattern applies to this box.
+        var setting = box.DataContext as CustomValueSetting;
+        _regex = setting != null ? setting.Regex : null;
       }
       catch { }
 
