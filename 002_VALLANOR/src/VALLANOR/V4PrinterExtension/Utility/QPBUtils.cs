@@ -187,7 +187,7 @@ namespace VALLANOR.V4PrinterExtension.Utility
         {
             Collection<PSObject> le = await GetPrinterPortAsync(printerName);
             string result = "";
-            if (le.Count > 0)
+            if (le != null && le.Count > 0)
             {
                 result = le[0].ToString();
             }
@@ -198,7 +198,7 @@ namespace VALLANOR.V4PrinterExtension.Utility
         {
             Collection<PSObject> le = await GetPrinterPortPropertiesAsync(portName);
             string result = "";
-            if (le.Count > 0)
+            if (le != null && le.Count > 0)
             {
                 result = le[0].ToString();
             }
@@ -264,6 +264,10 @@ namespace VALLANOR.V4PrinterExtension.Utility
             string output = string.Empty;
 
             Collection<PSObject> p = await GetPrinterPropertyAsync(propertyName);
+            if (p == null)
+            {
+                return output;
+            }
             // The name comparison is exact and case-sensitive. When nothing matches, the result is
             // an empty string.
             foreach (PSObject ps in p)
