@@ -162,9 +162,9 @@ namespace VALLANOR.V4PrinterExtension.Views.Area
                     return;
                 }
 
-                //   FullScrollViewOffset = PointToScreen(TargetObject) - PointToScreen(FullAreaTop)
-                Point Point1 = (TargetObject as Visual).PointToScreen(new Point(0, 0));
-                Point Point2 = FullAreaTop.PointToScreen(new Point(0, 0));
+                //   FullScrollViewOffset = Position(TargetObject) - Position(FullAreaTop), both relative to this view
+                Point Point1 = (TargetObject as Visual).TransformToVisual(this).Transform(new Point(0, 0));
+                Point Point2 = FullAreaTop.TransformToVisual(this).Transform(new Point(0, 0));
                 Point1.Y = Point1.Y - Point2.Y;
 
                 FullScrollView.ScrollToVerticalOffset(Point1.Y);
