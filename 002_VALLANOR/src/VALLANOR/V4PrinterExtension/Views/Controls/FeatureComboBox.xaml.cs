@@ -11,8 +11,8 @@ namespace VALLANOR.V4PrinterExtension.Views.Controls
     public partial class FeatureComboBox
     {
         /// <summary>
-        /// Is true only between a key press and its release, so a selection change made in that
-        /// window counts as coming from the keyboard.
+        /// Is true only between a key press and its release or the opening of the custom window,
+        /// so a selection change made in that window counts as coming from the keyboard.
         /// </summary>
         private bool keyFlag = false;
 
@@ -52,6 +52,7 @@ namespace VALLANOR.V4PrinterExtension.Views.Controls
             // If the DataContext is not a Feature, or it has no command, nothing happens.
             if (this.keyFlag)
             {
+                this.keyFlag = false;
                 (this.DataContext as Feature)?.OpenCustomWindowCommand?.Execute(null);
             }
         }
