@@ -63,7 +63,7 @@ namespace VALLANOR.V4PrinterExtension.Views.Controls
                 //フォーカスを選択された場所へ移動
                 if (HorizontalListBox?.SelectedItem != null)
                 {
-                    (HorizontalListBox.ItemContainerGenerator.ContainerFromItem(HorizontalListBox.SelectedItem) as ListBoxItem).Focus();
+                    (HorizontalListBox.ItemContainerGenerator.ContainerFromItem(HorizontalListBox.SelectedItem) as ListBoxItem)?.Focus();
                 }
             }
         }
@@ -119,6 +119,11 @@ namespace VALLANOR.V4PrinterExtension.Views.Controls
 
             var first = (ListBoxItem)HorizontalListBox.ItemContainerGenerator.ContainerFromItem(HorizontalListBox.Items[0]);
             var last = (ListBoxItem)HorizontalListBox.ItemContainerGenerator.ContainerFromItem(HorizontalListBox.Items[HorizontalListBox.Items.Count - 1]);
+            if (focusedItem == null || first == null || last == null)
+            {
+                //コンテナ未生成のため処理を実行しない
+                return;
+            }
 
             //ItemのPointはスクロールで表示できない領域を含んだ座標になっているので、
             //ItemsControlのコンテナからの座標に変換しなければならない
