@@ -574,8 +574,8 @@ namespace VALLANOR.V4PrinterExtension.Views.Area
       var stringInfo = new System.Globalization.StringInfo(
                 textBoxName.SelectionStart == textBoxName.Text.Length ? textBoxName.Text : textBoxName.Text.Remove(textBoxName.SelectionStart));
 
-      var beginningText = stringInfo.SubstringByTextElements(
-          0, (stringInfo.LengthInTextElements - (selectedStringInfo.LengthInTextElements - textBoxName.MaxLength / 2)));
+      var beginningLength = stringInfo.LengthInTextElements - (selectedStringInfo.LengthInTextElements - textBoxName.MaxLength / 2);
+      var beginningText = beginningLength > 0 ? stringInfo.SubstringByTextElements(0, beginningLength) : "";
       var endText = textBoxName.Text.Remove(0, textBoxName.SelectionStart);
 
       textBoxName.Text = beginningText + endText;
@@ -614,8 +614,8 @@ namespace VALLANOR.V4PrinterExtension.Views.Area
         // pasted.
         e.Handled = true;
 
-        var textToPaste = pasteStringInfo.SubstringByTextElements(
-          0, (pasteStringInfo.LengthInTextElements - (combinedStringLength - textBoxName.MaxLength / 2)));
+        var pasteLength = pasteStringInfo.LengthInTextElements - (combinedStringLength - textBoxName.MaxLength / 2);
+        var textToPaste = pasteLength > 0 ? pasteStringInfo.SubstringByTextElements(0, pasteLength) : "";
 
         textBoxName.SelectedText = textToPaste;
         // SelectionStart was captured before SelectedText replaced the selection, so the caret

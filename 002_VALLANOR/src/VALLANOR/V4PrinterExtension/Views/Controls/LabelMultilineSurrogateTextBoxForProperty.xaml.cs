@@ -192,7 +192,8 @@ namespace VALLANOR.V4PrinterExtension.Views.Controls
 
             // For example, with limit 10, 13 elements and the caret at the end, the last 3
             // elements go and left holds the first 10.
-            string left = stringInfo1.SubstringByTextElements(0, stringInfo1.LengthInTextElements - (stringInfo.LengthInTextElements - maxLength));
+            int leftLength = stringInfo1.LengthInTextElements - (stringInfo.LengthInTextElements - maxLength);
+            string left = leftLength > 0 ? stringInfo1.SubstringByTextElements(0, leftLength) : "";
             string right = textBox.Text.Remove(0, textBox.SelectionStart);
 
             textBox.Text = left + right;
@@ -242,7 +243,8 @@ namespace VALLANOR.V4PrinterExtension.Views.Controls
                 e.Handled = true;
                 // For example, with limit 10, 7 elements left after removing the selection and 5
                 // on the clipboard, capacity is 12, so only the first 3 are pasted.
-                string paste = stringInfo1.SubstringByTextElements(0, stringInfo1.LengthInTextElements - (capacity - maxLength));
+                int pasteLength = stringInfo1.LengthInTextElements - (capacity - maxLength);
+                string paste = pasteLength > 0 ? stringInfo1.SubstringByTextElements(0, pasteLength) : "";
                 textBox.SelectedText = paste;
                 // The caret goes after the pasted text, counted in UTF-16 units.
                 textBox.Select(selectionStart + paste.Length, 0);

@@ -436,7 +436,8 @@ namespace VALLANOR.V4PrinterExtension.Views.Windows
             // until the count is within the limit. For example, with a limit of 20 and 23
             // elements, 3 are dropped from just before the caret.
             StringInfo sinfo = new StringInfo((textBox.SelectionStart == textBox.Text.Length) ? textBox.Text : textBox.Text.Remove(textBox.SelectionStart));
-            string newText = sinfo.SubstringByTextElements(0, (sinfo.LengthInTextElements - (instr.LengthInTextElements - (textBox.MaxLength / 2))));
+            int newLength = sinfo.LengthInTextElements - (instr.LengthInTextElements - (textBox.MaxLength / 2));
+            string newText = newLength > 0 ? sinfo.SubstringByTextElements(0, newLength) : "";
             string remainderText = textBox.Text.Remove(0, textBox.SelectionStart);
             // Remove keeps the text from the caret on, so any selected text is kept; the caret is
             // then put at the cut point.
@@ -471,7 +472,8 @@ namespace VALLANOR.V4PrinterExtension.Views.Windows
 
                 // Only the leading part of the pasted text that fits is inserted. For example,
                 // with a limit of 20, 15 existing elements and 8 pasted, 5 pasted elements go in.
-                string clipboardText = stringInfo.SubstringByTextElements(0, (stringInfo.LengthInTextElements - (len - (textBox.MaxLength / 2))));
+                int pasteLength = stringInfo.LengthInTextElements - (len - (textBox.MaxLength / 2));
+                string clipboardText = pasteLength > 0 ? stringInfo.SubstringByTextElements(0, pasteLength) : "";
                 textBox.SelectedText = clipboardText;
 
                 textBox.Select(selectionStart + clipboardText.Length, 0);
