@@ -15,7 +15,7 @@ namespace VALLANOR.V4PrinterExtension.Views.Controls
         /// </summary>
         public static readonly DependencyProperty RegexTextBoxWidthProperty =
             DependencyProperty.Register(
-                "RegexTextboxWidth",
+                "RegexTextBoxWidth",
                 typeof(double),
                 typeof(LabelRegexSurrogateTextBox),
                 new FrameworkPropertyMetadata(SetRegexTextboxWidth)
