@@ -15,7 +15,7 @@ namespace VALLANOR.V4PrinterExtension.Views.Controls
         /// inner box only resizes through this property.
         /// </summary>
         public static readonly DependencyProperty RegexTextBoxWidthProperty =
-            DependencyProperty.Register("RegexTextboxWidth", typeof(double), typeof(LabelRegexTextBox),
+            DependencyProperty.Register("RegexTextBoxWidth", typeof(double), typeof(LabelRegexTextBox),
                 new FrameworkPropertyMetadata(SetRegexTextboxWidth));
 
         public double RegexTextBoxWidth
