@@ -164,11 +164,12 @@ namespace VALLANOR.V4PrinterExtension.Views.Controls
             if (Regex == null) return true;
 
             string reg = Regex;
-            // A trailing '*' is appended so the pattern can repeat and the whole input must be
-            // covered by one match from its start.
+            // A trailing '*' is appended so the pattern can repeat (a pattern that already ends in a
+            // quantifier is grouped first), and the whole input must be covered by one match from
+            // its start.
             if (Regex[Regex.Length - 1] != '*')
             {
-                reg = reg + '*';
+                reg = "+?}".IndexOf(Regex[Regex.Length - 1]) >= 0 ? "(?:" + Regex + ")*" : reg + '*';
             }
 
             Regex regex = new Regex(reg);
@@ -212,7 +213,7 @@ namespace VALLANOR.V4PrinterExtension.Views.Controls
                 StringInfo info = new StringInfo(tb.Text);     // 多バイト文字の長さをカウント
                 // An undo or redo that would exceed half of MaxLength is reversed at once by the
                 // opposite step.
-                if (info.LengthInTextElements > halfMaxLength)
+                if (this.MaxLength > 0 && info.LengthInTextElements > halfMaxLength)
                 {
                     if (e.UndoAction == UndoAction.Undo)
                     {
@@ -305,7 +306,8 @@ namespace VALLANOR.V4PrinterExtension.Views.Controls
             StringInfo caretInfo = new StringInfo(tb.SelectionStart == tb.Text.Length ? tb.Text : tb.Text.Remove(tb.SelectionStart));
             // Removes from before the caret the number of elements beyond the limit, so the text
             // is cut back to exactly the limit.
-            string car = caretInfo.SubstringByTextElements(0, caretInfo.LengthInTextElements - (info.LengthInTextElements - (int)halfMaxLength));
+            int carLength = caretInfo.LengthInTextElements - (info.LengthInTextElements - (int)halfMaxLength);
+            string car = carLength > 0 ? caretInfo.SubstringByTextElements(0, carLength) : "";
 
             // キャレットより後ろの文字列
             string selectAfter = tb.Text.Remove(0, tb.SelectionStart);
@@ -354,7 +356,8 @@ namespace VALLANOR.V4PrinterExtension.Views.Controls
                 e.Handled = true;
 
                 // 文字数オーバーで入力されなかった余りの文字列をカット
-                string addText = info.SubstringByTextElements(0, info.LengthInTextElements - (totalLen - (int)halfMaxLength));    //ここが貼り付けされる文字列。
+                int addLength = info.LengthInTextElements - (totalLen - (int)halfMaxLength);
+                string addText = addLength > 0 ? info.SubstringByTextElements(0, addLength) : "";    //ここが貼り付けされる文字列。
                 tb.SelectedText = addText;
                 tb.Select(startIdx + addText.Length, 0);
             }
