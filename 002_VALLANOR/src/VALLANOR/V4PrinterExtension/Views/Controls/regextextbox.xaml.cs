@@ -169,7 +169,7 @@ namespace VALLANOR.V4PrinterExtension.Views.Controls
             // cover every character to count.
             if(Regex[Regex.Length-1] != '*')
             {
-                tempRegex += "*";
+                tempRegex = "(?:" + Regex + ")*";
             }
 
 
