@@ -30,9 +30,9 @@ namespace VALLANOR.V4PrinterExtension.Views.QPBEdit
             qpbVM = new QPBEditWindowViewModel(this, context as IPrinterExtensionContext);
             if (!qpbVM.IsValid)
             {
-                // Close() runs inside the constructor, yet the remaining setup steps still run
-                // after it.
-                Close();
+                // Close() is deferred until the window has loaded, so the remaining setup steps
+                // still run first.
+                Loaded += (s, e) => Close();
             }
             DataContext = qpbVM;
             // Any close, including closing after a save, cancels the request with code 1.
