@@ -177,6 +177,22 @@ namespace VALLANOR.Tests
         }
 
         [Fact]
+        public void TheEnhancedServerLoginSendsTypedBracesAsText()
+        {
+            Settings();
+            var controls = (EnhancedServerControlList)typeof(UserAuthenticationAccountTrackSettingViewModel)
+                .GetMethod("GetControlsList", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(new UserAuthenticationAccountTrackSettingViewModel(), null);
+            ((EnhancedServerStringControl)controls[0]).Value = "{bob}";
+            var authenticator = new AuthenticatorDesktop(new PrinterConfiguration(UserAuthenticationMode.ON_Enhanced_Server), OpenAPIUtilDesktop.GetOpenAPIConfiguration(_ip),
+                new UserCredential(UserTypeEnum.User));
+
+            // The device answers the login it is sent (it takes no user from a login screen).
+            Assert.Equal("", authenticator.LoginEnhancedServer(controls));
+            Assert.Equal("AuthIllegalAccount", authenticator.GetErrorId());
+        }
+
+        [Fact]
         public void NoDeviceDescriptionWhereNoDeviceIs()
         {
             Assert.Null(OpenAPIUtilDesktop.GetOpenAPIConfiguration("127.0.0.2"));

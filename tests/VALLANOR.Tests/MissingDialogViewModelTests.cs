@@ -197,10 +197,15 @@ namespace VALLANOR.Tests
             // 12 tabs on A4 leave a gap of at most 30 - 12 = 18 mm; 5 tabs allow 20 mm.
             vm.Save();
             Assert.False(vm.IsClosed);
+            // Text that is no number is out of range too.
+            vm.SpaceAboveSetting.Value = "x";
+            vm.Save();
+            Assert.False(vm.IsClosed);
+            vm.SpaceAboveSetting.Value = "10";
             vm.NumberOfTabsSetting.SetCurrentValue("ns0000:5");
             vm.Save();
 
-            Assert.Single(messages);
+            Assert.Equal(2, messages.Count);
             Assert.True(vm.IsClosed);
             Assert.Equal("19", Convert.ToString(list.PositionGap.GetCurrentValue()));
             Assert.Equal("ns0000:5", Convert.ToString(list.NumberOfTabs.GetCurrentValue()));
@@ -233,14 +238,21 @@ namespace VALLANOR.Tests
             vm.Save();
             vm.SizeSetting.Value = "7";
             vm.Save();
+            vm.SizeSetting.Value = "x";
+            vm.Save();
             Assert.False(vm.IsClosed);
             vm.OrientationSetting.SetCurrentValue("ns0000:Rotate");
             vm.SizeSetting.Value = "20";
             vm.Save();
 
-            Assert.Equal(2, messages.Count);
+            Assert.Equal(3, messages.Count);
             Assert.Equal("20", Convert.ToString(page.TabFontSize.GetCurrentValue()));
             Assert.Equal("ns0000:Rotate", Convert.ToString(page.TabTextOrientation.GetCurrentValue()));
+
+            // A tab page whose page number is still empty.
+            templates.SettingsList["ns0000:JobPerPageSettingPageTabPaper"].SetCurrentValue("ns0000:Use");
+            templates.SettingsList["ns0000:JobPerPageSettingPagePageNumber"].SetCurrentValue("");
+            Assert.Equal("", Convert.ToString(new PerPageSettingPageItem(3, 5, templates).PageNumber.GetCurrentValue()));
         }
     }
 }

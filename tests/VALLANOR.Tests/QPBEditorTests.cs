@@ -204,6 +204,46 @@ namespace VALLANOR.Tests
         }
 
         /// <summary>
+        /// The Auto button's matching of the device's units against AutoConfig: a unit named by
+        /// several parts needs them all, and a unit with more of the device's functions wins over
+        /// a single-function one listed before it.
+        /// </summary>
+        [Fact]
+        public void AutoMatchesEveryPartOfAUnitAndPrefersTheUnitWithMoreFunctions()
+        {
+            var autoConfig = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, List<AutoConfigItem>>>(
+                "{'Config_SaddleKit':[{'Name':'Both','KeyValues':[{'Key':'OptionType','Value':'FinisherOption'},{'Key':'OptionName','Value':'PK-X|PK-B'}]}]," +
+                "'Config_PunchUnit':[{'Name':'Punch','KeyValues':[{'Key':'OptionType','Value':'FinisherOption'},{'Key':'OptionName','Value':'PK-A'},{'Key':'Functions','Value':'BDCFIN_PUNCH2'}]}," +
+                "{'Name':'PunchZFold','KeyValues':[{'Key':'OptionType','Value':'FinisherOption'},{'Key':'OptionName','Value':'PK-B'},{'Key':'Functions','Value':'BDCFIN_PUNCH2|BDCFIN_ZFOLD'}]}]}");
+            autoConfig["Config_PunchZFoldUnit"] = autoConfig["Config_PunchUnit"];
+            var options = new[] { "PK-A", "PK-B" }.Select(name => new BDC3_OPTION { OptionType = BDC3_OPTION_TYPE.BDC3_OPTION_TYPE_FINISHEROPTION, OptionName = name }).ToArray();
+            var finishers = new List<BDC3_FINISHER> { new BDC3_FINISHER { Functions = BDC3_FIN.BDCFIN_PUNCH2 | BDC3_FIN.BDCFIN_ZFOLD } };
+
+            Assert.Empty(ObtainDeviceUtil.getOptionFromDevice("Config_SaddleKit", options, autoConfig));
+            Assert.Equal("PunchZFold", ObtainDeviceUtil.getPunchUnitOptionFromDevice("Config_PunchUnit", options, finishers, autoConfig).Single().Name);
+            Assert.Equal("PunchZFold", ObtainDeviceUtil.getZFoldOptionFromDevice("Config_PunchZFoldUnit", options, finishers, autoConfig).Single().Name);
+        }
+
+        /// <summary>
+        /// Cancel in the paper tray dialog of a series that shows only some trays gives each tray
+        /// back its own settings.
+        /// </summary>
+        [Fact]
+        public void CancellingThePaperTraysKeepsEachTraysSettings()
+        {
+            Property customize = _properties.GetProperty("QPBEditorCustomizeSettings");
+            customize.Value = customize.Value.Replace("\"SNMPSettings\"", "\"SupportedTrays\":[\"" + PaperSettingsManager.GetInstance().GetPageInputBinFromMIB(2) + "\"],\"SNMPSettings\"");
+            List<PaperSettingsProperty> trays = _configureTab.PaperSettings;
+            var window = new PaperTraySettingsWindowViewModel(_properties, trays);
+            window.DevicePaperSetting[0].selectedPaperSize = "psk:ISOA4";
+
+            window.Cancel();
+
+            PaperSettingsProperty tray2 = trays.Single(t => t.InputTrayIndex == 2);
+            Assert.Equal(new[] { "psk:ISOA3", "SEF", "ns0000:Recycled" }, new[] { tray2.selectedPaperSize, tray2.selectedInputDirection, tray2.selectedPaperType });
+        }
+
+        /// <summary>
         /// The editor as the Configure button's restart opens it: RestartPE's init file turns the
         /// app's start to the editor branch. The editor window's own start (InitializeViewModel)
         /// and Save (SaveProperties) need WPF, so their steps run here as they run them, and each
@@ -262,16 +302,21 @@ namespace VALLANOR.Tests
             Assert.True(obtain.IsClosed);
             Assert.Equal("1", properties.GetProperty("DestCustomize").Value);
 
-            // Set Paper: the Type box's selection is what Save writes.
+            // Set Paper, with fewer papers stored than the series has: the Type box's selection
+            // and the typed name are what Save writes.
+            properties.GetProperty("CustomPaperTypes").Value = "[{'DisplayName':'Custom Paper 1','Type':'psk:Plain'}]";
             var setPaper = new SetPaperWindowViewModel(properties);
+            Assert.Equal(3, setPaper.CustomPapers.Count);
             var paperType = (Feature)setPaper.PaperTypeSetting;
             paperType.CurrentlySelectedOption = paperType.OptionList.Single(o => o.OptionName == "ns0000:Thick1");
             Assert.Equal("ns0000:Thick1", paperType.CurrentlySelectedOption.OptionName);
+            setPaper.CustomPapers[0].CustomPaperName.SetCurrentValue("Bob's");
             setPaper.Save();
 
-            // Admin Customize: the colour locked to grayscale and two-sided made the default,
+            // Admin Customize, over a stored entry whose mode names no option: the colour locked to grayscale and two-sided made the default,
             // exported, put back to the defaults, and imported again; its OK keeps the result for
             // the editor's Save.
+            PrintHelper.GetInstance().SetQueuePropertyBagString("AdministratorCustomize", "{'ns0000:JobKMJobID':{'Mode':'Unknown','Value':'1'},'ns0000:JobBoxFName':{'Mode':'Unknown','Value':''}}");
             var admin = new AdminCustomizeWindowViewModel(properties);
             var colorMode = (Feature)admin.SelectColorAdminSettingViewModel.ColorSettingMode;
             var duplexMode = (Feature)admin.PrintTypeAdminSettingViewModel.PrintTypeSettingMode;
@@ -299,7 +344,8 @@ namespace VALLANOR.Tests
             Save(properties, configureTab);
             Assert.Equal(1, bag.GetInt32("DestCustomize"));
             Assert.Equal("127.0.0.1", bag.GetString("DestAddress"));
-            Assert.Equal("ns0000:Thick1", Newtonsoft.Json.JsonConvert.DeserializeObject<List<VALLANOR.V4DriverCommonLib.Model.JSON.CustomPaperTypeJSON>>(bag.GetString("CustomPaperTypes"))[0].Type);
+            var customPapers = Newtonsoft.Json.JsonConvert.DeserializeObject<List<VALLANOR.V4DriverCommonLib.Model.JSON.CustomPaperTypeJSON>>(bag.GetString("CustomPaperTypes"));
+            Assert.Equal(new[] { "Bob's", "ns0000:Thick1" }, new[] { customPapers[0].DisplayName, customPapers[0].Type });
             Assert.NotEmpty(new DevicePaperSettingsCollection().GetPaperSettingsPerTray(bag.GetString("PaperSettingsPerTray")));
             var customized = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, AdminCustomizeSetting>>(bag.GetString("AdministratorCustomize"));
             Assert.Equal("Lock", customized["psk:PageOutputColor"].Mode);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using VALLANOR.PrinterExtensionLibrary;
 using VALLANOR.PrinterExtensionLibrary.Types;
 using VALLANOR.V4DriverCommonLib.Model.Schema;
@@ -70,6 +71,19 @@ namespace VALLANOR.Tests
             size.SetCurrentlySelectedOption(size["psk:ISOA3"], true);
             Assert.Equal("psk:ISOA3", size.GetCurrentValue());
             Assert.Equal("psk:StapleTopLeft", staple.GetCurrentValue());
+        }
+
+        [Fact]
+        public void ASettingChangedAgainInOnePassKeepsOneLineUnderTheHeading()
+        {
+            // A copy starts with an empty change list, as a constraint pass does.
+            var settings = new PrintSettingsCollection(new PrintSettingsCollection());
+            settings.AddToChangeList("MSG", "Staple", "Paper Size", "A4 => A3");
+            settings.AddToChangeList("MSG", "Staple", "Paper Size", "A4 => A3");
+            settings.AddToChangeList("MSG", "Staple", "Paper Size", "A4 => B4");
+
+            var changes = (Dictionary<string, string>)typeof(PrintSettingsCollection).GetField("changeList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(settings);
+            Assert.Equal("Staple\n\nPaper Size : A4 => B4\n", changes.Keys.Single());
         }
 
         [Fact]
