@@ -33,9 +33,9 @@ namespace VALLANOR.Tests
         public DeviceDialogTests()
         {
             ServiceLocator.Default = ServiceProvider.Default;
-            ServiceProvider.Default.AddService<ILocalizedStringLookup>(new MissingDialogViewModelTests.Strings());
-            ServiceProvider.Default.AddService<IMessageHandler>(new MissingDialogViewModelTests.Messages { Log = messages });
-            ServiceProvider.Default.AddService<IWindowFactory>(new MissingDialogViewModelTests.Window(vm => script(vm)));
+            ServiceProvider.Default.AddService<ILocalizedStringLookup>(new SettingDialogTests.Strings());
+            ServiceProvider.Default.AddService<IMessageHandler>(new SettingDialogTests.Messages { Log = messages });
+            ServiceProvider.Default.AddService<IWindowFactory>(new SettingDialogTests.Window(vm => script(vm)));
             ServiceProvider.Default.AddService<IOpenAPI>(new OpenAPIUtilDesktopDllWrapper());
             PrintHelper.MakePrintHelper(new PrinterExtensionEventArgs(new SamplePrinter(SamplePrinter.DataFolder), PrinterExtensionReason.PrintPreferences));
             PrintSettingsManager.GetInstance().InitializePrinterSettingsUT(current, null, null);

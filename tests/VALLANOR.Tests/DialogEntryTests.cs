@@ -19,7 +19,7 @@ using KW = VALLANOR.V4DriverCommonLib.Util.KW;
 namespace VALLANOR.Tests
 {
     /// <summary>
-    /// Print-preferences dialogs (issue 18): started as the print system starts the program on the
+    /// Print-preferences dialogs: started as the print system starts the program on the
     /// sample printer, each dialog is opened through the control the factory makes for it, the
     /// user's entries are typed into it, and OK of the main window saves them into the ticket and
     /// the user bag that the next start reads.
@@ -35,8 +35,8 @@ namespace VALLANOR.Tests
         public DialogEntryTests()
         {
             PrinterExtensionStart.RegisterServices();
-            ServiceProvider.Default.AddService<IMessageHandler>(new MissingDialogViewModelTests.Messages { Log = messages });
-            ServiceProvider.Default.AddService<IWindowFactory>(new MissingDialogViewModelTests.Window(vm => script(vm)));
+            ServiceProvider.Default.AddService<IMessageHandler>(new SettingDialogTests.Messages { Log = messages });
+            ServiceProvider.Default.AddService<IWindowFactory>(new SettingDialogTests.Window(vm => script(vm)));
             args = Event();
             PrinterExtensionStart.LoadPrinter(args);
             settings = PrinterExtensionStart.LoadSettings();

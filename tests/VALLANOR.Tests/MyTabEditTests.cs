@@ -35,10 +35,10 @@ namespace VALLANOR.Tests
             PrinterExtensionStart.RegisterServices();
             PrinterExtensionStart.LoadPrinter(new PrinterExtensionEventArgs(new SamplePrinter(SamplePrinter.DataFolder), PrinterExtensionReason.PrintPreferences));
             PrinterExtensionStart.LoadSettings();
-            ServiceProvider.Default.AddService<IWindowFactory>(new MissingDialogViewModelTests.Window(vm => script(vm)));
+            ServiceProvider.Default.AddService<IWindowFactory>(new SettingDialogTests.Window(vm => script(vm)));
             // The factory's EditMyTabSettingViewModel asks WPF for touch input in Invoke, which Mono
             // cannot load, so the tab's own Edit My Tab control gives a warning here.
-            ServiceProvider.Default.AddService<IMessageHandler>(new MissingDialogViewModelTests.Messages { Log = messages });
+            ServiceProvider.Default.AddService<IMessageHandler>(new SettingDialogTests.Messages { Log = messages });
             var tab = new MyTabViewModel("MyTab", "LABEL_MY_TAB");
             tab.OnActivate();
             return tab;

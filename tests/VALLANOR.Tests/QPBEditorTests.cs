@@ -41,7 +41,7 @@ namespace VALLANOR.Tests
         {
             PrinterExtensionStart.RegisterServices();
             ServiceProvider.Default.AddService<ILocalizedStringLookup>(new AppStringLookup());
-            ServiceProvider.Default.AddService<IMessageHandler>(new MissingDialogViewModelTests.Messages { Log = _messages });
+            ServiceProvider.Default.AddService<IMessageHandler>(new SettingDialogTests.Messages { Log = _messages });
 
             var args = new PrinterExtensionEventArgs(new SamplePrinter(SamplePrinter.DataFolder), PrinterExtensionReason.PrintPreferences);
             PrintHelper.MakePrintHelper(args);
@@ -272,7 +272,7 @@ namespace VALLANOR.Tests
             // InitializeViewModel: its services, the helper for the port's host, the queue bag with
             // the saved SNMP settings and destination applied.
             ServiceProvider.Default.AddService<ILocalizedStringLookup>(new AppStringLookup());
-            ServiceProvider.Default.AddService<IMessageHandler>(new MissingDialogViewModelTests.Messages { Log = _messages });
+            ServiceProvider.Default.AddService<IMessageHandler>(new SettingDialogTests.Messages { Log = _messages });
             string port = PrintHelper.GetInstance().QueryDriverProperty_async(printer.Queue.Name, "PortName").Result;
             string host = QPBUtils.GetHostNameFromPortPropertiesString(port);
             PrintHelper.QPBEditor_MakePrintHelper(printer.Queue.Name, string.IsNullOrEmpty(host) ? port : host, args);

@@ -47,9 +47,9 @@ namespace VALLANOR.Tests
 
             // The window shows once its settings and its remaining controls are loaded.
             var messages = new List<string>();
-            ServiceProvider.Default.AddService<IMessageHandler>(new MissingDialogViewModelTests.Messages { Log = messages });
+            ServiceProvider.Default.AddService<IMessageHandler>(new SettingDialogTests.Messages { Log = messages });
             bool loadedWhenShown = false;
-            ServiceProvider.Default.AddService<IWindowFactory>(new MissingDialogViewModelTests.Window(
+            ServiceProvider.Default.AddService<IWindowFactory>(new SettingDialogTests.Window(
                 shown => loadedWhenShown = ((PrintPreferenceWindowViewModel)shown).IsFullyLoaded));
             PrintPreferenceWindowViewModel vm = PrinterExtensionStart.ShowPrintPreferences(true);
             Assert.True(loadedWhenShown);
@@ -99,8 +99,8 @@ namespace VALLANOR.Tests
             ServiceProvider.Default.Clear();
             PrinterExtensionStart.RegisterServices();
             PrinterExtensionStart.LoadPrinter(new PrinterExtensionEventArgs(printer, PrinterExtensionReason.PrintPreferences));
-            ServiceProvider.Default.AddService<IMessageHandler>(new MissingDialogViewModelTests.Messages { Log = messages });
-            ServiceProvider.Default.AddService<IWindowFactory>(new MissingDialogViewModelTests.Window(vm => { }));
+            ServiceProvider.Default.AddService<IMessageHandler>(new SettingDialogTests.Messages { Log = messages });
+            ServiceProvider.Default.AddService<IWindowFactory>(new SettingDialogTests.Window(vm => { }));
             return PrinterExtensionStart.ShowPrintPreferences(true);
         }
 

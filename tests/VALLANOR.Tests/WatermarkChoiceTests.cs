@@ -28,7 +28,7 @@ namespace VALLANOR.Tests
         {
             ServiceProvider.Default.Clear();
             PrinterExtensionStart.RegisterServices();
-            ServiceProvider.Default.AddService<IMessageHandler>(new MissingDialogViewModelTests.Messages { Log = new List<string>() });
+            ServiceProvider.Default.AddService<IMessageHandler>(new SettingDialogTests.Messages { Log = new List<string>() });
             PrinterExtensionStart.LoadPrinter(new PrinterExtensionEventArgs(new SamplePrinter(SamplePrinter.DataFolder), PrinterExtensionReason.PrintPreferences));
             PrintSettingsCollection settings = PrinterExtensionStart.LoadSettings();
             var watermark = (WatermarkSettingViewModel)SettingViewModelFactory.GetInstance().CreateViewModel("ns0000:JobWatermark");

@@ -11,11 +11,11 @@ using Xunit;
 namespace VALLANOR.Tests
 {
     /// <summary>
-    /// The dialogs of issue 11, opened as their setting view models open them; the window shown for
+    /// Dialogs opened as their setting view models open them; the window shown for
     /// a modal push runs the test's script on the view model, as a user would.
     /// </summary>
     [Collection("PrintSettingsManager")]
-    public class MissingDialogViewModelTests : IDisposable
+    public class SettingDialogTests : IDisposable
     {
         private readonly List<string> messages = new List<string>();
         private Action<WindowViewModel> script;
@@ -60,7 +60,7 @@ namespace VALLANOR.Tests
             public object Handle { get { return this; } }
         }
 
-        public MissingDialogViewModelTests()
+        public SettingDialogTests()
         {
             ServiceLocator.Default = ServiceProvider.Default;
             ServiceProvider.Default.AddService<ILocalizedStringLookup>(new Strings());
