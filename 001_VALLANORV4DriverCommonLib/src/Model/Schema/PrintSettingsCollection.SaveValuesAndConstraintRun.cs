@@ -449,7 +449,7 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
 
         #endregion featureManagment
 
-        #region Doyens
+        #region Driver name and option lookup
 
         public string DriverName
         {
@@ -478,7 +478,7 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
             return null;
         }
 
-        #endregion Doyens
+        #endregion Driver name and option lookup
 
         #region IValueProvider Members
 

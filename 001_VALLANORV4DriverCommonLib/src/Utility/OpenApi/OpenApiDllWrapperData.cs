@@ -23,10 +23,10 @@ namespace VALLANOR.V4DriverCommonLib.Utility.OpenApi
         /// <summary>
         /// <para>major and minor</para>
         /// </summary>
-        public Version(int a, int b)
+        public Version(int major, int minor)
         {
-            major = a;
-            minor = b;
+            this.major = major;
+            this.minor = minor;
         }
     }
 

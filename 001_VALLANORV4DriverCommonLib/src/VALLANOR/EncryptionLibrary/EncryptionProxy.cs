@@ -117,8 +117,8 @@ namespace VALLANOR.EncryptionLibrary
             byte[] decResult = null;
             // Apply AES CBC mode decryption.
             new AESServiceProvider().ApplyAesCBCDecryption(puc_InputData, keyValue, IV, out decResult);
-            byte[] cheatResult = this.RemovePaddingAfterDecryption(decResult);
-            puc_InputData = cheatResult;
+            byte[] unpaddedResult = this.RemovePaddingAfterDecryption(decResult);
+            puc_InputData = unpaddedResult;
 
             return 0;
         }

@@ -485,30 +485,30 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
             ((CustomValueSetting)LengthFrontVerticalSetting).SetCurrentValue((int)frontVertical);
             ((CustomValueSetting)LengthFrontHorizontalSetting).SetCurrentValue((int)frontHorizontal);
 
-            string bridgeText = string.Empty;
+            string imageShiftInfo = string.Empty;
             // Converts thousandths of an inch to tenths of a millimetre, because 1 inch is 254
             // tenths of a millimetre. For example, 1000 becomes 254, and 123 becomes 31.242, which
             // rounds to 31.
             int num = (int)Math.Round(frontHorizontal * 254 / 1000);
-            bridgeText += num.ToString() + ",";
+            imageShiftInfo += num.ToString() + ",";
 
             int num2 = (int)Math.Round(frontVertical * 254 / 1000);
-            bridgeText += num2.ToString() + ",";
+            imageShiftInfo += num2.ToString() + ",";
 
             // The info string always has eight fields: the front horizontal and vertical values,
             // two zeros, the back horizontal and vertical values, and two zeros. The fixed
             // positions must not change.
-            bridgeText += 0 + "," + 0 + ",";
+            imageShiftInfo += 0 + "," + 0 + ",";
 
             int num3 = (int)Math.Round(backHorizontal * 254 / 1000);
-            bridgeText += num3.ToString() + ",";
+            imageShiftInfo += num3.ToString() + ",";
 
             int num4 = (int)Math.Round(backVertical * 254 / 1000);
-            bridgeText += num4.ToString() + ",";
+            imageShiftInfo += num4.ToString() + ",";
 
-            bridgeText += 0 + "," + 0;
+            imageShiftInfo += 0 + "," + 0;
 
-            ((CustomValueSetting)ImageShiftInfoSetting).SetCurrentValue(bridgeText);
+            ((CustomValueSetting)ImageShiftInfoSetting).SetCurrentValue(imageShiftInfo);
 
             // This is the only point where the dialog's changes reach the current print settings.
             PrintSettingsManager.GetInstance().CurrentPrintSettings.CopySettingsFromCollection(setting);

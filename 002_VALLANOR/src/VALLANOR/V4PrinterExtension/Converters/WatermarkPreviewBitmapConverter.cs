@@ -80,7 +80,7 @@ namespace VALLANOR.V4PrinterExtension.Converters
                 object lmargin = values[2];
                 object angle = values[3];
                 object fontFamily = values[4];
-                string fontstuff = GetOptionName(values[5]);
+                string fontStyleOption = GetOptionName(values[5]);
                 object color = values[6];
                 object fontSize = values[7];
                 string frameStyle = GetOptionName(values[8]);
@@ -96,12 +96,12 @@ namespace VALLANOR.V4PrinterExtension.Converters
                 if (physicalOutputOrientationValue == "Landscape")
                 {
                     BitmapImage bitmapH6 = BitmapManager.GetBitmap(IMAGE_RESOURCES_PATH + IMAGE_DATA["frame_H.png"].ImagePath + "frame_H.png");
-                    dg.Children.Add(new System.Windows.Media.ImageDrawing(bitmapH6, new Rect(new Point(0, 0), new Size(100, 140))));
+                    dg.Children.Add(new System.Windows.Media.ImageDrawing(bitmapH6, new Rect(new Point(0, 0), new Size(P_PREVIEW_BOX_WIDTH, P_PREVIEW_BOX_HEIGHT))));
                 }
                 else
                 {
                     BitmapImage bitmapV6 = BitmapManager.GetBitmap(IMAGE_RESOURCES_PATH + IMAGE_DATA["frame_V.png"].ImagePath + "frame_V.png");
-                    dg.Children.Add(new System.Windows.Media.ImageDrawing(bitmapV6, new Rect(new Point(0, 0), new Size(100, 140))));
+                    dg.Children.Add(new System.Windows.Media.ImageDrawing(bitmapV6, new Rect(new Point(0, 0), new Size(P_PREVIEW_BOX_WIDTH, P_PREVIEW_BOX_HEIGHT))));
                 }
 
 
@@ -114,19 +114,19 @@ namespace VALLANOR.V4PrinterExtension.Converters
                 catch { FONT_SIZE_REQUEST = DEFAULT_FONT_SIZE; }
 
                 //Determining a good printer font size:
-                Image fakeimg = new Bitmap(1, 1);
-                var fakegraphicsforg = System.Drawing.Graphics.FromImage(fakeimg);
+                Image measureBitmap = new Bitmap(1, 1);
+                var measureGraphics = System.Drawing.Graphics.FromImage(measureBitmap);
 
                 System.Drawing.FontStyle requestStyle = System.Drawing.FontStyle.Regular;
-                if (fontstuff == "ns0000:Bold")
+                if (fontStyleOption == "ns0000:Bold")
                 {
                     requestStyle = System.Drawing.FontStyle.Bold;
                 }
-                else if (fontstuff == "ns0000:Italic")
+                else if (fontStyleOption == "ns0000:Italic")
                 {
                     requestStyle = System.Drawing.FontStyle.Italic;
                 }
-                else if (fontstuff == "ns0000:BoldItalic")
+                else if (fontStyleOption == "ns0000:BoldItalic")
                 {
                     requestStyle = System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Italic;
                 }
@@ -138,12 +138,12 @@ namespace VALLANOR.V4PrinterExtension.Converters
                 // The font is in pixels at one fifth of the requested size, so the 100x140 preview
                 // is roughly to scale; text is measured on a 1x1 scratch bitmap only to get its
                 // extent.
-                System.Drawing.Font fauxText = new System.Drawing.Font(fontFamily.ToString(), AdjustFontSize(FONT_SIZE_REQUEST), requestStyle, System.Drawing.GraphicsUnit.Pixel);
-                SizeF tss = fakegraphicsforg.MeasureString(text.ToString(), fauxText);
+                System.Drawing.Font previewFont = new System.Drawing.Font(fontFamily.ToString(), AdjustFontSize(FONT_SIZE_REQUEST), requestStyle, System.Drawing.GraphicsUnit.Pixel);
+                SizeF textSize = measureGraphics.MeasureString(text.ToString(), previewFont);
 
                 //Dispose of stuff.
-                fakeimg.Dispose();
-                fakegraphicsforg.Dispose();
+                measureBitmap.Dispose();
+                measureGraphics.Dispose();
 
                 var r = values[12];
                 var g = values[13];
@@ -226,15 +226,15 @@ namespace VALLANOR.V4PrinterExtension.Converters
                 //Create Base bitmap.
                 Image img = null;
                 // Same 100x140 size as the page image so both layers line up in the DrawingGroup.
-                img = new Bitmap(100, 140);
+                img = new Bitmap(P_PREVIEW_BOX_WIDTH, P_PREVIEW_BOX_HEIGHT);
                 gphs = System.Drawing.Graphics.FromImage(img);
                 gphs.Clear(System.Drawing.Color.White);
 
-                float originalPrintedImageHorizontalExtent = tss.Width;
-                float originalPrintedImageVerticalExtent = tss.Height;
+                float originalPrintedImageHorizontalExtent = textSize.Width;
+                float originalPrintedImageVerticalExtent = textSize.Height;
 
                 // Extra spacing in pixels between framed tiles.
-                int fauxmargin = 6;
+                int tileSpacing = 6;
 
                 //Calculate rotation effects:
                 //Tensions
@@ -263,22 +263,22 @@ namespace VALLANOR.V4PrinterExtension.Converters
 
                 if (frameStyle != "ns0000:None")
                 {
-                    framedimages_rotatedHorizontal = framedimages_rotatedHorizontal + fauxmargin;
-                    framedimages_rotatedVertical = framedimages_rotatedVertical + fauxmargin;
+                    framedimages_rotatedHorizontal = framedimages_rotatedHorizontal + tileSpacing;
+                    framedimages_rotatedVertical = framedimages_rotatedVertical + tileSpacing;
                 }
                 #endregion
 
                 // Tile count per axis to cover the preview; the loops below add one extra row and
                 // column on each side so rotated or shifted tiles still reach the edges.
-                int xthings_needed = (int)Math.Ceiling(P_PREVIEW_BOX_WIDTH / framedimages_rotatedHorizontal);
-                int ythings_needed = (int)Math.Ceiling(P_PREVIEW_BOX_HEIGHT / framedimages_rotatedVertical);
+                int tilesAcross = (int)Math.Ceiling(P_PREVIEW_BOX_WIDTH / framedimages_rotatedHorizontal);
+                int tilesDown = (int)Math.Ceiling(P_PREVIEW_BOX_HEIGHT / framedimages_rotatedVertical);
 
                 bool anotherTile = (watermarkCount == "ns0000:On");
                 // With tiling off, both loops break after the first pass, so exactly one watermark
                 // is drawn.
-                for (int yooser = -ythings_needed / 2 - 1; yooser <= ythings_needed / 2 + 1; yooser++)
+                for (int tileRow = -tilesDown / 2 - 1; tileRow <= tilesDown / 2 + 1; tileRow++)
                 {
-                    for (int xooser = -xthings_needed / 2 - 1; xooser <= xthings_needed / 2 + 1; xooser++)
+                    for (int tileColumn = -tilesAcross / 2 - 1; tileColumn <= tilesAcross / 2 + 1; tileColumn++)
                     {
                         float centerXPoint;
                         float centerYPoint;
@@ -287,8 +287,8 @@ namespace VALLANOR.V4PrinterExtension.Converters
                             // Calculation: center prints just at the center of the preview image box
                             // ( originally 50,70, use the user's given percentages to adjust this horizontally and vertically 
                             // while making sure to start the first tile just on the grid you would expect to be there. )
-                            centerXPoint = (P_PREVIEW_BOX_WIDTH / 2) + (framedimages_rotatedHorizontal * xooser) + (framedimages_rotatedHorizontal * (tmarginPercent / 100f));
-                            centerYPoint = (P_PREVIEW_BOX_HEIGHT / 2) + (framedimages_rotatedVertical * yooser) + (framedimages_rotatedVertical * (-1.0f) * (lmarginPercent / 100f));
+                            centerXPoint = (P_PREVIEW_BOX_WIDTH / 2) + (framedimages_rotatedHorizontal * tileColumn) + (framedimages_rotatedHorizontal * (tmarginPercent / 100f));
+                            centerYPoint = (P_PREVIEW_BOX_HEIGHT / 2) + (framedimages_rotatedVertical * tileRow) + (framedimages_rotatedVertical * (-1.0f) * (lmarginPercent / 100f));
                         }
                         else
                         {
@@ -314,17 +314,17 @@ namespace VALLANOR.V4PrinterExtension.Converters
                             // The frame is drawn around the centred box, enlarged by the insets,
                             // and the text is offset by half an inset to sit inside it.
                             gphs.DrawRectangle(sqrPen, new Rectangle((int)(box.X - sqrPen.Width * 2.0f), (int)(box.Y - sqrPen.Width * 2.0f), (int)originalPrintedImageHorizontalExtent, (int)originalPrintedImageVerticalExtent));
-                            gphs.DrawString(text.ToString(), fauxText, brush, new PointF(box.X + frameHorizontalInset / 2.0f, box.Y + frameverticalInset / 2.0f));
+                            gphs.DrawString(text.ToString(), previewFont, brush, new PointF(box.X + frameHorizontalInset / 2.0f, box.Y + frameverticalInset / 2.0f));
                         }
                         else if (frameStyle == "ns0000:Circle")
                         {
                             Pen sqrPen = new Pen(brush);
                             gphs.DrawEllipse(sqrPen, new Rectangle((int)(box.X - sqrPen.Width * 2.0f), (int)(box.Y - sqrPen.Width * 2.0f), (int)originalPrintedImageHorizontalExtent, (int)originalPrintedImageVerticalExtent));
-                            gphs.DrawString(text.ToString(), fauxText, brush, new PointF(box.X + frameHorizontalInset / 2.0f, box.Y + frameverticalInset / 2.0f));
+                            gphs.DrawString(text.ToString(), previewFont, brush, new PointF(box.X + frameHorizontalInset / 2.0f, box.Y + frameverticalInset / 2.0f));
                         }
                         else
                         {
-                            gphs.DrawString(text.ToString(), fauxText, brush, new PointF(box.X, box.Y));
+                            gphs.DrawString(text.ToString(), previewFont, brush, new PointF(box.X, box.Y));
                         }
 
                         // If printing just one image, stop here.
@@ -355,7 +355,7 @@ namespace VALLANOR.V4PrinterExtension.Converters
                     previewBitmap.CacheOption = BitmapCacheOption.OnLoad;
                     previewBitmap.EndInit();
 
-                    dg.Children.Add(new System.Windows.Media.ImageDrawing(previewBitmap, new Rect(new Point(0, 0), new Size(100, 140))));
+                    dg.Children.Add(new System.Windows.Media.ImageDrawing(previewBitmap, new Rect(new Point(0, 0), new Size(P_PREVIEW_BOX_WIDTH, P_PREVIEW_BOX_HEIGHT))));
                 }
 
                 // Release managed resources that might be out there
@@ -364,8 +364,7 @@ namespace VALLANOR.V4PrinterExtension.Converters
                 // Reached only after at least one loop pass, so myMatrix is not null here.
                 myMatrix.Dispose();
 
-                var value = new System.Windows.Media.DrawingImage(dg);
-                return value;
+                return new System.Windows.Media.DrawingImage(dg);
             }
             catch
             {

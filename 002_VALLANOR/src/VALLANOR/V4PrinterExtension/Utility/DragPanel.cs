@@ -399,17 +399,17 @@ namespace VALLANOR.V4PrinterExtension.Utility
                 SetDesiredPosition(child, _strategy.GetPosition(index));
             }
             Size v = _strategy.ResultSize;
-            double thastwidth = 0;
+            double listViewHeight = 0;
             // The panel is at least as tall as the ListView, so the whole visible area belongs to
             // the panel even with few entries.
             if (TemplatedParent is ItemsPresenter &&
                 (TemplatedParent as ItemsPresenter).TemplatedParent is ListView)
             {
-                thastwidth =((TemplatedParent as ItemsPresenter).TemplatedParent as ListView).ActualHeight;
+                listViewHeight =((TemplatedParent as ItemsPresenter).TemplatedParent as ListView).ActualHeight;
             }
-            if (v.Height < thastwidth)
+            if (v.Height < listViewHeight)
             {
-                v.Height = thastwidth;
+                v.Height = listViewHeight;
             }
 
             return  v;
@@ -428,15 +428,15 @@ namespace VALLANOR.V4PrinterExtension.Utility
                 child.Arrange(position);
             }
             Size v = _strategy.ResultSize;
-            double thastwidth = 0;
+            double listViewHeight = 0;
             if (TemplatedParent is ItemsPresenter &&
                 (TemplatedParent as ItemsPresenter).TemplatedParent is ListView)
             {
-                thastwidth = ((TemplatedParent as ItemsPresenter).TemplatedParent as ListView).ActualHeight;
+                listViewHeight = ((TemplatedParent as ItemsPresenter).TemplatedParent as ListView).ActualHeight;
             }
-            if (v.Height < thastwidth)
+            if (v.Height < listViewHeight)
             {
-                v.Height = thastwidth;
+                v.Height = listViewHeight;
             }
             return v;
         }
