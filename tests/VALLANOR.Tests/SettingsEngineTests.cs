@@ -34,8 +34,7 @@ namespace VALLANOR.Tests
             PrintSettingsCollection.ConstraintsManager.GetInstance().ResetConstraintsList();
             PrintSettingsManager manager = PrintSettingsManager.GetInstance();
             manager.InitializePrinterSettings(_args);
-            PrintSettingsCollection settings = manager.MakePrintSettings();
-            return settings;
+            return manager.MakePrintSettings();
         }
 
         private static Feature F(PrintSettingsCollection settings, string name)

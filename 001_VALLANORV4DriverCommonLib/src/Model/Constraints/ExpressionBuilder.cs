@@ -14,9 +14,7 @@ namespace VALLANOR.V4DriverCommonLib.Model.Constraints
         {
             // Creates a fresh ShuntingYardClass on each call, since its stacks keep state.
             // Lexer.Initialize must already have run.
-            ShuntingYardClass syc = new ShuntingYardClass();
-            Expression nextExpression = syc.MakeParseTree(expression, null);
-            return nextExpression;
+            return new ShuntingYardClass().MakeParseTree(expression, null);
         }
     }
 }

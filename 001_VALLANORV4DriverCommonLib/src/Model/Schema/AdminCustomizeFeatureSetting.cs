@@ -15,8 +15,7 @@ namespace VALLANOR.V4DriverCommonLib.Model.Schema
 			string settingStr = JsonConvert.SerializeObject(setting);
 			// Produces a bare "id":{...} pair with no enclosing braces, meant to be spliced into a
 			// larger JSON object.
-			string booklet = "\"" + id + "\":" + settingStr;
-			return booklet;
+			return "\"" + id + "\":" + settingStr;
 		}
 
 		public string id { get; set; }

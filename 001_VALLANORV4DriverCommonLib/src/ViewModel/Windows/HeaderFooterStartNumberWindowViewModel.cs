@@ -87,7 +87,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
                     }
                     else
                     {
-                        startNum = (string)HeaderFooterStartNumberSetting.Value.ToString();
+                        startNum = HeaderFooterStartNumberSetting.Value.ToString();
                     }
                 }
                 catch

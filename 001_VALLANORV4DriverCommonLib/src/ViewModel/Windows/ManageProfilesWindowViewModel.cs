@@ -1121,8 +1121,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
                 "IccProfile", obtainCondition, operatorInfo);
             // The header needs the body length, so the body must be built first.
             string soapHeader = SOAPUtil.CreateSoapRequestHeader(OpenAPIConfig.VersionMajor, OpenAPIConfig.VersionMinor, soapBody.Length, OpenAPIConfig.PrinterIP, OpenAPIConfig.Port);
-            var soapRequest = soapHeader + soapBody;
-            return soapRequest;
+            return soapHeader + soapBody;
         }
 
         public async void getIccProfiles()

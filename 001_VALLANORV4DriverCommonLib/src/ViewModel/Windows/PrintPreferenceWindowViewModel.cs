@@ -281,7 +281,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Windows
                 //reenable button commands
                 for (int i = 1; i < TabViewModels.Count; i++)
                 {
-                    if (TabViewModels[i].TabID == "MyTabViewModel")
+                    if (TabViewModels[i].TabID == MYTAB_ID)
                     {
                         //NERHQ_DC-1646 - this is already implemented in WinformWrapper
                         TabViewModels[i].FavoriteSettings.isEditFavSettingEnabled = true;

@@ -4,9 +4,7 @@ namespace QPBEditor.Utility {
     /// Parses with a new ShuntingYardClass each time, so no stack state carries over between calls.
     /// </summary>
     public static Expression MakeExpression(string expression) {
-      ShuntingYardClass syc = new ShuntingYardClass();
-      Expression exp = syc.MakeParseTree(expression);
-      return exp;
+      return new ShuntingYardClass().MakeParseTree(expression);
     }
   }
 }

@@ -264,8 +264,7 @@ namespace QPBEditor.ViewModels.Settings
         /// <returns></returns>
         public PrinterSetting MakeAdminFeatureSetting(string featureName)
         {
-            Feature setting = new Feature(featureName);
-            return setting;
+            return new Feature(featureName);
         }
 
         /// <summary>

@@ -4045,8 +4045,7 @@ namespace VALLANOR.V4PrinterExtension.Converters
             brush.ImageSource = bitmapImage;
 
             currentDrawingGroup.OpacityMask = brush;
-            DrawingGroup dg = new DrawingGroup { Children = { currentDrawingGroup } };
-            return dg;
+            return new DrawingGroup { Children = { currentDrawingGroup } };
         }
 
 

@@ -90,8 +90,7 @@ namespace VALLANOR.V4PrinterExtension.Utility
         if (_ipAddresses == null) { return null; }
         if (_ipAddresses.Length == 0) { return null; }
         // When the host has several addresses, only the first one returned is used.
-        System.Net.IPAddress ipAddress = _ipAddresses[0];
-        return ipAddress;
+        return _ipAddresses[0];
       }
     }
 

@@ -76,7 +76,7 @@ namespace VALLANOR.V4PrinterExtension.Views.Controls
         /// </summary>
         private static readonly DependencyPropertyKey MaxLengthPropertyKey =
                 DependencyProperty.RegisterReadOnly("MaxLength", typeof(int), typeof(NumericUpDownForTopWindow),
-                        new PropertyMetadata(5, OnMaxLengthChanged, CoerceMaxLength));
+                        new PropertyMetadata(defaultMaxLength, OnMaxLengthChanged, CoerceMaxLength));
 
         /// <summary>
         /// DependencyProperty defining maximum text box length that should accommodate Value and MaxValue property.
