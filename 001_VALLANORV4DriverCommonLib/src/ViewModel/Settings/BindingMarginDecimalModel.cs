@@ -9,7 +9,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
 {
     /// <summary>
     /// Edits one binding margin value in millimetres or inches. Stored values are read in
-    /// thousandths of a millimetre, and the value is held as a string for the text box.
+    /// thousandths of an inch, and the value is held as a string for the text box.
     /// </summary>
     public class BindingMarginDecimalModel : SettingViewModel
     {
@@ -203,9 +203,8 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
             inchUnitName = option2.DisplayName;
 
 
-            // Converts thousandths to millimetres truncated to 2 places. For example, 12345
-            // becomes 12.34. Values begin in mm-scaled numbers at 2 decimals even before the unit
-            // is chosen.
+            // Converts thousandths to inches truncated to 2 places. For example, 12345 becomes
+            // 12.34. Values begin in inches at 2 decimals before the unit is chosen.
             decimal maxValue = Math.Truncate(decimalSetting.MaxValue / 1000M * 100) / 100;
             MaxValue = maxValue;
 
@@ -216,7 +215,7 @@ namespace VALLANOR.V4DriverCommonLib.ViewModel.Settings
             decimal value = Math.Truncate((int)decimalSetting.Value / 1000M * 100) / 100;
             Value = value.ToString();
 
-            // Only the MM branch converts; otherwise the numbers stay as computed above.
+            // Only the MM branch converts; for inches the numbers stay as computed above.
             if (unitTypeSetting.CurrentlySelectedOption.OptionName == "ns0000:MM")
             {
                 SwitchToMm();
