@@ -205,15 +205,16 @@ namespace VALLANOR.Tests
 
         /// <summary>
         /// The Auto button's matching of the device's units against AutoConfig: a unit named by
-        /// several parts needs them all, and a unit with more of the device's functions wins over
-        /// a single-function one listed before it.
+        /// several parts needs them all, a unit with more of the device's functions wins over a
+        /// single-function one listed before it, and a unit listed without functions ends no scan.
         /// </summary>
         [Fact]
         public void AutoMatchesEveryPartOfAUnitAndPrefersTheUnitWithMoreFunctions()
         {
             var autoConfig = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, List<AutoConfigItem>>>(
                 "{'Config_SaddleKit':[{'Name':'Both','KeyValues':[{'Key':'OptionType','Value':'FinisherOption'},{'Key':'OptionName','Value':'PK-X|PK-B'}]}]," +
-                "'Config_PunchUnit':[{'Name':'Punch','KeyValues':[{'Key':'OptionType','Value':'FinisherOption'},{'Key':'OptionName','Value':'PK-A'},{'Key':'Functions','Value':'BDCFIN_PUNCH2'}]}," +
+                "'Config_PunchUnit':[{'Name':'NoFunctions','KeyValues':[{'Key':'OptionType','Value':'FinisherOption'},{'Key':'OptionName','Value':'PK-C'}]}," +
+                "{'Name':'Punch','KeyValues':[{'Key':'OptionType','Value':'FinisherOption'},{'Key':'OptionName','Value':'PK-A'},{'Key':'Functions','Value':'BDCFIN_PUNCH2'}]}," +
                 "{'Name':'PunchZFold','KeyValues':[{'Key':'OptionType','Value':'FinisherOption'},{'Key':'OptionName','Value':'PK-B'},{'Key':'Functions','Value':'BDCFIN_PUNCH2|BDCFIN_ZFOLD'}]}]}");
             autoConfig["Config_PunchZFoldUnit"] = autoConfig["Config_PunchUnit"];
             var options = new[] { "PK-A", "PK-B" }.Select(name => new BDC3_OPTION { OptionType = BDC3_OPTION_TYPE.BDC3_OPTION_TYPE_FINISHEROPTION, OptionName = name }).ToArray();

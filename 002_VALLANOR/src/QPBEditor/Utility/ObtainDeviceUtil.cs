@@ -924,6 +924,16 @@ namespace QPBEditor.Utility
                             list.Add(autoItem);
                             continue;
                         }
+                        else if (Functions.Value == null)
+                        {
+                            // An item without functions is decided by the option alone, as a
+                            // single-function item.
+                            if (optionFunctionCount == 1 && finishCount != 2)
+                            {
+                                list.Add(autoItem);
+                            }
+                            continue;
+                        }
                         else if (Functions.Value.Contains("|"))
                         {
                             VALLANOR.V4DriverCommonLib.Utility.Snmp.BDC3_FIN finisherInt;

@@ -942,7 +942,16 @@ namespace VALLANOR.V4PrinterExtension.Utility
                         Enum.TryParse<BDC3_OPTION_TYPE>("BDC3_OPTION_TYPE_" + OptionType.Value.ToUpper(), out optionInt);
                         var numMatchedFinisherOption = optionsFromDevice.Where(m => m.OptionType == optionInt && m.OptionName == OptionName.Value).Count();
 
-                        if (Functions.Value.Contains("|"))
+                        // An item without functions is decided by the option alone, as a
+                        // single-function item.
+                        if (Functions.Value == null)
+                        {
+                            if (numMatchedFinisherOption == 1 && doubleParam != 2)
+                            {
+                                listMatchedConfig.Add(configItem);
+                            }
+                        }
+                        else if (Functions.Value.Contains("|"))
                         {
                             string[] funcList = Functions.Value.Split('|');
                             // Only the first two parts of the "|" list are parsed. A single-part
@@ -955,7 +964,7 @@ namespace VALLANOR.V4PrinterExtension.Utility
                             int funcMatched1 = finisherList.Where(a => PrintHelper.GetInstance().isBitSet((uint)a.Functions, (uint)finisherInt1)).Count();
                             if (numMatchedFinisherOption == 1 && funcMatched == 1 && funcMatched1 == 1)
                             {
-                                listMatchedConfig.RemoveAll(c => !c.KeyValues.Where(k => k.Key == "Functions").FirstOrDefault().Value.Contains("|"));
+                                listMatchedConfig.RemoveAll(c => !(c.KeyValues.Where(k => k.Key == "Functions").FirstOrDefault().Value ?? "").Contains("|"));
                                 listMatchedConfig.Add(configItem);
                                 // Flag that stops any further single-function matches for the rest
                                 // of the loop.
