@@ -1337,9 +1337,10 @@ namespace VALLANOR.V4PrinterExtension.Utility
                     {
                         string currentlySelectedOption = ObtainDeviceUtil.getModelNameFromDevice("Config_Model", sysInfo.sysObjectID, autoConfig);
                         currentSelectedSettings[key] = currentlySelectedOption;
-                        // If no model matched, the key is "". A missing key in availableOptions
-                        // throws here and aborts the remaining settings.
-                        deviceSettingAvailableOptions = availableOptions[currentlySelectedOption];
+                        // A model that is not matched ("") or not in availableOptions keeps all
+                        // the options of each setting, as the editor's list does for a series it
+                        // lacks.
+                        deviceSettingAvailableOptions = availableOptions.ContainsKey(currentlySelectedOption) ? availableOptions[currentlySelectedOption] : DeviceSettings.ToDictionary(s => s.Key, s => s.Value.Select(o => o.Name).ToList());
                     }
                     else if (key == "Config_PaperSourceUnit")
                     {
