@@ -151,6 +151,24 @@ namespace VALLANOR.Tests
             Assert.Equal("None", Option("Config_PunchUnit").SelectedOption.Name);
         }
 
+        /// <summary>
+        /// The wake-on-LAN dialog's Default (its OK names WPF's message box, which Mono does not
+        /// load): it clears the flag and the address, and a list without the flag property has
+        /// nothing to clear.
+        /// </summary>
+        [Fact]
+        public void WakeOnLanDefaultClearsTheFlagAndTheAddress()
+        {
+            var window = new WakeOnLanWindowViewModel(_properties);
+            window.WakeOnLanFlag.Checked = true;
+            window.WakeOnLanMACAddress.Value = "00-1A-2B-3C-4D-5E";
+            window.Default();
+            Assert.False(window.WakeOnLanFlag.Checked);
+            Assert.Equal("", window.WakeOnLanMACAddress.Value);
+
+            new WakeOnLanWindowViewModel(new PropertyListViewModel()).Default();
+        }
+
         [Fact]
         public void PassphraseIsCheckedOnlyWhenSwitchedOn()
         {

@@ -18,8 +18,8 @@ namespace QPBEditor.ViewModels.Windows
             Property wk = main.GetProperty("WakeOnLanSetting_Flag");
             if(wk != null)
             {
-                // Without the flag property neither clone is made, and Save and Default then throw
-                // on the null properties.
+                // Without the flag property neither clone is made, and Save and Default have
+                // nothing to change.
                 WakeOnLanFlag = wk.Clone() as BooleanProperty;
                 WakeOnLanFlag.DisplayName = ServiceLocator.Default.GetService<ILocalizedStringLookup>().GetString("LABEL_AWAKE_POWER_SAVE_MODE");
                 WakeOnLanMACAddress = main.GetProperty("WakeOnLanMacAddress").Clone();
@@ -31,8 +31,13 @@ namespace QPBEditor.ViewModels.Windows
 
         public override void Save()
         {
-            // An invalid address leaves the dialog open and keeps the main list unchanged.
-            if(IsMacAddress(WakeOnLanMACAddress.Value))
+            // Without the flag property there is nothing to copy back. An invalid address leaves
+            // the dialog open and keeps the main list unchanged.
+            if(WakeOnLanFlag == null)
+            {
+                Close();
+            }
+            else if(IsMacAddress(WakeOnLanMACAddress.Value))
             {
                 _main.CopyFromProperty(WakeOnLanFlag);
                 _main.CopyFromProperty(WakeOnLanMACAddress);
@@ -48,8 +53,11 @@ namespace QPBEditor.ViewModels.Windows
 
         public override void Default()
         {
-            WakeOnLanFlag.Checked = false;
-            WakeOnLanMACAddress.Value = "";
+            if(WakeOnLanFlag != null)
+            {
+                WakeOnLanFlag.Checked = false;
+                WakeOnLanMACAddress.Value = "";
+            }
         }
 
         private bool IsMacAddress(string text)
