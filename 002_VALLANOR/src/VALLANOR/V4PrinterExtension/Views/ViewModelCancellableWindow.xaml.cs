@@ -231,12 +231,13 @@ namespace VALLANOR.V4PrinterExtension.Views
             var screenTop = top;
             var screenBottom = top + windowHeight;
 
-            // These bounds are raw screen pixels while left and top are WPF units, so they match
-            // only at 100% scaling.
-            var physicalScreenLeft = currentScreen.Bounds.X;
-            var physicalScreenRight = currentScreen.Bounds.X + currentScreen.Bounds.Width;
-            var physicalScreenTop = currentScreen.Bounds.Y;
-            var physicalScreenBottom = currentScreen.Bounds.Y + currentScreen.Bounds.Height;
+            // The screen's bounds in WPF units, the units of left and top, at any scaling; before
+            // the window has a presentation source, its pixel bounds.
+            Rect screenBound = ScreenBound(currentScreen) ?? new Rect(currentScreen.Bounds.X, currentScreen.Bounds.Y, currentScreen.Bounds.Width, currentScreen.Bounds.Height);
+            var physicalScreenLeft = screenBound.Left;
+            var physicalScreenRight = screenBound.Right;
+            var physicalScreenTop = screenBound.Top;
+            var physicalScreenBottom = screenBound.Bottom;
 
             var physicalScreenCenterX = currentScreen.Bounds.X + (currentScreen.Bounds.Width / 2);
             var physicalScreenCenterY = currentScreen.Bounds.Y + (currentScreen.Bounds.Height / 2); ;
