@@ -317,7 +317,7 @@ namespace QPBEditor.Utility
             Collection<PSObject> printerPorts = getPrinterPortSync(printerName);
             // Unlike GetPrinterPortName, an empty result here throws instead of returning an empty
             // string.
-            if (printerPorts.Count > 0)
+            if (printerPorts != null && printerPorts.Count > 0)
             {
                 return printerPorts[0].ToString();
             }
@@ -471,7 +471,7 @@ namespace QPBEditor.Utility
             Collection<PSObject> printerCollection = getPrinterPortPropertiesSync(portName);
             // An empty result throws, unlike GetPrinterPortProperties, which returns an empty
             // string.
-            if (printerCollection.Count > 0)
+            if (printerCollection != null && printerCollection.Count > 0)
             {
                 return printerCollection[0].ToString();
             }

@@ -94,7 +94,7 @@ namespace VALLANOR.V4PrinterExtension.Utility
             
             
             Collection<PSObject> humm = getPrinterPortSync(printerName);
-            if (humm.Count > 0)
+            if (humm != null && humm.Count > 0)
             {
                 string wumm = humm[0].ToString();
                 return wumm;
@@ -214,7 +214,7 @@ namespace VALLANOR.V4PrinterExtension.Utility
         {
 
             Collection<PSObject> le = getPrinterPortPropertiesSync(portName);
-            if (le.Count > 0)
+            if (le != null && le.Count > 0)
             {
                 string result = le[0].ToString();
                 return result;
