@@ -117,8 +117,9 @@ namespace VALLANOR.V4DriverCommonLib.Utility.LanguageManager
                     //Example: for OS language, es-US, LocaleID=0x540a;
                     //fallback table contains 0x080a, while it doesn't have 0x540a.
                     //This should match the fallback table entry with Locale ID of the OS language                   
+                    //The LCID part is the OS language's base form, "04" and its last two digits.
                     MatchingEntry = FallbackLanguageTable.FirstOrDefault(
-                     entry => entry.LCID != "0000" && entry.LCID == OS.LCID.ToString());
+                     entry => entry.LCID != "0000" && entry.LCID == "04" + OS.LCID.ToString().Substring(2, 2));
 
 
                     if (MatchingEntry == null)
